@@ -1,0 +1,10 @@
+using UnityEngine;
+
+public class TargetFPS : MonoBehaviour {
+public int targetFPS=60;
+
+	void Start () {
+	}
+	
+
+}
