@@ -1,0 +1,200 @@
+// Stand-in for the Unity engine's animation (UnityEngine): the Animator keeps its parameters and
+// runs a controller's states as time passes (normalizedTime, StateMachineBehaviours, clip events
+// sent to its object, any-state transitions on a trigger or bool, the next state when a clip
+// ends). The host builds the controller as the asset held it. The legacy Animation keeps its states.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
+    public enum HumanBodyBones { Hips = 0, Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftHand = 17, RightHand = 18 }
+    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
+
+    /// <summary>One state of a controller: its clip length, loop, behaviours and clip events.</summary>
+    public partial class AnimatorState
+    {
+        public string name; public float length = 1; public bool loop; public string next;
+        public List<StateMachineBehaviour> behaviours = new List<StateMachineBehaviour>();
+        public List<(float normalizedTime, string method, object arg)> events = new List<(float, string, object)>();
+    }
+    public partial class RuntimeAnimatorController : Object
+    {
+        public string defaultState;
+        public Dictionary<string, AnimatorState> states = new Dictionary<string, AnimatorState>();
+        /// <summary>Any-state transitions: when the parameter is set (trigger or true bool), go to the state.</summary>
+        public List<(string parameter, string state)> transitions = new List<(string, string)>();
+        public AnimatorState AddState(string name, float length = 1, bool loop = true, string next = null)
+        {
+            var s = new AnimatorState { name = name, length = length, loop = loop, next = next };
+            states[name] = s;
+            if (defaultState == null) defaultState = name;
+            return s;
+        }
+    }
+
+    public partial struct AnimatorStateInfo
+    {
+        internal string name;
+        public float normalizedTime { get; internal set; }
+        public float length { get; internal set; }
+        public float speed => 1;
+        public bool loop { get; internal set; }
+        public bool IsName(string n) => name == n || n.EndsWith("." + name);
+        public bool IsTag(string tag) => false;
+        public int shortNameHash => Animator.StringToHash(name ?? "");
+        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
+        public int nameHash => fullPathHash;
+    }
+
+    public abstract partial class StateMachineBehaviour : ScriptableObject
+    {
+        public virtual void OnStateEnter(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateUpdate(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+        public virtual void OnStateExit(Animator animator, AnimatorStateInfo stateInfo, int layerIndex) { }
+    }
+    public partial class ScriptableObject : Object
+    {
+        public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
+    }
+
+    public partial class Avatar : Object { }
+
+    public partial class Animator : Behaviour
+    {
+        readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        readonly HashSet<string> triggers = new HashSet<string>();
+        public RuntimeAnimatorController runtimeAnimatorController;
+        public Avatar avatar;
+        public float speed = 1;
+        public bool applyRootMotion, isHuman = true;
+        public AnimatorCullingMode cullingMode;
+        public Vector3 deltaPosition => Vector3.zero;
+        public Quaternion deltaRotation => Quaternion.identity;
+        public int layerCount => 1;
+        string current; float time; AnimatorState state;
+        readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
+        readonly Dictionary<HumanBodyBones, Transform> bones = new Dictionary<HumanBodyBones, Transform>();
+
+        public static int StringToHash(string name)
+        {
+            unchecked { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
+        }
+        public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
+        public void SetFloat(string name, float value) => parameters[name] = value;
+        public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
+        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
+        public void SetInteger(string name, int value) => parameters[name] = value;
+        public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
+        public void SetBool(string name, bool value) { parameters[name] = value; if (value) Transition(name); }
+        public void SetTrigger(string name) { triggers.Add(name); Transition(name); }
+        public void ResetTrigger(string name) => triggers.Remove(name);
+        public bool IsTriggerSet(string name) => triggers.Contains(name);
+        public void SetLayerWeight(int layer, float weight) => parameters["layer" + layer] = weight;
+        public float GetLayerWeight(int layer) => parameters.TryGetValue("layer" + layer, out var v) ? (float)v : layer == 0 ? 1 : 0;
+        public bool IsInTransition(int layer) => false;
+
+        void Transition(string parameter)
+        {
+            var c = runtimeAnimatorController;
+            if (c == null) return;
+            foreach (var (p, s) in c.transitions)
+                if (p == parameter && s != current) { triggers.Remove(parameter); Play(s); return; }
+        }
+
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer)
+        {
+            EnsureState();
+            return Info();
+        }
+        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => default;
+        AnimatorStateInfo Info() => new AnimatorStateInfo { name = current, normalizedTime = state == null ? time : time / state.length, length = state?.length ?? 1, loop = state?.loop ?? true };
+        void EnsureState()
+        {
+            if (current == null && runtimeAnimatorController?.defaultState != null) Enter(runtimeAnimatorController.defaultState);
+        }
+        public void Play(string stateName) => Play(stateName, -1, 0);
+        public void Play(string stateName, int layer) => Play(stateName, layer, 0);
+        public void Play(string stateName, int layer, float normalizedTime)
+        {
+            EnsureState();
+            if (current != null && state != null)
+                foreach (var b in state.behaviours) b.OnStateExit(this, Info(), 0);
+            Enter(stateName);
+            if (state != null) time = normalizedTime * state.length;
+        }
+        public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
+        public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
+        public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
+        public void CrossFadeInFixedTime(string stateName, float transitionDuration) => Play(stateName);
+        void Enter(string stateName)
+        {
+            current = stateName; time = 0;
+            state = null;
+            runtimeAnimatorController?.states.TryGetValue(stateName, out state);
+            if (state != null) foreach (var b in state.behaviours) b.OnStateEnter(this, Info(), 0);
+        }
+
+        /// <summary>Advances the current state; called by the engine after Update.</summary>
+        internal void Tick(float dt)
+        {
+            EnsureState();
+            if (state == null) { time += dt * speed; return; }
+            float before = time / state.length;
+            time += dt * speed;
+            float after = time / state.length;
+            var s = state;
+            foreach (var e in s.events)
+            {
+                float ev = e.normalizedTime;
+                bool passed = s.loop ? Math.Floor(after - ev) > Math.Floor(before - ev) || (before == 0 && ev == 0)
+                                     : before <= ev && after > ev || (before == 0 && ev == 0 && after > 0);
+                if (passed) gameObject.SendMessage(e.method, e.arg, SendMessageOptions.DontRequireReceiver);
+                if (state != s) return;
+            }
+            foreach (var b in s.behaviours.ToArray()) b.OnStateUpdate(this, Info(), 0);
+            if (state == s && !s.loop && after >= 1 && s.next != null) Play(s.next);
+        }
+
+        public void SetIKPosition(AvatarIKGoal goal, Vector3 p) { ik.TryGetValue(goal, out var v); v.pos = p; ik[goal] = v; }
+        public void SetIKRotation(AvatarIKGoal goal, Quaternion r) { ik.TryGetValue(goal, out var v); v.rot = r; ik[goal] = v; }
+        public void SetIKPositionWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.pw = w; ik[goal] = v; }
+        public void SetIKRotationWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.rw = w; ik[goal] = v; }
+        public Vector3 GetIKPosition(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.pos : Vector3.zero;
+        public Quaternion GetIKRotation(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.rot : Quaternion.identity;
+        public float GetIKPositionWeight(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.pw : 0;
+        public float GetIKRotationWeight(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.rw : 0;
+        public void SetLookAtPosition(Vector3 p) { }
+        public void SetLookAtWeight(float w) { }
+        /// <summary>The bone transforms the host's rig maps (none: the animator's own transform).</summary>
+        public void SetBoneTransform(HumanBodyBones bone, Transform t) => bones[bone] = t;
+        public Transform GetBoneTransform(HumanBodyBones bone) => bones.TryGetValue(bone, out var t) ? t : transform;
+        public void MatchTarget(Vector3 p, Quaternion r, AvatarTarget t, MatchTargetWeightMask m, float start, float end) { }
+    }
+    public enum AvatarTarget { Root, Body, LeftFoot, RightFoot, LeftHand, RightHand }
+    public partial struct MatchTargetWeightMask { public MatchTargetWeightMask(Vector3 p, float r) { } }
+
+    public partial class AnimationClip : Object { public float length = 1; }
+    public partial class AnimationState
+    {
+        public string name; public float speed = 1, time, length = 1;
+        public bool enabled;
+        public AnimationClip clip;
+        public float normalizedTime { get => time / length; set => time = value * length; }
+    }
+    public partial class Animation : Behaviour, IEnumerable
+    {
+        public AnimationClip clip;
+        public readonly List<AnimationState> states = new List<AnimationState>();
+        public bool isPlaying => states.Any(s => s.enabled && s.time < s.length);
+        public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
+        public IEnumerator GetEnumerator() => states.GetEnumerator();
+        public bool Play() { var s = clip != null ? this[clip.name] : states.FirstOrDefault(); return s != null && Start(s); }
+        public bool Play(string name) { var s = this[name]; return s != null && Start(s); }
+        bool Start(AnimationState s) { foreach (var o in states) o.enabled = false; s.enabled = true; s.time = 0; return true; }
+        public void Stop() { foreach (var s in states) s.enabled = false; }
+        void Update() { foreach (var s in states) if (s.enabled) s.time += Time.deltaTime * s.speed; }
+    }
+}

@@ -1,0 +1,156 @@
+// Stand-in for the Unity engine (UnityEngine, UnityEngine.AI): assets, rendering, audio,
+// animation and physics components. Rendering and audio keep plain state; the Animator keeps its
+// parameters and current state, runs its states' behaviours and animation events as time passes;
+// NavMeshAgent moves straight toward its destination.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    // ---------- assets ----------
+    public partial class Texture : Object { public int width = 1, height = 1; }
+    public partial class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } public Texture2D() { } }
+    public partial class RenderTexture : Texture { public bool isCubemap; }
+    public partial class Cubemap : Texture { }
+    public partial class Sprite : Object { public Texture2D texture; }
+    public partial class Shader : Object
+    {
+        public static readonly Dictionary<string, Texture> GlobalTextures = new Dictionary<string, Texture>();
+        public static void SetGlobalTexture(string name, Texture value) => GlobalTextures[name] = value;
+        public static Shader Find(string name) => new Shader { name = name };
+    }
+    public partial class Material : Object
+    {
+        public Color color = Color.white;
+        public Texture mainTexture;
+        public Vector2 mainTextureOffset;
+        public Shader shader;
+        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
+        public Material() { }
+        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
+        public void SetTextureOffset(string name, Vector2 offset) { if (name == "_MainTex") mainTextureOffset = offset; else offsets[name] = offset; }
+        public Vector2 GetTextureOffset(string name) => name == "_MainTex" ? mainTextureOffset : offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
+    }
+    public partial class AudioClip : Object { public float length = 1; }
+    public partial class Mesh : Object { }
+
+    // ---------- rendering ----------
+    public partial class Renderer : Component
+    {
+        public bool enabled = true;
+        Material mat;
+        public Material[] sharedMaterials = new Material[0];
+        public Material material { get => mat ??= new Material(); set => mat = value; }
+        public Material sharedMaterial { get => material; set => material = value; }
+        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
+        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
+    }
+    public partial class MeshRenderer : Renderer { }
+    public partial class SkinnedMeshRenderer : Renderer { }
+    public partial class MeshFilter : Component { public Mesh mesh, sharedMesh; }
+    public partial class LineRenderer : Renderer
+    {
+        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
+        public int positionCount = 2;
+        public void SetPosition(int index, Vector3 p) => points[index] = p;
+        public Vector3 GetPosition(int index) => points.TryGetValue(index, out var p) ? p : Vector3.zero;
+    }
+    public partial class TrailRenderer : Renderer { }
+    public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
+    public partial class Camera : Behaviour
+    {
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f, fieldOfView = 60f, orthographicSize = 5f, depth;
+        public bool orthographic;
+        public int cullingMask = -1;
+        public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
+        public Color backgroundColor = Color.black;
+        public RenderTexture targetTexture;
+        public Shader replacementShader;
+        public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
+        public void SetReplacementShader(Shader shader, string tag) => replacementShader = shader;
+        public readonly List<int> RenderedFaces = new List<int>();
+        /// <summary>No renderer: records which faces were asked for and reports success.</summary>
+        public bool RenderToCubemap(RenderTexture rt, int faceMask) { RenderedFaces.Add(faceMask); return true; }
+        public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position, transform.forward);
+        public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(Screen.width / 2f, Screen.height / 2f, Vector3.Distance(p, transform.position));
+    }
+    public enum LightType { Spot, Directional, Point, Area }
+    public enum LightShadows { None, Hard, Soft }
+    public partial class Light : Behaviour
+    {
+        public float intensity = 1, range = 10;
+        public Color color = Color.white;
+        public LightType type = LightType.Point;
+        public LightShadows shadows;
+    }
+    public partial class ReflectionProbe : Behaviour { public Texture customBakedTexture; public float intensity = 1; }
+    public partial class Projector : Behaviour { }
+    public partial class ParticleSystem : Component
+    {
+        public bool isPlaying { get; private set; }
+        public bool IsPlaying => isPlaying;
+        public void Play() { isPlaying = true; }
+        public void Play(bool withChildren) { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
+        public void Stop(bool withChildren) { isPlaying = false; }
+        public void Emit(int count) { isPlaying = true; }
+        public void Clear() { }
+    }
+
+    // ---------- audio ----------
+    public partial class AudioListener : Behaviour { public static float volume { get; set; } = 1; }
+    public partial class AudioSource : Behaviour
+    {
+        public AudioClip clip;
+        public float volume = 1, pitch = 1;
+        public bool loop, playOnAwake = true, mute;
+        public bool isPlaying { get; private set; }
+        public readonly List<AudioClip> OneShots = new List<AudioClip>();
+        public void Play() { isPlaying = true; }
+        public void Play(ulong delay) { isPlaying = true; }
+        public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
+        public void PlayOneShot(AudioClip c, float volumeScale) { OneShots.Add(c); }
+        public void Stop() { isPlaying = false; }
+        public void Pause() { isPlaying = false; }
+        void Awake() { if (playOnAwake && clip != null) isPlaying = true; }
+    }
+}
+
+namespace UnityEngine.AI
+{
+    public partial class NavMeshAgent : Behaviour
+    {
+        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, baseOffset;
+        public bool isStopped, updateRotation = true, updatePosition = true, autoBraking = true;
+        Vector3 dest; bool hasDest;
+        public Vector3 destination { get => dest; set => SetDestination(value); }
+        public bool hasPath => hasDest && remainingDistance > stoppingDistance;
+        public bool pathPending => false;
+        public bool isOnNavMesh => true;
+        public Vector3 velocity { get; set; }
+        public Vector3 desiredVelocity => velocity;
+        public float remainingDistance => hasDest ? Vector3.Distance(Flat(transform.position), Flat(dest)) : 0;
+        static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
+        public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
+        public void ResetPath() { hasDest = false; velocity = Vector3.zero; }
+        public void Stop() { isStopped = true; }
+        public void Resume() { isStopped = false; }
+        public bool Warp(Vector3 p) { transform.position = p; return true; }
+        public void Move(Vector3 offset) { transform.position += offset; }
+        /// <summary>Moves straight toward the destination at speed, stopping at stoppingDistance.</summary>
+        void Update()
+        {
+            velocity = Vector3.zero;
+            if (!hasDest || isStopped || !updatePosition) return;
+            var to = Flat(dest) - Flat(transform.position);
+            float left = to.magnitude - stoppingDistance;
+            if (left <= 0.001f) return;
+            float step = Math.Min(left, speed * Time.deltaTime);
+            var dir = to.normalized;
+            transform.position += dir * step;
+            if (Time.deltaTime > 0) velocity = dir * (step / Time.deltaTime);
+            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+        }
+    }
+}

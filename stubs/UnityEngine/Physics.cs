@@ -1,0 +1,211 @@
+// Stand-in for the Unity engine's physics (UnityEngine): colliders are axis-aligned boxes around
+// their world shape; each fixed step sends trigger and collision messages for pairs that start,
+// stay or stop overlapping; Raycast/Linecast/SphereCast test rays against those boxes. Rigidbody
+// keeps its state and moves by its velocity; there is no gravity or collision response.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+    public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
+    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
+    [Flags]
+    public enum RigidbodyConstraints
+    {
+        None = 0, FreezePositionX = 2, FreezePositionY = 4, FreezePositionZ = 8,
+        FreezeRotationX = 16, FreezeRotationY = 32, FreezeRotationZ = 64,
+        FreezePosition = 14, FreezeRotation = 112, FreezeAll = 126
+    }
+
+    public partial class Rigidbody : Component
+    {
+        public Vector3 velocity, angularVelocity, centerOfMass;
+        public float mass = 1, drag, angularDrag = 0.05f;
+        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public RigidbodyConstraints constraints;
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
+        {
+            if (isKinematic) return;
+            float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1;
+            float m = mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1;
+            velocity += force * (dt / m);
+        }
+        public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+        public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque / mass; }
+        public void AddExplosionForce(float force, Vector3 position, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
+        {
+            var d = transform.position - position;
+            if (d.magnitude <= radius) AddForce(d.normalized * force * (1 - d.magnitude / radius), mode);
+        }
+        public void MovePosition(Vector3 p) => transform.position = p;
+        public void MoveRotation(Quaternion q) => transform.rotation = q;
+        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
+        public void WakeUp() { }
+        internal void Integrate(float dt)
+        {
+            if (isKinematic || velocity.sqrMagnitude < 1e-8f) return;
+            var v = velocity;
+            if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezePositionZ) != 0) v.z = 0;
+            transform.position += v * dt;
+            velocity *= Math.Max(0, 1 - drag * dt);
+        }
+    }
+
+    public partial class Collider : Component
+    {
+        public bool enabled = true, isTrigger;
+        public Vector3 center;
+        public Rigidbody attachedRigidbody => gameObject.GetComponentInParent<Rigidbody>(true);
+        internal virtual Vector3 LocalHalfSize => Vector3.one * 0.5f;
+        public Bounds bounds
+        {
+            get
+            {
+                var t = transform; var h = Vector3.Scale(LocalHalfSize, t.lossyScale);
+                var c = t.TransformPoint(center);
+                var rot = t.rotation;
+                Vector3 ext = Vector3.zero;
+                foreach (var axis in new[] { Vector3.right * h.x, Vector3.up * h.y, Vector3.forward * h.z })
+                {
+                    var w = rot * axis;
+                    ext += new Vector3(Math.Abs(w.x), Math.Abs(w.y), Math.Abs(w.z));
+                }
+                return new Bounds(c, ext * 2);
+            }
+        }
+        public Vector3 ClosestPoint(Vector3 p) { var b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
+        public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Physics.RayAgainst(this, ray, maxDistance, 0, out hit);
+    }
+    public partial class BoxCollider : Collider { public Vector3 size = Vector3.one; internal override Vector3 LocalHalfSize => size * 0.5f; }
+    public partial class SphereCollider : Collider { public float radius = 0.5f; internal override Vector3 LocalHalfSize => Vector3.one * radius; }
+    public partial class CapsuleCollider : Collider
+    {
+        public float radius = 0.5f, height = 2; public int direction = 1;
+        internal override Vector3 LocalHalfSize
+        {
+            get { var v = Vector3.one * radius; v[direction] = Math.Max(radius, height / 2); return v; }
+        }
+    }
+    public partial class MeshCollider : Collider { public bool convex; }
+    public partial class CharacterController : Collider { public float radius = 0.5f, height = 2; }
+
+    public partial struct RaycastHit
+    {
+        public Vector3 point, normal; public float distance;
+        public Collider collider { get; internal set; }
+        public Transform transform => collider?.transform;
+        public Rigidbody rigidbody => collider?.attachedRigidbody;
+    }
+    public partial struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
+    public partial class Collision
+    {
+        public Collider collider { get; internal set; }
+        public GameObject gameObject => collider.gameObject;
+        public Transform transform => collider.transform;
+        public Rigidbody rigidbody => collider.attachedRigidbody;
+        public Vector3 relativeVelocity { get; internal set; }
+        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
+    }
+
+    public static partial class Physics
+    {
+        public static Vector3 gravity { get; set; } = new Vector3(0, -9.81f, 0);
+        public const int DefaultRaycastLayers = ~4;
+        static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
+        internal static void Reset() => touching.Clear();
+
+        static List<Collider> Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+
+        /// <summary>One fixed step: bodies move by their velocity, then contacts are compared.</summary>
+        internal static void Simulate()
+        {
+            foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Integrate(Time.fixedDeltaTime);
+            var cols = Live();
+            var bounds = cols.Select(c => c.bounds).ToArray();
+            var now = new HashSet<(Collider, Collider)>();
+            for (int i = 0; i < cols.Count; i++)
+                for (int j = i + 1; j < cols.Count; j++)
+                {
+                    var a = cols[i]; var b = cols[j];
+                    if (a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody) continue;
+                    if (!a.isTrigger && !b.isTrigger && a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (bounds[i].Intersects(bounds[j])) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
+                }
+            foreach (var p in now)
+                Send(p, touching.Contains(p) ? "Stay" : "Enter");
+            foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
+                if (p.Item1 && p.Item2 && p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy && p.Item1.enabled && p.Item2.enabled)
+                    Send(p, "Exit");
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+        static void Send((Collider a, Collider b) p, string phase)
+        {
+            bool trigger = p.a.isTrigger || p.b.isTrigger;
+            if (!trigger && phase == "Stay") return;
+            Deliver(p.a, p.b, trigger, phase);
+            Deliver(p.b, p.a, trigger, phase);
+        }
+        static void Deliver(Collider self, Collider other, bool trigger, string phase)
+        {
+            if (!self || !other || !self.gameObject.activeInHierarchy) return;
+            var targets = new List<GameObject> { self.gameObject };
+            var rb = self.attachedRigidbody;
+            if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
+            object arg = trigger ? other : (object)new Collision
+            {
+                collider = other,
+                relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (rb?.velocity ?? Vector3.zero),
+                contacts = new[] { new ContactPoint { point = other.ClosestPoint(self.bounds.center), thisCollider = self, otherCollider = other } }
+            };
+            string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
+            foreach (var go in targets)
+                foreach (var c in go.GetComponents<MonoBehaviour>())
+                    if (c.enabled && c.gameObject.activeInHierarchy) Engine.Message(c, name, arg);
+        }
+
+        internal static bool RayAgainst(Collider c, Ray ray, float max, float radius, out RaycastHit hit)
+        {
+            hit = default;
+            var b = c.bounds;
+            if (radius > 0) b.extents += Vector3.one * radius;
+            if (b.Contains(ray.origin) || !b.IntersectRay(ray, out float d) || d > max) return false;
+            var p = ray.GetPoint(d);
+            var n = Vector3.zero;
+            for (int i = 0; i < 3; i++)
+            {
+                if (Math.Abs(p[i] - b.min[i]) < 1e-3f) n[i] = -1;
+                else if (Math.Abs(p[i] - b.max[i]) < 1e-3f) n[i] = 1;
+            }
+            hit = new RaycastHit { point = p, distance = d, normal = n.sqrMagnitude > 0 ? n.normalized : -ray.direction, collider = c };
+            return true;
+        }
+        static bool Cast(Ray ray, float radius, out RaycastHit hit, float max, int mask, QueryTriggerInteraction q)
+        {
+            hit = default; bool found = false;
+            foreach (var c in Live())
+            {
+                if ((mask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && q == QueryTriggerInteraction.Ignore)) continue;
+                if (RayAgainst(c, ray, max, radius, out var h) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
+            }
+            return found;
+        }
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
+            Cast(new Ray(origin, direction), 0, out hit, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(new Ray(origin, direction), 0, out _, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(ray, 0, out hit, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+        public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = DefaultRaycastLayers) =>
+            Cast(new Ray(start, end - start), 0, out hit, Vector3.Distance(start, end), layerMask, QueryTriggerInteraction.UseGlobal);
+        public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
+        public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+        public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
+            Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
+    }
+}
