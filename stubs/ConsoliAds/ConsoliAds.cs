@@ -1,0 +1,93 @@
+// Stand-in for the ConsoliAds ad mediation SDK: no ad network. Each ad that would be shown is
+// added to ShownAds ("Interstitial 4", "Banner 0", "RewardedVideo 4") and written to the host log
+// as "[Ads] ...". After hideAllAds nothing more is shown and the banner stays hidden. A shown
+// rewarded video counts as watched at once: onRewardedVideoAdCompletedEvent is raised with its
+// placement. The SDK lives on one object kept across scene loads; Instance makes it on first use,
+// so a fresh world (Engine.Reset) gets a fresh SDK state.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+public partial class ConsoliAds : MonoBehaviour
+{
+    static ConsoliAds instance;
+
+    /// <summary>The SDK object, made (and kept across scene loads) on first use.</summary>
+    public static ConsoliAds Instance
+    {
+        get
+        {
+            if (instance == null || instance.gameObject == null)
+            {
+                var go = new GameObject("ConsoliAds");
+                instance = go.AddComponent<ConsoliAds>();
+                DontDestroyOnLoad(go);
+            }
+            return instance;
+        }
+    }
+
+    /// <summary>Raised with the placement when a shown rewarded video has been watched to the end.</summary>
+    public static event Action<int> onRewardedVideoAdCompletedEvent;
+
+    /// <summary>Every ad shown, in order.</summary>
+    public readonly List<string> ShownAds = new List<string>();
+    public bool bannerVisible { get; private set; }
+    public bool adsHidden { get; private set; }
+    public string rateUsURL = "https://play.google.com/store/apps/details?id=com.example.citygame";
+    public string supportEmail = "support@example.com";
+
+    void Awake()
+    {
+        if (instance != null && instance != this) { Destroy(this); return; }
+        instance = this;
+    }
+
+    bool Show(string ad)
+    {
+        if (adsHidden) { Engine.Record("[Ads] " + ad + " not shown: ads hidden"); return false; }
+        ShownAds.Add(ad);
+        Engine.Record("[Ads] " + ad);
+        return true;
+    }
+
+    public void ShowInterstitial(int sceneIndex) => Show("Interstitial " + sceneIndex);
+
+    public void ShowBanner(int sceneIndex)
+    {
+        if (Show("Banner " + sceneIndex)) bannerVisible = true;
+    }
+
+    public void HideBanner()
+    {
+        bannerVisible = false;
+        Engine.Record("[Ads] HideBanner");
+    }
+
+    /// <summary>Hides the banner and stops every later ad from showing.</summary>
+    public void hideAllAds()
+    {
+        adsHidden = true;
+        bannerVisible = false;
+        Engine.Record("[Ads] hideAllAds");
+    }
+
+    /// <summary>True once hideAllAds has been called.</summary>
+    public bool isHideAd() => adsHidden;
+
+    /// <summary>A video is always ready while ads are not hidden.</summary>
+    public bool IsRewardedVideoAvailable(int sceneIndex) => !adsHidden;
+
+    public void LoadRewarded(int sceneIndex) => Engine.Record("[Ads] LoadRewarded " + sceneIndex);
+
+    /// <summary>Shows the video, which is watched at once: onRewardedVideoAdCompletedEvent(sceneIndex).</summary>
+    public void ShowRewardedVideo(int sceneIndex)
+    {
+        if (!Show("RewardedVideo " + sceneIndex)) return;
+        Engine.Record("[Ads] RewardedVideo " + sceneIndex + " completed");
+        onRewardedVideoAdCompletedEvent?.Invoke(sceneIndex);
+    }
+
+    public string RateUsURL() => rateUsURL;
+    public string SupportEmail() => supportEmail;
+}

@@ -1,0 +1,69 @@
+// Stand-in for the Unity Standard Assets cross-platform input manager: virtual buttons and axes
+// that on-screen controls (here: the host) press and set, read by the game like Input. A button
+// pressed with SetButtonDown reads as down during the next frame only (Time.frameCount), stays
+// held until SetButtonUp, and reads as up during the frame after that. Buttons also read the
+// host's keys through UnityEngine.Input; an axis never set here reads UnityEngine.Input.GetAxis.
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace UnityStandardAssets.CrossPlatformInput
+{
+    public static partial class CrossPlatformInputManager
+    {
+        class VirtualButton { public bool held; public int downFrame = -1, upFrame = -1; }
+
+        static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
+        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
+        static int lastFrameSeen;
+
+        /// <summary>The frame count goes back only when the host starts a fresh world: forget old presses then.</summary>
+        static void CheckFreshWorld()
+        {
+            if (Time.frameCount < lastFrameSeen) { buttons.Clear(); axes.Clear(); }
+            lastFrameSeen = Time.frameCount;
+        }
+        static VirtualButton Button(string name)
+        {
+            CheckFreshWorld();
+            if (!buttons.TryGetValue(name, out var b)) buttons[name] = b = new VirtualButton();
+            return b;
+        }
+
+        /// <summary>Presses the virtual button: down in the next frame, held until SetButtonUp.</summary>
+        public static void SetButtonDown(string name)
+        {
+            var b = Button(name);
+            if (b.held) return;
+            b.held = true;
+            b.downFrame = Time.frameCount + 1;
+        }
+        /// <summary>Releases the virtual button: up in the next frame.</summary>
+        public static void SetButtonUp(string name)
+        {
+            var b = Button(name);
+            if (!b.held) return;
+            b.held = false;
+            b.upFrame = Time.frameCount + 1;
+        }
+        /// <summary>Sets a virtual axis, which then replaces Input.GetAxis for that name.</summary>
+        public static void SetAxis(string name, float value)
+        {
+            CheckFreshWorld();
+            axes[name] = value;
+        }
+
+        static VirtualButton Known(string name)
+        {
+            CheckFreshWorld();
+            return buttons.TryGetValue(name, out var b) ? b : null;
+        }
+        public static bool GetButton(string name) => (Known(name)?.held ?? false) || Input.GetButton(name);
+        public static bool GetButtonDown(string name) => Known(name)?.downFrame == Time.frameCount || Input.GetButtonDown(name);
+        public static bool GetButtonUp(string name) => Known(name)?.upFrame == Time.frameCount || Input.GetButtonUp(name);
+        public static float GetAxis(string name)
+        {
+            CheckFreshWorld();
+            return axes.TryGetValue(name, out var v) ? v : Input.GetAxis(name);
+        }
+    }
+}
