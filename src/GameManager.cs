@@ -403,7 +403,7 @@ public class GameManager : MonoBehaviour
     {
         if (currentItem)
         {
-            if (currentItem.Item_Type == vHealthItem.ItemType.Health)
+            if (currentItem.Item_Type == vHealthItem.ItemType.Drink_Item)
             {
                 GameObject player = playerObject;
                 Invector.vCharacter player_char = player.GetComponent<Invector.vCharacter>();
@@ -808,7 +808,8 @@ public class GameManager : MonoBehaviour
         public enum RequirementType
         {
             LevelBased,
-            Overall
+            Overall,
+            Objectives
         }
         public string resourceName = string.Empty;
         public RequirementType requirementType = RequirementType.Overall;

@@ -921,9 +921,9 @@ public class PlayerScript : MonoBehaviour
     {
         for (int i = 0; i < PlayerWeapons.Count; i++)
         {
-            // A Free weapon gets a button in both the melee/ranged and throwable inventories, each
+            // Fists get a button in both the melee/ranged and throwable inventories, each
             // tagged with its hand-to-hand type. Other weapons get a button in one inventory only.
-            if (PlayerWeapons[i].W_Type == PlayerWeaponObject.WeaponType.Free)
+            if (PlayerWeapons[i].W_Type == PlayerWeaponObject.WeaponType.HandToHand)
             {
                 PWBM.WS_MR_IC.AddItemButton(PlayerWeapons[i].W_ID, PlayerWeapons[i].W_Icon, PlayerWeapons[i].W_Type, PWBM.WS_ItemButtonPrefab, WS_InventoryItem.HandToHandType.HH_MeleeRanged, PlayerWeapons[i]);
                 PWBM.WS_T_IC.AddItemButton(PlayerWeapons[i].W_ID, PlayerWeapons[i].W_Icon, PlayerWeapons[i].W_Type, PWBM.WS_ItemButtonPrefab, WS_InventoryItem.HandToHandType.HH_Throwable, PlayerWeapons[i]);
@@ -976,9 +976,9 @@ public class PlayerScript : MonoBehaviour
         // been applied.
         yield return new WaitForSeconds(0.2f);
 
-        // A Free weapon is highlighted through its hand-to-hand button; every other weapon uses
+        // Fists are highlighted through their hand-to-hand button; every other weapon uses
         // its own inventory button.
-        if (PlayerWeapons[CurrentEquippedWeapon].W_Type == PlayerWeaponObject.WeaponType.Free)
+        if (PlayerWeapons[CurrentEquippedWeapon].W_Type == PlayerWeaponObject.WeaponType.HandToHand)
         {
             PWBM.SetSelectionUI(PlayerWeapons[CurrentEquippedWeapon].W_Type, PlayerWeapons[CurrentEquippedWeapon].W_HH_MR_InventoryButton.HH_Type, PlayerWeapons[CurrentEquippedWeapon].W_HH_MR_InventoryButton.gameObject.GetComponent<RectTransform>(), false);
             
@@ -987,7 +987,7 @@ public class PlayerScript : MonoBehaviour
         {
             PWBM.SetSelectionUI(PlayerWeapons[CurrentEquippedWeapon].W_Type, PlayerWeapons[CurrentEquippedWeapon].W_MRT_InventoryButton.HH_Type, PlayerWeapons[CurrentEquippedWeapon].W_MRT_InventoryButton.gameObject.GetComponent<RectTransform>(), false);
         }
-        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type == PlayerWeaponObject.WeaponType.Free)
+        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type == PlayerWeaponObject.WeaponType.HandToHand)
         {
             PWBM.SetSelectionUI(PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type, PlayerWeapons[CurrentEquippedThrowableWeapon].W_HH_T_InventoryButton.HH_Type, PlayerWeapons[CurrentEquippedThrowableWeapon].W_HH_T_InventoryButton.gameObject.GetComponent<RectTransform>(), false);
             
@@ -1000,7 +1000,7 @@ public class PlayerScript : MonoBehaviour
 
     public void WS_SwitchInventoryWeapon(int _ID, PlayerWeaponObject.WeaponType _WType, WS_InventoryItem.HandToHandType _HHType)
     {
-        if (_WType == PlayerWeaponObject.WeaponType.Free)
+        if (_WType == PlayerWeaponObject.WeaponType.HandToHand)
         {
             if (_HHType == WS_InventoryItem.HandToHandType.HH_MeleeRanged)
             {
@@ -1069,16 +1069,16 @@ public class PlayerScript : MonoBehaviour
     }
     private IEnumerator WS_Switch_Throwable(int _ID)
     {
-        // A Free throwable has no object to hide or show; it is switched in with the HH_Throwable
-        // type instead.
-        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type != PlayerWeaponObject.WeaponType.Free)
+        // Fists as the throwable have no object to hide or show; they are switched in with the
+        // HH_Throwable type instead.
+        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type != PlayerWeaponObject.WeaponType.HandToHand)
         {
             PlayerWeapons[CurrentEquippedThrowableWeapon].gameObject.SetActive(false);
             PlayerWeapons[CurrentEquippedThrowableWeapon].Switch(WS_InventoryItem.HandToHandType.None);
         }
         CurrentEquippedThrowableWeapon = _ID;
 
-        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type != PlayerWeaponObject.WeaponType.Free)
+        if (PlayerWeapons[CurrentEquippedThrowableWeapon].W_Type != PlayerWeaponObject.WeaponType.HandToHand)
         {
             PlayerWeapons[CurrentEquippedThrowableWeapon].gameObject.SetActive(true);
             PlayerWeapons[CurrentEquippedThrowableWeapon].Switch(WS_InventoryItem.HandToHandType.None);
