@@ -121,7 +121,7 @@ public class ConsoliPELDERIXUtills
         string body = MyEscapeURL("Issues With: " + Application.productName + " Platform: " + Application.platform);
         subject = MyEscapeURL(subject);
 
-        Application.OpenURL("mailto:" + ConsoliAds.Instance.SupportEmail() + "?subject=" + body + "&body=" + subject);
+        Application.OpenURL("mailto:" + ConsoliAds.Instance.SupportEmail() + "?subject=" + subject + "&body=" + body);
     }
 
     public static string MyEscapeURL(string url)

@@ -102,22 +102,21 @@ public class GraphicsSettings : MonoBehaviour {
     }
 
     /// <summary>
-    /// Saves and reports the anti-aliasing choice, but what it writes to QualitySettings is the
-    /// shadow mode, the same as SetShadows does.
+    /// Saves and reports the anti-aliasing choice: 0 turns multisampling off, 1 sets 4x.
     /// </summary>
     public void SetAntiAliasing(int val)
     {
         if (val == 0)
         {
             antiAliasingOnOff = 0;
-            QualitySettings.shadows = ShadowQuality.Disable;
+            QualitySettings.antiAliasing = 0;
             PlayerPrefs.SetInt("AntiAliasingOnOff", antiAliasingOnOff);
             mc.SetAntiAliasingOnOff(val);
         }
         if (val == 1)
         {
             antiAliasingOnOff = 1;
-            QualitySettings.shadows = ShadowQuality.All;
+            QualitySettings.antiAliasing = 4;
             PlayerPrefs.SetInt("AntiAliasingOnOff", antiAliasingOnOff);
             mc.SetAntiAliasingOnOff(val);
         }

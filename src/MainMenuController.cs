@@ -164,6 +164,23 @@ public class MainMenuController : MonoBehaviour
 
     }
 
+    /// <summary>
+    /// The way back of MMToLS: the items' animations and the fade, then the loading panel is
+    /// hidden and the menu panel shown.
+    /// </summary>
+    public IEnumerator LSToMM()
+    {
+        for (int i = 0; i < MMItems.Length; i++)
+        {
+            MMItems[i].GetComponent<PlayUIAnim>().Invoke("PlayAnim", MMItems[i].GetComponent<PlayUIAnim>().delay);
+        }
+        FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
+        yield return new WaitForSeconds(1f);
+        FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
+        loading.SetActive(false);
+        MMPanel.SetActive(true);
+    }
+
     private IEnumerator LoadingAd()
     {
         yield return new WaitForSecondsRealtime(0f);

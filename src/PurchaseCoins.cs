@@ -44,6 +44,7 @@ public class PurchaseCoins : MonoBehaviour, IinAppPurchaseEvents
         if(id == RemoveAdds_ID)
         {
             PlayerPrefs.SetInt("ShowAds", 1);
+            ConsoliPELDERIXUtills.removeAds();
             RemoveAdds.SetActive(false);
             Doboth.SetActive(false);
             FirebaseAnalytics.LogEvent("Purchase: Remove ads Purchased Successfully");
@@ -63,6 +64,7 @@ public class PurchaseCoins : MonoBehaviour, IinAppPurchaseEvents
             PlayerPrefs.SetInt("AllLevelsUnlocked", 1);
             PlayerPrefs.SetInt("ShowAds", 1);
             PlayerPrefs.SetInt("DidBoth", 1);
+            ConsoliPELDERIXUtills.removeAds();
             RemoveAdds.SetActive(false);
             Doboth.SetActive(false);
             UnlockAllLevelsPurchase.SetActive(false);
@@ -74,6 +76,7 @@ public class PurchaseCoins : MonoBehaviour, IinAppPurchaseEvents
 
     public void RestorePurchase()
     {
+        AndroidInAppPurchases.RestorePurchases(this);
 
     }
 

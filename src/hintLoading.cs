@@ -15,7 +15,7 @@ public class hintLoading : MonoBehaviour {
     // Use this for initialization
     void Start()
     {
-
+        StartCoroutine("ShowHints");
     }
 
     public IEnumerator ShowHints()

@@ -21,6 +21,9 @@ namespace GSSAndroidInApp
             if (productId != null && paid.Add(productId)) paidOrder.Add(productId);
         }
 
+        /// <summary>A fresh world (Engine.Reset) starts with an account that owns nothing.</summary>
+        internal static void Forget() { paid.Clear(); paidOrder.Clear(); }
+
         /// <summary>Asks to buy a product: PurchaseSuccessful(id) only when it is paid; otherwise
         /// the request stays unpaid and nothing is called back.</summary>
         public static void PurchaseItem(string productId, IinAppPurchaseEvents listener)

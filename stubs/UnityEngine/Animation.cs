@@ -125,6 +125,7 @@ namespace UnityEngine
             Enter(stateName);
             if (state != null) time = normalizedTime * state.length;
         }
+        public void StopPlayback() { }
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);

@@ -11,7 +11,11 @@ namespace UnityEngine
     // ---------- assets ----------
     public partial class Texture : Object { public int width = 1, height = 1; }
     public partial class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } public Texture2D() { } }
-    public partial class RenderTexture : Texture { public bool isCubemap; }
+    public partial class RenderTexture : Texture
+    {
+        public bool isCubemap; public int depth;
+        public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
+    }
     public partial class Cubemap : Texture { }
     public partial class Sprite : Object { public Texture2D texture; }
     public partial class Shader : Object
@@ -83,9 +87,16 @@ namespace UnityEngine
         public Color color = Color.white;
         public LightType type = LightType.Point;
         public LightShadows shadows;
+        public int cullingMask = -1;
     }
     public partial class ReflectionProbe : Behaviour { public Texture customBakedTexture; public float intensity = 1; }
     public partial class Projector : Behaviour { }
+    /// <summary>No renderer: each draw is counted so a run can tell it happened.</summary>
+    public static partial class Graphics
+    {
+        public static int TexturesDrawn;
+        public static void DrawTexture(Rect screenRect, Texture texture, Material mat) => TexturesDrawn++;
+    }
     public partial class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }

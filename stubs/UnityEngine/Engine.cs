@@ -46,6 +46,7 @@ namespace UnityEngine
             if (dataPath != null) DataPath = dataPath;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); SceneManager.Reset(); Physics.Reset();
             Screen.Reset(); Application.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
+            GSSAndroidInApp.AndroidInAppPurchases.Forget();
         }
 
         public static void Record(string line)

@@ -32,6 +32,8 @@ namespace UnityEngine
             velocity += force * (dt / m);
         }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
+        public void AddRelativeForce(float x, float y, float z) => AddRelativeForce(new Vector3(x, y, z));
+        public void AddRelativeTorque(float x, float y, float z) => AddTorque(transform.TransformDirection(new Vector3(x, y, z)));
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque / mass; }
         public void AddExplosionForce(float force, Vector3 position, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
@@ -78,6 +80,7 @@ namespace UnityEngine
             }
         }
         public Vector3 ClosestPoint(Vector3 p) { var b = bounds; return Vector3.Max(b.min, Vector3.Min(b.max, p)); }
+        public Vector3 ClosestPointOnBounds(Vector3 p) => ClosestPoint(p);
         public bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) => Physics.RayAgainst(this, ray, maxDistance, 0, out hit);
     }
     public partial class BoxCollider : Collider { public Vector3 size = Vector3.one; internal override Vector3 LocalHalfSize => size * 0.5f; }

@@ -37,12 +37,11 @@ namespace UnityEngine
         public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
         public static int targetFrameRate { get; set; } = -1;
         public static bool isPlaying => true;
-        public static readonly List<string> OpenedURLs = new List<string>();
-        internal static void Reset() { targetFrameRate = -1; OpenedURLs.Clear(); }
-        public static void OpenURL(string url) { OpenedURLs.Add(url); Engine.Record("[Application] OpenURL " + url); }
+        internal static void Reset() => targetFrameRate = -1;
+        public static void OpenURL(string url) { Engine.Record("[Application] OpenURL " + url); }
         public static void Quit() { Engine.QuitRequested = true; Engine.Record("[Application] Quit"); }
         /// <summary>No renderer here: writes a blank 1x1 PNG under the data folder.</summary>
-        public static void CaptureScreenshot(string filename)
+        public static void CaptureScreenshot(string filename, int superSize = 1)
         {
             var path = Path.IsPathRooted(filename) ? filename : Path.Combine(Engine.DataPath, filename);
             Directory.CreateDirectory(Path.GetDirectoryName(path));

@@ -1,0 +1,39 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>A fresh game for each test, saving its preferences in a folder of its own.</summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dir = Path.Combine(Path.GetTempPath(), "citygame-tests", Guid.NewGuid().ToString("N"));
+
+    protected GameTest()
+    {
+        Engine.Echo = false;
+        Host.Start(dir);
+    }
+
+    /// <summary>Starts the game again on the same saved preferences.</summary>
+    protected void Restart() => Host.Start(dir);
+
+    protected static void Do(params string[] commands)
+    {
+        foreach (var c in commands) Host.Do(c);
+    }
+
+    protected static GameObject Find(string name) => Host.Find(name);
+    protected static bool Shown(string name) => Host.Find(name) != null;
+    protected static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
+    protected static bool Logged(string text) => Engine.Logs.Any(l => l.Contains(text));
+    protected static int Count(string text) => Engine.Logs.Count(l => l.Contains(text));
+
+    public void Dispose()
+    {
+        Assert.Empty(Engine.Exceptions);
+        try { Directory.Delete(dir, true); } catch (IOException) { }
+    }
+}
