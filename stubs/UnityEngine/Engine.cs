@@ -39,7 +39,7 @@ namespace UnityEngine
         /// <summary>A fresh world: no objects, time at zero, preferences read again from DataPath.</summary>
         public static void Reset(string dataPath = null)
         {
-            foreach (var go in objects.ToArray()) go.destroyed = true;
+            foreach (var go in objects.ToArray()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
             Logs.Clear(); Exceptions.Clear();
             deferDepth = 0; BuildingPrefab = false; QuitRequested = false; inFrame = false;
