@@ -15,6 +15,12 @@ public static partial class Scenes
     }
 
     // ---------- building blocks ----------
+    static GameObject Obj(string name, Vector3 position, GameObject parent = null, bool active = true)
+    {
+        var go = Obj(name, parent, active);
+        go.transform.position = position;
+        return go;
+    }
     static GameObject Obj(string name, GameObject parent = null, bool active = true)
     {
         var go = new GameObject(name);
@@ -164,9 +170,4 @@ public static partial class Scenes
         sc.EP_NoButton = Btn("No", sc.EP_Panel, sc.EP_NoEvent).gameObject;
     }
 
-    // ---------- scene 1: the city ----------
-    static void City()
-    {
-        Obj("City");
-    }
 }

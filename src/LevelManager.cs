@@ -127,7 +127,7 @@ public class LevelManager : MonoBehaviour
             // Until the first level has been completed once, the first briefing page is preloaded.
             if (PlayerPrefs.GetInt("Level1CompletedOnce", 0) == 0)
             {
-                LevelDescription_Panel.GetComponentInChildren<AutoType>().story = LevelDescription[0];
+                LevelDescription_Panel.GetComponentInChildren<AutoType>(true).story = LevelDescription[0];
             }
 
             if (descriptionIndex == 0)
@@ -177,7 +177,7 @@ public class LevelManager : MonoBehaviour
         Intro_CutScenes[0].SetActive(false);
 
         gm.player_Cam.GetComponent<AudioListener>().enabled = true;
-        this.gameObject.GetComponent<GameManager>().player_Cam.GetComponent<Camera>().enabled = true;
+        gm.player_Cam.GetComponent<Camera>().enabled = true;
 
         EndEvents();
         yield return new WaitForSeconds(3f);
@@ -216,7 +216,7 @@ public class LevelManager : MonoBehaviour
         Intro_CutScenes[0].SetActive(false);
 
         gm.uicontroller.gm.player_Cam.GetComponent<AudioListener>().enabled = true;
-        this.gameObject.GetComponent<GameManager>().player_Cam.GetComponent<Camera>().enabled = true;
+        gm.player_Cam.GetComponent<Camera>().enabled = true;
 
         EndEvents();
 
@@ -320,7 +320,7 @@ public class LevelManager : MonoBehaviour
     {
         if (col.CompareTag("Player"))
         {
-            LevelDescription_Panel.GetComponentInChildren<AutoType>().story = LevelDescription[0];
+            LevelDescription_Panel.GetComponentInChildren<AutoType>(true).story = LevelDescription[0];
 
             if (descriptionIndex == 0)
             {
@@ -339,7 +339,7 @@ public class LevelManager : MonoBehaviour
     {
         if (col.CompareTag("Player"))
         {
-            LevelDescription_Panel.GetComponentInChildren<AutoType>().story = null;
+            LevelDescription_Panel.GetComponentInChildren<AutoType>(true).story = null;
             descriptionIndex = 0;
             LevelDescription_Panel.SetActive(false);
             gm.currentLevelManager = null;

@@ -129,6 +129,9 @@ public class PlayerScript : MonoBehaviour
         // GetBoneTransform only finds the chest on a humanoid avatar; otherwise chest is null and
         // LateUpdate cannot aim it.
         chest = animator.GetBoneTransform(HumanBodyBones.Chest);
+
+        InitializeWeaponsInventory();
+        LoadSaveWeapons();
     }
 
     void LateUpdate()

@@ -53,7 +53,7 @@ public class TriggerActionScript_Old : MonoBehaviour
         if (PointUI)
         {
             // PointText must hold at least one entry when PointUI is set, or this throws.
-            PointUI.transform.GetComponentInChildren<AutoType>().story = PointText[0];
+            PointUI.transform.GetComponentInChildren<AutoType>(true).story = PointText[0];
 
             foreach (Button button in PointUI.transform.GetComponentsInChildren<Button>(true))
             {

@@ -33,6 +33,7 @@ public class WorldManager : MonoBehaviour
 
     private void Start()
     {
+        ps = FindObjectOfType<PlayerScript>();
     }
 
     public void AddExtraPed()

@@ -20,6 +20,13 @@ public abstract class GameTest : IDisposable
     /// <summary>Starts the game again on the same saved preferences.</summary>
     protected void Restart() => Host.Start(dir);
 
+    /// <summary>Loads the city and starts time with the opening panel's Resume button.</summary>
+    protected static void City()
+    {
+        UnityEngine.SceneManagement.SceneManager.LoadScene(1);
+        Do("wait 0.1", "tap Resume");
+    }
+
     protected static void Do(params string[] commands)
     {
         foreach (var c in commands) Host.Do(c);

@@ -106,6 +106,7 @@ namespace UnityEngine
 
         internal static void OnAdded(Component c)
         {
+            Deserialize(c, 0);
             components.Add(c);
             if (c.gameObject.isAsset) return;
             if (deferDepth > 0) { if (!pendingAwake.Contains(c.gameObject)) pendingAwake.Add(c.gameObject); return; }
@@ -380,6 +381,29 @@ namespace UnityEngine
             ActiveSceneIndex = index;
             LoadingSceneIndex = index;
             Build(build);
+        }
+
+        // ---------- serialization ----------
+        /// <summary>As Unity's serializer does for a new script: serialized fields of serializable
+        /// types (events, lists, arrays, strings, [Serializable] classes) are never null.</summary>
+        static void Deserialize(object obj, int depth)
+        {
+            if (depth > 7) return;
+            foreach (var f in Fields(obj.GetType()))
+            {
+                if (f.IsDefined(typeof(NonSerializedAttribute), false) || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.GetValue(obj) != null) continue;
+                var t = f.FieldType;
+                object v = null;
+                if (t == typeof(string)) v = "";
+                else if (t.IsArray) v = Array.CreateInstance(t.GetElementType(), 0);
+                else if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) v = Activator.CreateInstance(t);
+                else if (t.IsClass && !t.IsAbstract && !typeof(Object).IsAssignableFrom(t) && t.IsDefined(typeof(SerializableAttribute), false) && t.GetConstructor(Type.EmptyTypes) != null)
+                {
+                    v = Activator.CreateInstance(t);
+                    Deserialize(v, depth + 1);
+                }
+                if (v != null) f.SetValue(obj, v);
+            }
         }
 
         // ---------- Instantiate ----------
