@@ -116,7 +116,9 @@ namespace UnityEngine
         public AudioClip clip;
         public float volume = 1, pitch = 1;
         public bool loop, playOnAwake = true, mute;
-        public bool isPlaying { get; private set; }
+        bool playing; double startedAt;
+        /// <summary>True after Play until Stop, or until a non-looping clip has played its length.</summary>
+        public bool isPlaying { get => playing && (loop || clip == null || Time.realtimeD - startedAt < clip.length); private set { playing = value; startedAt = Time.realtimeD; } }
         public readonly List<AudioClip> OneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; }
         public void Play(ulong delay) { isPlaying = true; }

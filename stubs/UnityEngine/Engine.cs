@@ -140,6 +140,7 @@ namespace UnityEngine
                 }
                 else
                 {
+                    Physics.Forget(go);
                     foreach (var c in go.components.ToArray())
                     {
                         if (c.enableSent) { c.enableSent = false; Message(c, "OnDisable"); }
@@ -210,7 +211,7 @@ namespace UnityEngine
                 foreach (var an in components.OfType<Animator>().Where(Runs).ToArray())
                 {
                     an.Tick(Time.deltaTime);
-                    foreach (var c in an.gameObject.components.ToArray()) if (c is MonoBehaviour && Runs(c)) Message(c, "OnAnimatorIK", 0);
+                    foreach (var c in an.gameObject.components.ToArray()) if (c is MonoBehaviour && Runs(c) && !Message(c, "OnAnimatorIK", 0)) Message(c, "OnAnimatorIK");
                 }
                 Broadcast("LateUpdate");
                 foreach (var cam in components.OfType<Camera>().Where(Runs).ToArray())

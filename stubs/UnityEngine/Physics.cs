@@ -100,7 +100,8 @@ namespace UnityEngine
     {
         public Vector3 point, normal; public float distance;
         public Collider collider { get; internal set; }
-        public Transform transform => collider?.transform;
+        /// <summary>The hit rigidbody's transform, or the collider's when it has none.</summary>
+        public Transform transform => collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
         public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
     public partial struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
@@ -120,10 +121,12 @@ namespace UnityEngine
         public const int DefaultRaycastLayers = ~4;
         static readonly HashSet<(Collider, Collider)> touching = new HashSet<(Collider, Collider)>();
         internal static void Reset() => touching.Clear();
+        /// <summary>A deactivated object's contacts end without messages; reactivated, it enters again.</summary>
+        internal static void Forget(GameObject go) => touching.RemoveWhere(p => p.Item1.gameObject == go || p.Item2.gameObject == go);
 
         static List<Collider> Live() => Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
 
-        /// <summary>One fixed step: bodies move by their velocity, then contacts are compared.</summary>
+        /// <summary>One fixed step: bodies move by their velocity, then contacts are compared: exits are sent before enters, as a walk leaves one place before reaching the next.</summary>
         internal static void Simulate()
         {
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Integrate(Time.fixedDeltaTime);
@@ -138,11 +141,12 @@ namespace UnityEngine
                     if (!a.isTrigger && !b.isTrigger && a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
                     if (bounds[i].Intersects(bounds[j])) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
-            foreach (var p in now)
-                Send(p, touching.Contains(p) ? "Stay" : "Enter");
+            var stayed = new HashSet<(Collider, Collider)>(touching);
             foreach (var p in touching.Where(p => !now.Contains(p)).ToList())
                 if (p.Item1 && p.Item2 && p.Item1.gameObject.activeInHierarchy && p.Item2.gameObject.activeInHierarchy && p.Item1.enabled && p.Item2.enabled)
                     Send(p, "Exit");
+            foreach (var p in now)
+                Send(p, stayed.Contains(p) ? "Stay" : "Enter");
             touching.Clear();
             touching.UnionWith(now);
         }
