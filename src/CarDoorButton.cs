@@ -36,7 +36,8 @@ public class CarDoorButton : MonoBehaviour
             currentCar = gm.currentCar;
         }
 
-        currentCar.GetComponent<EnterCar>().EnterExitCar(val);
+        if (currentCar.GetComponent<EnterRaft>()) currentCar.GetComponent<EnterRaft>().EnterExitRaft(val);
+        else currentCar.GetComponent<EnterCar>().EnterExitCar(val);
     }
 
     public void PickCarLock()

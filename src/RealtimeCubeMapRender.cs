@@ -69,7 +69,7 @@ public class RealtimeCubeMapRender : MonoBehaviour {
 		// Published globally so any shader can sample this cubemap by that name.
 		Shader.SetGlobalTexture("colin_SpecCube0", rtex);
 		cam.transform.position = transform.position;
-		cam.RenderToCubemap (rtex,calculateBitMask());
+		cam.RenderToCubemap (rtex,faceMask & calculateBitMask());
 	}
 
     void OnDisable()

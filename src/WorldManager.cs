@@ -56,6 +56,7 @@ public class WorldManager : MonoBehaviour
         if (pedsStatus == PedsStatus.Normal)
         {
             pedsStatus = PedsStatus.Panic;
+            CrowdPanic.Play();
             // Stopping by name works here because the coroutine is always started by name.
             StopCoroutine("PanicCoolDown");
             StartCoroutine("PanicCoolDown");

@@ -21,6 +21,7 @@ public class EnterRaft : MonoBehaviour {
         // The exit button is also pointed at this raft, so leaving later targets the same raft.
         if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("PlayerCar")) {
             uicontroller.EnterCarDoor_UI.SetActive(true);
+            uicontroller.EnterCarDoor_UI.GetComponent<UnityEngine.UI.Button>().interactable = true;
             uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = this.gameObject;
             uicontroller.ExitCarDoor_UI.GetComponent<CarDoorButton>().currentCar = this.gameObject;
         }
