@@ -127,6 +127,10 @@ public class GameManager : MonoBehaviour
         // and makes Levels[2] the New mission. It must not exceed Levels.Length, or the loop
         // throws.
         LevelsUnlocked = PlayerPrefs.GetInt("LevelsUnlocked", 1);
+        if (PlayerPrefs.GetInt("AllLevelsUnlocked") == 1)
+        {
+            LevelsUnlocked = totalLevels;
+        }
         for (int i = 0; i < LevelsUnlocked; i++)
         {
             Levels[i].levelStatus = LevelManager.LevelStatus.Completed;
@@ -435,9 +439,7 @@ public class GameManager : MonoBehaviour
             }
             if (currentItem.Item_Type == vHealthItem.ItemType.LockPick)
             {
-                // value is subtracted, not added, so buying lock picks lowers the count and never
-                // goes below zero.
-                UseResource(ResourceType.LockPicks, (int)currentItem.value);
+                AddResource(ResourceType.LockPicks, (int)currentItem.value);
                 UseResource(ResourceType.Cash, currentItem.item_cost);
                 currentItem.GetComponent<AudioSource>().Play();
                 currentItem.GetComponent<Collider>().enabled = false;
@@ -532,7 +534,7 @@ public class GameManager : MonoBehaviour
         uicontroller.LevelComplete();
     }
 
-    public IEnumerator LevelFailed(int delay)
+    public IEnumerator LevelFailed(float delay)
     {
 
         yield return new WaitForSeconds(delay);
@@ -690,7 +692,7 @@ public class GameManager : MonoBehaviour
 
     public void DimDirectionalLight()
     {
-
+        StartCoroutine(DimDL());
     }
 
     IEnumerator DimDL()

@@ -23,6 +23,18 @@ public class RewardedAdManager : MonoBehaviour {
     // Use this for initialization
     void Start( ) {
         gm = GameObject.Find("GameManager").GetComponent<GameManager>();
+        ConsoliAds.onRewardedVideoAdCompletedEvent += OnRewardedVideoCompleted;
+    }
+
+    void OnDestroy()
+    {
+        ConsoliAds.onRewardedVideoAdCompletedEvent -= OnRewardedVideoCompleted;
+    }
+
+    void OnRewardedVideoCompleted(int placement)
+    {
+        isAdAvailable = true;
+        StartCoroutine("GiveReward");
     }
 
     /// <summary>
@@ -30,11 +42,12 @@ public class RewardedAdManager : MonoBehaviour {
     /// </summary>
     public void ShowRewardedAd (int type) {
         rewardType = (RewardType)type;
+        ConsoliPELDERIXUtills.showRewardedVideo();
     }
 
     /// <summary>
-    /// Pays out after one second only if isAdAvailable was set elsewhere. Clearing the flag and the
-    /// type stops the same ad from paying twice.
+    /// Pays out after one second only if a watched video set isAdAvailable. Clearing the flag and
+    /// the type stops the same ad from paying twice.
     /// </summary>
     public IEnumerator GiveReward()
     {

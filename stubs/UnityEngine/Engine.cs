@@ -39,6 +39,8 @@ namespace UnityEngine
         /// <summary>A fresh world: no objects, time at zero, preferences read again from DataPath.</summary>
         public static void Reset(string dataPath = null)
         {
+            // the old world ends as the application quits: its scripts get OnDestroy
+            foreach (var c in components.ToArray()) if (c.awoken && !c.destroyed) Message(c, "OnDestroy");
             foreach (var go in objects.ToArray()) { go.destroyed = true; foreach (var c in go.components) c.destroyed = true; }
             objects.Clear(); components.Clear(); coroutines.Clear(); invokes.Clear(); destroyQueue.Clear(); pendingAwake.Clear();
             Logs.Clear(); Exceptions.Clear();
