@@ -227,6 +227,7 @@ public static partial class Scenes
         pistol.RW_AmmoSlotsLimit = pistol.RW_CurrentAmmo = 10;
         pistol.W_AudioSource = pistol.gameObject.AddComponent<AudioSource>();
         pistol.TargetTags = new List<string> { "Enemy" };
+        pistol.laserMesh = Obj("PistolLaser", pistol.gameObject, false);
         c.ps.PlayerWeapons.Add(pistol);
 
         GameObject Pickup(string name, Vector3 at)

@@ -202,18 +202,19 @@ public class LevelManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Stops the timed coroutine and then repeats its closing steps with a shorter final wait, so
-    /// both routes end with the same camera, audio and UI state.
+    /// Stops the running cutscene coroutine and then repeats its closing steps with a shorter final
+    /// wait, so both routes end with the same camera, audio and UI state.
     /// </summary>
     IEnumerator SkipCS()
     {
         StopCoroutine("PlayCutScene2");
+        StopCoroutine("PlayCutScene");
 
         gm.uicontroller.FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
 
         yield return new WaitForSeconds(gm.uicontroller.FadePanel.GetComponent<EasyTween>().GetAnimationDuration());
 
-        Intro_CutScenes[0].SetActive(false);
+        Intro_CutScenes[currentCutScene].SetActive(false);
 
         gm.uicontroller.gm.player_Cam.GetComponent<AudioListener>().enabled = true;
         gm.player_Cam.GetComponent<Camera>().enabled = true;

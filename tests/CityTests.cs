@@ -29,6 +29,13 @@ public class CityTests : GameTest
         Do("goto LockPickShop", "tap BuyButton", "goto DefaultSpawn0", "goto MissionPoint2", "tap OK", "wait 1.5");
     }
 
+    /// <summary>Starts mission `level` directly, as a restart during it does, and lets the title pass.</summary>
+    static void RestartInMission(int level)
+    {
+        GameManager.currentActiveLevel = level;
+        FreeRoam(level);
+    }
+
     [Fact]
     public void TheFirstRunStartsFrozenInMissionOneAndBriefsAfterTheTitle()
     {
@@ -96,11 +103,12 @@ public class CityTests : GameTest
         Assert.True(!Shown("SteeringWheel") && Shown("DriveButtons"));
 
         Do("tap Pause", "tap Restart", "wait 0.1");
+        Assert.True(Shown("PausePanel") && Shown("Resume"));
         Assert.Equal(1, GameManager.currentActiveLevel);
-        Assert.True(Shown("PausePanel") && Shown("ConversationPanel") == false);
         Do("tap MainMenu", "wait 0.1");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
         Assert.Equal(0, GameManager.currentActiveLevel);
+        Assert.Equal(GameManager.SpawnState.Default, GameManager.spawnState);
     }
 
     [Fact]
@@ -137,17 +145,17 @@ public class CityTests : GameTest
     [Fact]
     public void MissingRequirementsShowTheInsufficientPanelAndTakeNothing()
     {
-        FreeRoam(2);
-        Do("goto MissionPoint2", "tap OK", "wait 1");
-        Assert.Equal("You need the following items to start this mission: LockPicks: 1", TextOf("InsufficientText"));
-        Assert.Equal("$500", TextOf("CashText"));
+        FreeRoam(2, 150);
+        Do("goto LockPickShop", "tap BuyButton", "goto DefaultSpawn0", "goto MissionPoint2", "tap OK", "wait 1");
+        Assert.Equal("You need the following items to start this mission: Cash: 100", TextOf("InsufficientText"));
+        Assert.Equal("2", TextOf("LockPicksText"));
         Assert.Equal(0, GameManager.currentActiveLevel);
     }
 
     [Fact]
     public void TwoKillsCompleteTheFirstMissionOnceAndContinueAsksForARating()
     {
-        Do("wait 0.1");
+        Do("wait 0.1"); // the menu's first frame keeps the rate-us manager across loads
         City();
         Do("wait 5.5", "tap OK", "wait 1.5");
         GM.EnemyKilled();
@@ -176,13 +184,14 @@ public class CityTests : GameTest
     [Fact]
     public void TheLastLevelCompletesWithoutUnlockingPastTotalLevels()
     {
-        GameManager.currentActiveLevel = 8;
-        PlayerPrefs.SetInt("LevelsUnlocked", 8);
-        FreeRoam(8);
+        RestartInMission(8);
         GM.LevelComplete_Direct(1);
         Do("wait 1.1");
         Assert.True(Shown("LevelCompletePanel"));
         Assert.Equal(8, PlayerPrefs.GetInt("LevelsUnlocked"));
+        Do("tap NextLevel", "wait 2.1");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(MainMenuController.isGPtoLS);
     }
 
     [Fact]
@@ -206,5 +215,206 @@ public class CityTests : GameTest
         Do("wait 1.1");
         Assert.True(Shown("LevelFailedPanel"));
         Assert.Equal(GameManager.SpawnState.Hospital, GameManager.spawnState);
+    }
+
+    [Fact]
+    public void IntroCutscenesChainTheirCaptionsThenHandBackToThePlayer()
+    {
+        RestartInMission(3);
+        Assert.True(Shown("CutScene3a"));
+        Assert.Equal("Downtown, 2 AM", TextOf("CutSceneCamText"));
+        Do("wait 3.6");
+        Assert.Equal("Meanwhile, at the docks...", TextOf("CutSceneBlackText"));
+        Do("wait 3");
+        Assert.True(Shown("CutScene3b") && !Shown("CutScene3a"));
+        Do("wait 2.3");
+        Assert.Equal("Later that night", TextOf("CutSceneBlackText"));
+        Do("wait 2.5");
+        Assert.False(Shown("CutSceneUI") || Shown("CutScenes_Samaan") || Shown("FadePanel"));
+        Assert.True(Shown("ConversationPanel"));
+        Assert.True(Find("PlayerCamera").GetComponent<Camera>().enabled);
+    }
+
+    [Fact]
+    public void SkipEndsTheAnimatedOrTheCaptionedCutsceneAtOnce()
+    {
+        RestartInMission(4);
+        var film = Find("CutScene4").GetComponent<Animation>();
+        Assert.True(film.isPlaying);
+        Assert.Equal(1.5f, film["HeistIntro"].speed);
+        Assert.False(Find("PlayerCamera").GetComponent<AudioListener>().enabled);
+        Do("tap SkipCutScene", "wait 2");
+        Assert.False(Shown("CutScene4") || Shown("CutSceneUI") || Shown("FadePanel"));
+        Assert.True(Shown("ConversationPanel") && Find("PlayerCamera").GetComponent<AudioListener>().enabled);
+        Assert.Equal("Follow the van", TextOf("SummaryPointText"));
+
+        RestartInMission(3);
+        Do("tap SkipCutScene", "wait 10");
+        Assert.False(Shown("CutScene3a") || Shown("CutScene3b") || Shown("FadePanel"));
+        Assert.True(Shown("ConversationPanel"));
+    }
+
+    [Fact]
+    public void AStoryPointChecksItsRequirementsThenLocksThePlayerUntilOK()
+    {
+        StartMission2();
+        Do("goto Informant");
+        Assert.Equal("You need the following items to start this mission: Crates: 1", TextOf("InsufficientText"));
+        Do("tap CloseInsufficient", "goto Level2Start");
+        GM.IncrementObjective("Crates", 1);
+        Do("goto Informant", "wait 1.1");
+        Assert.Equal("Informant", GM.currentAreaOfBreak.name);
+        Assert.Equal(300, PlayerPrefs.GetFloat("Cash"));
+        Assert.False(Shown("InGameUI"));
+        Assert.True(Get<vTopDownController>().LockMovement);
+        Assert.Equal("The crates are in the warehouse.", TextOf("StoryText"));
+        Do("tap Next", "wait 1", "tap Next", "wait 1");
+        Assert.Equal("Now go.", TextOf("StoryText"));
+        Assert.False(Shown("Next"));
+        Do("tap OK", "wait 0.6");
+        Assert.False(Shown("StoryPanel") || Get<vTopDownController>().LockMovement);
+        Assert.True(Shown("InGameUI") && Shown("Warehouse"));
+        Assert.Equal("Go to the warehouse", TextOf("SummaryPointText"));
+    }
+
+    [Fact]
+    public void TriggerZonesActOnTheirObjectsAndTextsOnEnterAndExit()
+    {
+        FreeRoam();
+        Do("goto GarageZone");
+        Assert.True(Shown("GarageDoorOpen") && Shown("GarageLamp") && !Shown("GarageBarrier"));
+        Assert.Equal(0, Get<vTopDownController>().timeScale);
+        Assert.Equal("Garage: repairs and respray.", TextOf("PointText"));
+        Do("tap Next", "tap Next");
+        Assert.Equal("Cash only.", TextOf("PointText"));
+        Assert.False(Shown("Next"));
+        Do("goto DefaultSpawn0");
+        Assert.True(!Shown("GarageLamp") && Shown("GarageBarrier") && !Shown("GarageSign"));
+
+        Do("goto AlarmZone");
+        Assert.True(Shown("AlarmLight"));
+        Assert.Equal("Restricted area: turn back", TextOf("SummaryPointText"));
+        Do("goto DefaultSpawn0");
+        Assert.False(Shown("AlarmLight") || Shown("SummaryPoint"));
+
+        Do("wait 4");
+        Assert.Null(Find("Van"));
+        Assert.False(Find("Crusher").GetComponent<Collider>().enabled);
+        Assert.Equal(90, Find("Cousin").transform.localEulerAngles.y, 3);
+        Assert.True(Find("Cousin").GetComponent<Rigidbody>().isKinematic);
+    }
+
+    [Fact]
+    public void TheHealthDrinkSellsBelowFullHealthAndIsOfferedAgainAfterASecond()
+    {
+        FreeRoam();
+        var player = Get<vTopDownController>();
+        Do("goto HealthDrink");
+        Assert.Equal("Health is full !", TextOf("BuyText"));
+        Assert.False(Find("BuyButton").GetComponent<Button>().interactable);
+        Do("goto DefaultSpawn0");
+        player.CustomDamage(40);
+        Do("goto HealthDrink");
+        Assert.Equal("Buy for 50$", TextOf("BuyText"));
+        Do("tap BuyButton");
+        Assert.Equal(90, player.currentHealth);
+        Assert.Equal(90, Get<vHUDController>().health);
+        Assert.Equal("$450", TextOf("CashText"));
+        Assert.Equal("Thanks for buying!", TextOf("ReceiptText"));
+        Assert.False(Shown("BuyButton"));
+        Do("wait 1.1", "tap BuyButton");
+        Assert.Equal(120, player.currentHealth);
+        Assert.Equal("Two drinks: you feel great", TextOf("SummaryPointText"));
+    }
+
+    [Fact]
+    public void ShopsAddLockPicksSellWeaponsByNameRefillAtHalfPriceAndAskForCash()
+    {
+        FreeRoam(1, 700);
+        var ps = Get<PlayerScript>();
+        Do("goto LockPickShop", "tap BuyButton");
+        Assert.Equal("2", TextOf("LockPicksText"));
+        Do("goto DefaultSpawn0", "goto Shop_melee_Bat", "tap BuyButton");
+        Assert.True(ps.MeleeWeaponMeshes[0].isAvailable);
+        Do("wait 1.1");
+        Assert.Equal("Weapon already have", TextOf("BuyText"));
+        Do("goto DefaultSpawn0", "goto Shop_throwable_Grenade", "tap BuyButton");
+        Assert.Equal(5, ps.ThrowWeaponPrefabs[0].roundLeft);
+        Assert.Equal("$370", TextOf("CashText"));
+        ps.ThrowWeaponPrefabs[0].roundLeft = 2;
+        Do("wait 1.1");
+        Assert.Equal("Refill for 40", TextOf("BuyText"));
+        Do("tap BuyButton");
+        Assert.Equal(5, ps.ThrowWeaponPrefabs[0].roundLeft);
+        Do("goto DefaultSpawn0", "goto Shop_ranged_Uzi", "tap BuyButton");
+        Assert.True(ps.RangedWeaponMeshes[0].isAvailable);
+        Assert.Equal(30, ps.RangedWeaponMeshes[0].roundLeft);
+        Assert.Equal("$30", TextOf("CashText"));
+        Do("goto DefaultSpawn0", "goto LockPickShop");
+        Assert.Equal("Need 100$ to buy", TextOf("BuyText"));
+    }
+
+    [Fact]
+    public void PickupsPayCashOnceAddAmmoAndATreeFallsAfterEnoughHits()
+    {
+        FreeRoam();
+        Do("goto CashBag", "goto DefaultSpawn0", "goto CashBag");
+        Assert.Equal("$750", TextOf("CashText"));
+        Do("wait 2");
+        Assert.Null(Find("CashBag"));
+        Do("goto AmmoBox");
+        Assert.Equal(50, Find("Pistol").GetComponent<PlayerWeaponObject>().RW_TotalAmmo);
+        Assert.Equal("(50)", Get<PlayerWeaponButtonManager>().RW_AmmoCount.text);
+
+        var tree = Find("Tree").GetComponent<ResourceCollectionItem>();
+        var player = Find("Player").transform;
+        tree.ApplyHitDamage(player);
+        tree.ApplyHitDamage(player);
+        Assert.False(Shown("WoodPile") || tree.GetComponent<Rigidbody>() != null);
+        tree.ApplyHitDamage(player);
+        Assert.True(Shown("WoodPile"));
+        Assert.Equal("Untagged", tree.tag);
+        var at = tree.transform.position;
+        Do("wait 1");
+        Assert.True(tree.transform.position.x < at.x);
+        Do("wait 4.1");
+        Assert.False(Shown("Tree"));
+    }
+
+    [Fact]
+    public void TheRewardedVideoPays50OnceASecondAfterItIsWatched()
+    {
+        FreeRoam();
+        Do("tap WatchVideo");
+        Assert.True(Logged("[Ads] RewardedVideo 4 completed"));
+        Assert.Equal("$500", TextOf("CashText"));
+        Do("wait 1.1");
+        Assert.Equal("$550", TextOf("CashText"));
+        Do("wait 2");
+        Assert.Equal("$550", TextOf("CashText"));
+    }
+
+    [Fact]
+    public void StrafingSwitchesCameraAndAnimatorAndTheLightDimsAndComesBack()
+    {
+        FreeRoam();
+        var cam = Find("PlayerCamera").GetComponent<v3rdPersonCamera>();
+        Get<PlayerScript>().CurrentEquippedWeapon = 1;
+        Do("tap Strafe");
+        Assert.Equal("Strafing", cam.currentState.Name);
+        Assert.Equal(1, Find("Player").GetComponent<Animator>().GetFloat("WeaponStrafing"));
+        Assert.True(Shown("PistolLaser"));
+        Do("tap Strafe");
+        Assert.Equal("Default", cam.currentState.Name);
+        Assert.Equal(0, Find("Player").GetComponent<Animator>().GetFloat("WeaponStrafing"));
+        Assert.False(Shown("PistolLaser"));
+
+        var sun = GM.MainDirectionalLight;
+        GM.DimDirectionalLight();
+        Do("wait 1.2");
+        Assert.Equal(0, sun.intensity);
+        GM.DimDirectionalLight();
+        Do("wait 1.2");
+        Assert.Equal(1, sun.intensity);
     }
 }
