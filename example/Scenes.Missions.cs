@@ -48,7 +48,6 @@ public static partial class Scenes
         };
         StoryPoint(c, l2.LevelDesignSet);
 
-        // the cutscene captions
         var cutUI = ui.CutSceneUI_Holder;
         var camText = Txt("CutSceneCamText", cutUI, "", false);
         Tween(camText.gameObject, null, 0.5f);
