@@ -80,6 +80,7 @@ public class PlayerDetected : MonoBehaviour {
                 caughtText.SetActive(true);
             }
             parentEnemyObject.GetComponent<EnemyAI_Alternate>().RunToPoint(runOnSightTarget);
+            _transform.parent.gameObject.SetActive(false);
         }
     }
     void OnTriggerEnter(Collider col) {

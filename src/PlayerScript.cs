@@ -153,7 +153,7 @@ public class PlayerScript : MonoBehaviour
         // detection is reset on every physics step.
         if (saz.currentTarget && vtdc.currentHealth <= 0 && saz.currentTarget.GetComponent<HealthManager>().health > 0)
         {
-            saz.currentTarget.GetComponent<EnemyAI_Alternate>().ResetDetection();
+            saz.currentTarget.GetComponent<EnemyAI_Alternate>().StartCoroutine("ResetDetection");
         }
     }
 

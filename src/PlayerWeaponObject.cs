@@ -434,10 +434,11 @@ public class PlayerWeaponObject : MonoBehaviour
             }
             else
             {
-                // With fewer spares than a full magazine, every spare is loaded, so current can
-                // stay below the limit.
-                RW_CurrentAmmo = RW_TotalAmmo;
-                RW_TotalAmmo = 0;
+                // With fewer spares than a full magazine, only the missing rounds are loaded, as far
+                // as the spares go: limit 12, current 5, spare 4 leaves 9 and 0.
+                int loaded = Mathf.Min(RW_AmmoSlotsLimit - RW_CurrentAmmo, RW_TotalAmmo);
+                RW_CurrentAmmo += loaded;
+                RW_TotalAmmo -= loaded;
                 UpdateTotalAmmoCount();
             }
 

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's animation (UnityEngine): the Animator keeps its parameters and
 // runs a controller's states as time passes (normalizedTime, StateMachineBehaviours, clip events
-// sent to its object, any-state transitions on a trigger or bool, the next state when a clip
+// sent to its object, any-state transitions on a trigger, bool or int, the next state when a clip
 // ends). The host builds the controller as the asset held it. The legacy Animation keeps its states.
 using System;
 using System.Collections;
@@ -24,7 +24,7 @@ namespace UnityEngine
     {
         public string defaultState;
         public Dictionary<string, AnimatorState> states = new Dictionary<string, AnimatorState>();
-        /// <summary>Any-state transitions: when the parameter is set (trigger or true bool), go to the state.</summary>
+        /// <summary>Any-state transitions: when the parameter is set (trigger, true bool or non-zero int), go to the state.</summary>
         public List<(string parameter, string state)> transitions = new List<(string, string)>();
         public AnimatorState AddState(string name, float length = 1, bool loop = true, string next = null)
         {
@@ -86,7 +86,7 @@ namespace UnityEngine
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
         public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
-        public void SetInteger(string name, int value) => parameters[name] = value;
+        public void SetInteger(string name, int value) { parameters[name] = value; if (value != 0) Transition(name); }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetBool(string name, bool value) { parameters[name] = value; if (value) Transition(name); }
         public void SetTrigger(string name) { triggers.Add(name); Transition(name); }

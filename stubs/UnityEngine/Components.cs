@@ -149,7 +149,7 @@ namespace UnityEngine.AI
         public void Resume() { isStopped = false; }
         public bool Warp(Vector3 p) { transform.position = p; return true; }
         public void Move(Vector3 offset) { transform.position += offset; }
-        /// <summary>Moves straight toward the destination at speed, stopping at stoppingDistance.</summary>
+        /// <summary>Moves straight toward the destination at speed, stopping just within stoppingDistance.</summary>
         void Update()
         {
             velocity = Vector3.zero;
@@ -157,7 +157,7 @@ namespace UnityEngine.AI
             var to = Flat(dest) - Flat(transform.position);
             float left = to.magnitude - stoppingDistance;
             if (left <= 0.001f) return;
-            float step = Math.Min(left, speed * Time.deltaTime);
+            float step = Math.Min(left + Math.Min(stoppingDistance, 0.001f), speed * Time.deltaTime);
             var dir = to.normalized;
             transform.position += dir * step;
             if (Time.deltaTime > 0) velocity = dir * (step / Time.deltaTime);
