@@ -53,8 +53,8 @@ public static partial class Scenes
         gm.missionMarkerRadar.trackedObjects = new GameObject[1];
 
         MissionPoints(c);
-        Missions(c);
         Combat(c);
+        Missions(c);
         CityLife(c);
     }
 

@@ -32,6 +32,7 @@ public static partial class Scenes
 
         // the zone that follows the player and meets nodes, pedestrians and enemies
         var zone = Obj("PlayerZone");
+        zone.layer = 2;
         var sphere = zone.AddComponent<SphereCollider>();
         sphere.isTrigger = true;
         sphere.radius = 35;

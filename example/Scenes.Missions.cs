@@ -1,5 +1,6 @@
 // The host's scene 1, missions part: the mission points' data and cutscenes, a story point,
 // trigger zones, the shops, pickups, the rewarded video and the HUD's strafe button.
+using System.Linq;
 using System.Collections.Generic;
 using Invector.CharacterController;
 using UnityEngine;
@@ -194,40 +195,16 @@ public static partial class Scenes
         drink.ThisBought.AddListener(() => receipt.text = "Thanks for buying!");
         drink.NoOfBought.AddListener(() => gm.SummaryPointUpdate("Two drinks: you feel great"));
         Item("LockPickShop", vHealthItem.ItemType.LockPick, 100, 2);
-        Item("Shop_melee_Bat", vHealthItem.ItemType.MeleeWeapon, 150);
-        Item("Shop_throwable_Grenade", vHealthItem.ItemType.ThrowWeapon, 80);
-        Item("Shop_ranged_Uzi", vHealthItem.ItemType.RangedWeapon, 300);
-
-        var ps = c.ps;
-        PlayerWeaponScript Legacy(string name, int rounds)
-        {
-            var w = Obj(name, c.player, false).AddComponent<PlayerWeaponScript>();
-            w.maxRounds = rounds;
-            w.gameObject.AddComponent<AudioSource>();
-            return w;
-        }
-        ps.MeleeWeaponMeshes = new[] { Obj("Bat", c.player, false).AddComponent<PlayerAttackCheck>() };
-        ps.ThrowWeaponPrefabs = new[] { Legacy("Grenade", 5) };
-        ps.RangedWeaponMeshes = new[] { Legacy("Uzi", 30) };
+        // the older weapons not owned yet (the combat part's Axe, Dynamite and Shotgun)
+        Item("Shop_melee_Axe", vHealthItem.ItemType.MeleeWeapon, 150).buyid = 1;
+        Item("Shop_throwable_Dynamite", vHealthItem.ItemType.ThrowWeapon, 80).buyid = 1;
+        Item("Shop_ranged_Shotgun", vHealthItem.ItemType.RangedWeapon, 300).buyid = 1;
     }
 
     /// <summary>A cash bag, an ammo box for the pistol and a tree that falls for wood.</summary>
     static void Pickups(CityRefs c)
     {
-        var pistol = Obj("Pistol", c.player).AddComponent<PlayerWeaponObject>();
-        pistol.W_ID = c.ps.PlayerWeapons.Count;
-        pistol.W_Type = PlayerWeaponObject.WeaponType.RangedWeapon;
-        pistol.W_IsAvailable = true;
-        pistol.W_DamageAmount = 20;
-        pistol.W_Icon = Sprite("PistolIcon");
-        pistol.W_ButtonSprite = Sprite("PistolButton");
-        pistol.PlayerPref_ID = "Pistol";
-        pistol.RW_TotalAmmo = 20;
-        pistol.RW_AmmoSlotsLimit = pistol.RW_CurrentAmmo = 10;
-        pistol.W_AudioSource = pistol.gameObject.AddComponent<AudioSource>();
-        pistol.TargetTags = new List<string> { "Enemy" };
-        pistol.laserMesh = Obj("PistolLaser", pistol.gameObject, false);
-        c.ps.PlayerWeapons.Add(pistol);
+        var pistol = c.ps.PlayerWeapons.Single(w => w.name == "Pistol");
 
         GameObject Pickup(string name, Vector3 at)
         {
@@ -240,7 +217,7 @@ public static partial class Scenes
         Pickup("CashBag", new Vector3(-30, 0, -40)).AddComponent<MoneyScript>().amount = 250;
         Pickup("AmmoBox", new Vector3(-40, 0, -40)).AddComponent<PickUpItem>().W_APU = new[] { new W_AmmoPickUp { WA_ID = pistol.W_ID, PickUpAmmoQuantity = 30 } };
 
-        var tree = Obj("Tree", new Vector3(-50, 0, -40));
+        var tree = Obj("WoodTree", new Vector3(-50, 0, -40));
         tree.tag = "Tree";
         tree.AddComponent<BoxCollider>();
         tree.AddComponent<AudioSource>();

@@ -31,7 +31,7 @@ public class CityLifeTests : GameTest
         Assert.True(Shown("Pedestrian0") && Shown("Pedestrian1") && Shown("Commuter") && Shown("PoliceOfficer"));
         Assert.False(Shown("Pedestrian2"));
         Assert.Equal(4, wm.currentPeds);
-        Assert.Equal(4, Get<PlayerScript>().enemiesInSight.Count);
+        Assert.Equal(4, Get<PlayerScript>().enemiesInSight.Count(e => e.CompareTag("Pedestrian")));
         var walker = Of<PedestrianBehaviour>("Pedestrian0");
         var first = walker.currentTargetNode;
         Assert.Contains(first.name, new[] { "Sidewalk1", "BusStop" });

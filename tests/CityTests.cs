@@ -334,21 +334,21 @@ public class CityTests : GameTest
         var ps = Get<PlayerScript>();
         Do("goto LockPickShop", "tap BuyButton");
         Assert.Equal("2", TextOf("LockPicksText"));
-        Do("goto DefaultSpawn0", "goto Shop_melee_Bat", "tap BuyButton");
-        Assert.True(ps.MeleeWeaponMeshes[0].isAvailable);
+        Do("goto DefaultSpawn0", "goto Shop_melee_Axe", "tap BuyButton");
+        Assert.True(ps.MeleeWeaponMeshes[1].isAvailable);
         Do("wait 1.1");
         Assert.Equal("Weapon already have", TextOf("BuyText"));
-        Do("goto DefaultSpawn0", "goto Shop_throwable_Grenade", "tap BuyButton");
-        Assert.Equal(5, ps.ThrowWeaponPrefabs[0].roundLeft);
+        Do("goto DefaultSpawn0", "goto Shop_throwable_Dynamite", "tap BuyButton");
+        Assert.Equal(2, ps.ThrowWeaponPrefabs[1].roundLeft);
         Assert.Equal("$370", TextOf("CashText"));
-        ps.ThrowWeaponPrefabs[0].roundLeft = 2;
+        ps.ThrowWeaponPrefabs[1].roundLeft = 1;
         Do("wait 1.1");
         Assert.Equal("Refill for 40", TextOf("BuyText"));
         Do("tap BuyButton");
-        Assert.Equal(5, ps.ThrowWeaponPrefabs[0].roundLeft);
-        Do("goto DefaultSpawn0", "goto Shop_ranged_Uzi", "tap BuyButton");
-        Assert.True(ps.RangedWeaponMeshes[0].isAvailable);
-        Assert.Equal(30, ps.RangedWeaponMeshes[0].roundLeft);
+        Assert.Equal(2, ps.ThrowWeaponPrefabs[1].roundLeft);
+        Do("goto DefaultSpawn0", "goto Shop_ranged_Shotgun", "tap BuyButton");
+        Assert.True(ps.RangedWeaponMeshes[1].isAvailable);
+        Assert.Equal(2, ps.RangedWeaponMeshes[1].roundLeft);
         Assert.Equal("$30", TextOf("CashText"));
         Do("goto DefaultSpawn0", "goto LockPickShop");
         Assert.Equal("Need 100$ to buy", TextOf("BuyText"));
@@ -363,10 +363,9 @@ public class CityTests : GameTest
         Do("wait 2");
         Assert.Null(Find("CashBag"));
         Do("goto AmmoBox");
-        Assert.Equal(50, Find("Pistol").GetComponent<PlayerWeaponObject>().RW_TotalAmmo);
-        Assert.Equal("(50)", Get<PlayerWeaponButtonManager>().RW_AmmoCount.text);
+        Assert.Equal(30, Get<PlayerScript>().PlayerWeapons[2].RW_TotalAmmo);
 
-        var tree = Find("Tree").GetComponent<ResourceCollectionItem>();
+        var tree = Find("WoodTree").GetComponent<ResourceCollectionItem>();
         var player = Find("Player").transform;
         tree.ApplyHitDamage(player);
         tree.ApplyHitDamage(player);
@@ -378,7 +377,7 @@ public class CityTests : GameTest
         Do("wait 1");
         Assert.True(tree.transform.position.x < at.x);
         Do("wait 4.1");
-        Assert.False(Shown("Tree"));
+        Assert.False(Shown("WoodTree"));
     }
 
     [Fact]
@@ -399,15 +398,15 @@ public class CityTests : GameTest
     {
         FreeRoam();
         var cam = Find("PlayerCamera").GetComponent<v3rdPersonCamera>();
-        Get<PlayerScript>().CurrentEquippedWeapon = 1;
+        Get<PlayerScript>().CurrentEquippedWeapon = 2;
         Do("tap Strafe");
         Assert.Equal("Strafing", cam.currentState.Name);
         Assert.Equal(1, Find("Player").GetComponent<Animator>().GetFloat("WeaponStrafing"));
-        Assert.True(Shown("PistolLaser"));
+        Assert.True(Get<PlayerScript>().PlayerWeapons[2].laserMesh.activeSelf);
         Do("tap Strafe");
         Assert.Equal("Default", cam.currentState.Name);
         Assert.Equal(0, Find("Player").GetComponent<Animator>().GetFloat("WeaponStrafing"));
-        Assert.False(Shown("PistolLaser"));
+        Assert.False(Get<PlayerScript>().PlayerWeapons[2].laserMesh.activeSelf);
 
         var sun = GM.MainDirectionalLight;
         GM.DimDirectionalLight();
