@@ -85,14 +85,17 @@ public class CityTests : GameTest
     public void PauseResumeRestartMainMenuAndDriveInputDoWhatTheySay()
     {
         City();
+        var motor = Find("Player").GetComponent<Invector.vThirdPersonMotor>();
         Do("tap Pause");
         Assert.Equal(0, Time.timeScale);
+        Assert.Equal(0, motor.timeScale);
         Assert.True(Shown("PausePanel"));
         Assert.False(Shown("Controls"));
         Assert.False(Find("CarCamera").GetComponent<AudioListener>().enabled);
         Assert.True(Logged("[Ads] Interstitial 3"));
         Do("tap Resume");
         Assert.Equal(1, Time.timeScale);
+        Assert.Equal(1, motor.timeScale);
         Assert.True(Shown("Controls") && !Shown("PausePanel"));
         Assert.True(Find("CarCamera").GetComponent<AudioListener>().enabled);
 

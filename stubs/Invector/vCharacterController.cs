@@ -15,8 +15,8 @@ public class vThirdPersonInput : MonoBehaviour
 {
     public enum InputType { MouseKeyboard, Mobile, Controler }
 
-    /// <summary>0 pauses the game, 1 resumes it.</summary>
-    public void PauseGame(int val) => Time.timeScale = val == 0 ? 0f : 1f;
+    /// <summary>0 pauses the controller on this object, 1 resumes it.</summary>
+    public void PauseGame(int val) => GetComponent<Invector.vThirdPersonMotor>().PauseGame(val);
 }
 
 namespace Invector
@@ -236,8 +236,8 @@ namespace Invector
             if (currentHealth <= 0) onDead.Invoke(gameObject);
         }
 
-        /// <summary>0 pauses the game, 1 resumes it.</summary>
-        public void PauseGame(int val) => Time.timeScale = val == 0 ? 0f : 1f;
+        /// <summary>0 pauses this controller (its own timeScale), 1 resumes it.</summary>
+        public void PauseGame(int val) => timeScale = val == 0 ? 0f : 1f;
     }
 
     /// <summary>Writes the motor's state to the Animator and plays the game's action states.</summary>
