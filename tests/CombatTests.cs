@@ -153,6 +153,30 @@ public class CombatTests : GameTest
     }
 
     [Fact]
+    public void ShotsSwingsAndGrenadesHitCars()
+    {
+        FreeRoam();
+        var car = Find("Hatchback").GetComponent<CarScript>();
+        void Park(float ahead)
+        {
+            Find("Player").transform.position = new Vector3(100, 0, 100);
+            car.transform.position = new Vector3(100, 0, 100 + ahead);
+        }
+        Park(4);
+        Do("tap PistolItem", "wait 1.1", "tap Fire", "wait 0.4");
+        Assert.Equal(95, car.hm.health);
+        Assert.True(car.carAlarm.isPlaying);
+        Park(20);
+        Do("tap BatItem", "wait 1.1", "tap MeleeAttack", "wait 0.3");
+        Park(2.5f);
+        Do("wait 0.1");
+        Assert.Equal(90, car.hm.health);
+        Park(7);
+        Do("wait 1", "tap GrenadeItem", "tap Throw", "wait 2.5");
+        Assert.True(car.isDead);
+    }
+
+    [Fact]
     public void AGrenadeExplodesAfterItsDelayAndHurtsTheEnemiesAround()
     {
         FreeRoam();
