@@ -123,13 +123,16 @@ public static partial class Scenes
         var z = zone.AddComponent<TriggerActionScript>();
         z.gameManager = gm;
         z.activatorTags = new List<string> { "Player" };
-        var door = Obj("GarageDoor", new Vector3(-20, 0, -14));
-        Tween(door, Obj("GarageDoorOpen", door, false), 0.5f);
+        var door = Obj("GarageDoorOpen", Obj("GarageDoor", new Vector3(-20, 0, -14)), false);
         var lamp = Obj("GarageLamp", new Vector3(-20, 3, -12), null, false);
         var barrier = Obj("GarageBarrier", new Vector3(-16, 0, -10));
+        // the sign tweens in and holds the player until it is closed
         var sign = z.PointUI = UI("GarageSign", c.ui.InGameUI, false);
+        var signTween = Tween(sign, null, 0.5f);
         Txt("PointText", sign, "Garage: repairs and respray.");
         Btn("Next", sign, z.UpdatePointText);
+        var close = Btn("CloseSign", sign, signTween.OpenCloseObjectAnimation);
+        close.onClick.AddListener(() => gm.PauseGame(1));
         z.PointText = new[] { "Garage: repairs and respray.", "Open all night.", "Cash only." };
         z.triggerEnterActionObjects = new[] { door, lamp, barrier, sign };
         z.trtriggerEnterActionList = new[] { TriggerActionScript.Action.Enable, TriggerActionScript.Action.Enable, TriggerActionScript.Action.Disable, TriggerActionScript.Action.Enable };

@@ -291,8 +291,11 @@ public class CityTests : GameTest
         Do("tap Next", "tap Next");
         Assert.Equal("Cash only.", TextOf("PointText"));
         Assert.False(Shown("Next"));
+        Do("tap CloseSign", "wait 0.6");
+        Assert.Equal(1, Get<vTopDownController>().timeScale);
+        Assert.False(Shown("GarageSign"));
         Do("goto DefaultSpawn0");
-        Assert.True(!Shown("GarageLamp") && Shown("GarageBarrier") && !Shown("GarageSign"));
+        Assert.True(!Shown("GarageLamp") && Shown("GarageBarrier"));
 
         Do("goto AlarmZone");
         Assert.True(Shown("AlarmLight"));
