@@ -11,7 +11,6 @@ namespace UnityEngine
 {
     public enum AvatarIKGoal { LeftFoot, RightFoot, LeftHand, RightHand }
     public enum HumanBodyBones { Hips = 0, Spine = 7, Chest = 8, Neck = 9, Head = 10, LeftHand = 17, RightHand = 18 }
-    public enum AnimatorCullingMode { AlwaysAnimate, CullUpdateTransforms, CullCompletely }
 
     /// <summary>One state of a controller: its clip length, loop, behaviours and clip events.</summary>
     public partial class AnimatorState
@@ -43,10 +42,7 @@ namespace UnityEngine
         public float speed => 1;
         public bool loop { get; internal set; }
         public bool IsName(string n) => name == n || n.EndsWith("." + name);
-        public bool IsTag(string tag) => false;
-        public int shortNameHash => Animator.StringToHash(name ?? "");
         public int fullPathHash => Animator.StringToHash("Base Layer." + name);
-        public int nameHash => fullPathHash;
     }
 
     public abstract partial class StateMachineBehaviour : ScriptableObject
@@ -69,11 +65,8 @@ namespace UnityEngine
         public RuntimeAnimatorController runtimeAnimatorController;
         public Avatar avatar;
         public float speed = 1;
-        public bool applyRootMotion, isHuman = true;
-        public AnimatorCullingMode cullingMode;
+        public bool applyRootMotion;
         public Vector3 deltaPosition => Vector3.zero;
-        public Quaternion deltaRotation => Quaternion.identity;
-        public int layerCount => 1;
         string current; float time; AnimatorState state;
         readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
         readonly Dictionary<HumanBodyBones, Transform> bones = new Dictionary<HumanBodyBones, Transform>();
@@ -85,16 +78,10 @@ namespace UnityEngine
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
-        public int GetInteger(string name) => parameters.TryGetValue(name, out var v) && v is int i ? i : 0;
         public void SetInteger(string name, int value) { parameters[name] = value; if (value != 0) Transition(name); }
         public bool GetBool(string name) => parameters.TryGetValue(name, out var v) && v is bool b && b;
         public void SetBool(string name, bool value) { parameters[name] = value; if (value) Transition(name); }
         public void SetTrigger(string name) { triggers.Add(name); Transition(name); }
-        public void ResetTrigger(string name) => triggers.Remove(name);
-        public bool IsTriggerSet(string name) => triggers.Contains(name);
-        public void SetLayerWeight(int layer, float weight) => parameters["layer" + layer] = weight;
-        public float GetLayerWeight(int layer) => parameters.TryGetValue("layer" + layer, out var v) ? (float)v : layer == 0 ? 1 : 0;
-        public bool IsInTransition(int layer) => false;
 
         void Transition(string parameter)
         {
@@ -109,7 +96,6 @@ namespace UnityEngine
             EnsureState();
             return Info();
         }
-        public AnimatorStateInfo GetNextAnimatorStateInfo(int layer) => default;
         AnimatorStateInfo Info() => new AnimatorStateInfo { name = current, normalizedTime = state == null ? time : time / state.length, length = state?.length ?? 1, loop = state?.loop ?? true };
         void EnsureState()
         {
@@ -129,7 +115,6 @@ namespace UnityEngine
         public void CrossFade(string stateName, float transitionDuration) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer) => Play(stateName);
         public void CrossFade(string stateName, float transitionDuration, int layer, float normalizedTime) => Play(stateName, layer, normalizedTime);
-        public void CrossFadeInFixedTime(string stateName, float transitionDuration) => Play(stateName);
         void Enter(string stateName)
         {
             current = stateName; time = 0;
@@ -164,18 +149,8 @@ namespace UnityEngine
         public void SetIKPositionWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.pw = w; ik[goal] = v; }
         public void SetIKRotationWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.rw = w; ik[goal] = v; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.pos : Vector3.zero;
-        public Quaternion GetIKRotation(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.rot : Quaternion.identity;
-        public float GetIKPositionWeight(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.pw : 0;
-        public float GetIKRotationWeight(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.rw : 0;
-        public void SetLookAtPosition(Vector3 p) { }
-        public void SetLookAtWeight(float w) { }
-        /// <summary>The bone transforms the host's rig maps (none: the animator's own transform).</summary>
-        public void SetBoneTransform(HumanBodyBones bone, Transform t) => bones[bone] = t;
         public Transform GetBoneTransform(HumanBodyBones bone) => bones.TryGetValue(bone, out var t) ? t : transform;
-        public void MatchTarget(Vector3 p, Quaternion r, AvatarTarget t, MatchTargetWeightMask m, float start, float end) { }
     }
-    public enum AvatarTarget { Root, Body, LeftFoot, RightFoot, LeftHand, RightHand }
-    public partial struct MatchTargetWeightMask { public MatchTargetWeightMask(Vector3 p, float r) { } }
 
     public partial class AnimationClip : Object { public float length = 1; }
     public partial class AnimationState

@@ -16,7 +16,6 @@ namespace UnityEngine
         public bool isCubemap; public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
     }
-    public partial class Cubemap : Texture { }
     public partial class Sprite : Object { public Texture2D texture; }
     public partial class Shader : Object
     {
@@ -33,11 +32,9 @@ namespace UnityEngine
         readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Material() { }
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
-        public void SetTextureOffset(string name, Vector2 offset) { if (name == "_MainTex") mainTextureOffset = offset; else offsets[name] = offset; }
         public Vector2 GetTextureOffset(string name) => name == "_MainTex" ? mainTextureOffset : offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
     }
     public partial class AudioClip : Object { public float length = 1; }
-    public partial class Mesh : Object { }
 
     // ---------- rendering ----------
     public partial class Renderer : Component
@@ -46,21 +43,14 @@ namespace UnityEngine
         Material mat;
         public Material[] sharedMaterials = new Material[0];
         public Material material { get => mat ??= new Material(); set => mat = value; }
-        public Material sharedMaterial { get => material; set => material = value; }
-        public Material[] materials { get => sharedMaterials; set => sharedMaterials = value; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public partial class MeshRenderer : Renderer { }
-    public partial class SkinnedMeshRenderer : Renderer { }
-    public partial class MeshFilter : Component { public Mesh mesh, sharedMesh; }
     public partial class LineRenderer : Renderer
     {
         readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-        public int positionCount = 2;
-        public void SetPosition(int index, Vector3 p) => points[index] = p;
         public Vector3 GetPosition(int index) => points.TryGetValue(index, out var p) ? p : Vector3.zero;
     }
-    public partial class TrailRenderer : Renderer { }
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public partial class Camera : Behaviour
     {
@@ -69,7 +59,6 @@ namespace UnityEngine
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = Color.black;
-        public RenderTexture targetTexture;
         public Shader replacementShader;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
         public void SetReplacementShader(Shader shader, string tag) => replacementShader = shader;
@@ -90,7 +79,6 @@ namespace UnityEngine
         public int cullingMask = -1;
     }
     public partial class ReflectionProbe : Behaviour { public Texture customBakedTexture; public float intensity = 1; }
-    public partial class Projector : Behaviour { }
     /// <summary>No renderer: each draw is counted so a run can tell it happened.</summary>
     public static partial class Graphics
     {
@@ -100,12 +88,10 @@ namespace UnityEngine
     public partial class ParticleSystem : Component
     {
         public bool isPlaying { get; private set; }
-        public bool IsPlaying => isPlaying;
         public void Play() { isPlaying = true; }
         public void Play(bool withChildren) { isPlaying = true; }
         public void Stop() { isPlaying = false; }
         public void Stop(bool withChildren) { isPlaying = false; }
-        public void Emit(int count) { isPlaying = true; }
         public void Clear() { }
     }
 
@@ -138,9 +124,6 @@ namespace UnityEngine.AI
         public bool isStopped, updateRotation = true, updatePosition = true, autoBraking = true;
         Vector3 dest; bool hasDest;
         public Vector3 destination { get => dest; set => SetDestination(value); }
-        public bool hasPath => hasDest && remainingDistance > stoppingDistance;
-        public bool pathPending => false;
-        public bool isOnNavMesh => true;
         public Vector3 velocity { get; set; }
         public Vector3 desiredVelocity => velocity;
         public float remainingDistance => hasDest ? Vector3.Distance(Flat(transform.position), Flat(dest)) : 0;
@@ -149,7 +132,6 @@ namespace UnityEngine.AI
         public void ResetPath() { hasDest = false; velocity = Vector3.zero; }
         public void Stop() { isStopped = true; }
         public void Resume() { isStopped = false; }
-        public bool Warp(Vector3 p) { transform.position = p; return true; }
         public void Move(Vector3 offset) { transform.position += offset; }
         /// <summary>Moves straight toward the destination at speed, stopping just within stoppingDistance.</summary>
         void Update()

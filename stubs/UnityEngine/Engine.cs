@@ -518,15 +518,8 @@ namespace UnityEngine
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
         public static float time => (float)(inFixedStep ? fixedTimeD : timeD);
         public static float unscaledTime => (float)unscaledD;
-        public static float realtimeSinceStartup => (float)realtimeD;
-        public static float timeSinceLevelLoad => (float)(timeD - SceneManager.loadTime);
         public static float deltaTime => inFixedStep ? fixedDeltaTime : dt;
-        public static float unscaledDeltaTime => unscaledDt;
-        public static float smoothDeltaTime => dt;
         public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)fixedTimeD;
-        public static float fixedUnscaledDeltaTime => fixedDeltaTime;
-        public static float maximumDeltaTime { get; set; } = 0.3333f;
         public static int frameCount { get; private set; }
         internal static void Reset() { timeD = unscaledD = realtimeD = fixedTimeD = fixedAccumulator = 0; scale = 1; dt = unscaledDt = 0; frameCount = 0; fixedDeltaTime = 0.02f; inFixedStep = false; }
         internal static void BeginFrame(float step)

@@ -22,7 +22,7 @@ namespace UnityEngine
     {
         public Vector3 velocity, angularVelocity, centerOfMass;
         public float mass = 1, drag, angularDrag = 0.05f;
-        public bool isKinematic, useGravity = true, detectCollisions = true;
+        public bool isKinematic;
         public RigidbodyConstraints constraints;
         public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
         {
@@ -36,15 +36,6 @@ namespace UnityEngine
         public void AddRelativeTorque(float x, float y, float z) => AddTorque(transform.TransformDirection(new Vector3(x, y, z)));
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
         public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque / mass; }
-        public void AddExplosionForce(float force, Vector3 position, float radius, float upwards = 0, ForceMode mode = ForceMode.Force)
-        {
-            var d = transform.position - position;
-            if (d.magnitude <= radius) AddForce(d.normalized * force * (1 - d.magnitude / radius), mode);
-        }
-        public void MovePosition(Vector3 p) => transform.position = p;
-        public void MoveRotation(Quaternion q) => transform.rotation = q;
-        public void Sleep() { velocity = angularVelocity = Vector3.zero; }
-        public void WakeUp() { }
         internal void Integrate(float dt)
         {
             if (isKinematic || velocity.sqrMagnitude < 1e-8f) return;
@@ -93,7 +84,6 @@ namespace UnityEngine
             get { var v = Vector3.one * radius; v[direction] = Math.Max(radius, height / 2); return v; }
         }
     }
-    public partial class MeshCollider : Collider { public bool convex; }
     public partial class CharacterController : Collider { public float radius = 0.5f, height = 2; }
 
     public partial struct RaycastHit

@@ -68,7 +68,6 @@ namespace UnityEngine
         public static void LogError(object message) => Engine.Record("Error: " + message);
         public static void LogException(Exception e) => Engine.LogException(e);
         public static void DrawRay(Vector3 start, Vector3 dir, Color color = default, float duration = 0) { }
-        public static void DrawLine(Vector3 start, Vector3 end, Color color = default, float duration = 0) { }
     }
 
     public static partial class PlayerPrefs
@@ -105,13 +104,9 @@ namespace UnityEngine
         static void Set(string key, object v) { Values[key] = v; Save(); }
         public static void SetInt(string key, int value) => Set(key, value);
         public static void SetFloat(string key, float value) => Set(key, value);
-        public static void SetString(string key, string value) => Set(key, value);
         public static int GetInt(string key, int defaultValue = 0) => Values.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
         public static float GetFloat(string key, float defaultValue = 0) => Values.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Values.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static bool HasKey(string key) => Values.ContainsKey(key);
-        public static void DeleteKey(string key) { Values.Remove(key); Save(); }
-        public static void DeleteAll() { Values.Clear(); Save(); }
     }
 
     public enum ShadowQuality { Disable, HardOnly, All }
@@ -182,7 +177,6 @@ namespace UnityEngine
         public static bool GetButtonDown(string name) => GetKeyDown(ButtonKey(name));
         public static bool GetButtonUp(string name) => GetKeyUp(ButtonKey(name));
         public static bool GetMouseButton(int b) => GetKey(KeyCode.Mouse0 + b);
-        public static bool GetMouseButtonDown(int b) => GetKeyDown(KeyCode.Mouse0 + b);
     }
 
     // ---------- immediate-mode GUI ----------
@@ -200,7 +194,6 @@ namespace UnityEngine
             return true;
         }
         public static void DrawTexture(Rect position, Texture image) { }
-        public static void Label(Rect position, string text) { }
         internal static void EndFrame() => pendingClick = null;
     }
     public static partial class Gizmos
@@ -222,7 +215,6 @@ namespace UnityEngine.SceneManagement
         internal Scene(int index) { this.index = index; }
         public int buildIndex => index;
         public string name => SceneManager.builders.TryGetValue(index, out var b) ? b.name : index == -1 ? "DontDestroyOnLoad" : "";
-        public bool isLoaded => index == Engine.ActiveSceneIndex;
     }
     public static partial class SceneManager
     {
@@ -231,7 +223,6 @@ namespace UnityEngine.SceneManagement
         static int pending = -2;
         static AsyncOperation pendingOp;
         public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
-        public static int sceneCountInBuildSettings => builders.Count;
         internal static void Reset() { pending = -2; pendingOp = null; Engine.ActiveSceneIndex = 0; Engine.LoadingSceneIndex = 0; }
         public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneIndex);
         static int IndexOf(string name) => builders.First(b => b.Value.name == name).Key;

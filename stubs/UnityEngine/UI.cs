@@ -13,8 +13,6 @@ namespace UnityEngine.Events
     public abstract partial class UnityEventBase
     {
         internal readonly List<Delegate> listeners = new List<Delegate>();
-        public int ListenerCount => listeners.Count;
-        public void RemoveAllListeners() => listeners.Clear();
         protected void InvokeAll(params object[] args)
         {
             foreach (var l in listeners.ToArray())
@@ -68,14 +66,11 @@ namespace UnityEngine.UI
     public abstract partial class Graphic : Behaviour
     {
         public Color color = Color.white;
-        public bool raycastTarget = true;
-        public RectTransform rectTransform => transform as RectTransform;
     }
     public abstract partial class MaskableGraphic : Graphic { }
     public partial class Text : MaskableGraphic
     {
         public string text = "";
-        public int fontSize = 14;
     }
     public partial class Image : MaskableGraphic
     {
@@ -84,7 +79,6 @@ namespace UnityEngine.UI
         public Type type;
         public float fillAmount = 1;
     }
-    public partial class RawImage : MaskableGraphic { public Texture texture; }
     public partial class Selectable : Behaviour
     {
         public bool interactable = true;

@@ -30,6 +30,5 @@ namespace UnityStandardAssets.Characters.ThirdPerson
             character.Move(moving ? agent.desiredVelocity : Vector3.zero, false, false);
         }
 
-        public void SetTarget(Transform target) => this.target = target;
     }
 }
