@@ -2,7 +2,7 @@
 // that on-screen controls (here: the host) press and set, read by the game like Input. A button
 // pressed with SetButtonDown reads as down during the next frame only (Time.frameCount), stays
 // held until SetButtonUp, and reads as up during the frame after that. Buttons also read the
-// host's keys through UnityEngine.Input; an axis never set here reads UnityEngine.Input.GetAxis.
+// host's keys through UnityEngine.Input.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,13 +13,12 @@ namespace UnityStandardAssets.CrossPlatformInput
         class VirtualButton { public bool held; public int downFrame = -1, upFrame = -1; }
 
         static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
-        static readonly Dictionary<string, float> axes = new Dictionary<string, float>();
         static int lastFrameSeen;
 
         /// <summary>The frame count goes back only when the host starts a fresh world: forget old presses then.</summary>
         static void CheckFreshWorld()
         {
-            if (Time.frameCount < lastFrameSeen) { buttons.Clear(); axes.Clear(); }
+            if (Time.frameCount < lastFrameSeen) buttons.Clear();
             lastFrameSeen = Time.frameCount;
         }
         static VirtualButton Button(string name)
@@ -45,13 +44,6 @@ namespace UnityStandardAssets.CrossPlatformInput
             b.held = false;
             b.upFrame = Time.frameCount + 1;
         }
-        /// <summary>Sets a virtual axis, which then replaces Input.GetAxis for that name.</summary>
-        public static void SetAxis(string name, float value)
-        {
-            CheckFreshWorld();
-            axes[name] = value;
-        }
-
         static VirtualButton Known(string name)
         {
             CheckFreshWorld();
@@ -60,10 +52,5 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButton(string name) => (Known(name)?.held ?? false) || Input.GetButton(name);
         public static bool GetButtonDown(string name) => Known(name)?.downFrame == Time.frameCount || Input.GetButtonDown(name);
         public static bool GetButtonUp(string name) => Known(name)?.upFrame == Time.frameCount || Input.GetButtonUp(name);
-        public static float GetAxis(string name)
-        {
-            CheckFreshWorld();
-            return axes.TryGetValue(name, out var v) ? v : Input.GetAxis(name);
-        }
     }
 }
