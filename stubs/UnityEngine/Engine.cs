@@ -73,6 +73,10 @@ namespace UnityEngine
         }
 
         internal static void Register(GameObject go) => objects.Add(go);
+        /// <summary>Every live component, transforms included, in the order they were made.</summary>
+        internal static List<Component> Components() => components;
+        internal static void Track(Component c) => components.Add(c);
+        internal static void Untrack(Component c) => components.Remove(c);
         internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
 
         // ---------- lifecycle ----------
@@ -457,8 +461,7 @@ namespace UnityEngine
                 go.components.Add(copy);
                 map[c] = copy;
             }
-            foreach (var c in go.components.ToArray()) if (!(c is Transform)) { components.Add(c); }
-            components.Add(go.transform);
+            components.AddRange(go.components);
             foreach (var ch in src.transform.children.ToArray()) CopyTree(ch.gameObject, go.transform, map);
             return go;
         }

@@ -63,8 +63,7 @@ namespace UnityEngine
         {
             if (typeof(GameObject).IsAssignableFrom(type))
                 return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
-            return Engine.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c) && !c.destroyed).ToArray();
+            return Engine.Components().Where(c => type.IsInstanceOfType(c) && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
         }
         internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
@@ -88,7 +87,7 @@ namespace UnityEngine
             this.name = name;
             isAsset = Engine.BuildingPrefab;
             sceneIndex = Engine.LoadingSceneIndex;
-            if (withTransform) { transform = new Transform(); AttachNew(transform); }
+            if (withTransform) { transform = new Transform(); AttachNew(transform); Engine.Track(transform); }
             if (!isAsset) Engine.Register(this);
         }
         void AttachNew(Component c) { c.gameObject = this; components.Add(c); }
@@ -115,6 +114,7 @@ namespace UnityEngine
                 var rt = (Transform)Activator.CreateInstance(type, true);
                 rt.CopyFrom(old);
                 components[components.IndexOf(old)] = rt; rt.gameObject = this; transform = rt;
+                Engine.Untrack(old); Engine.Track(rt);
                 old.destroyed = true;
                 return rt;
             }
@@ -279,7 +279,6 @@ namespace UnityEngine
             parentT?.children.Remove(this);
             parentT = p;
             p?.children.Add(this);
-            if (p != null && !gameObject.isAsset && p.gameObject.isAsset) { }
             if (p != null) gameObject.sceneIndex = p.root.gameObject.sceneIndex;
             if (worldPositionStays)
             {
