@@ -156,16 +156,18 @@ public static partial class Scenes
     {
         var sc = Obj("SC_Manager").AddComponent<SC_Manager>();
         var canvas = UI("DialogCanvas", sc.gameObject);
-        sc.RPU_Root = UI("RateUsRoot", canvas, false);
-        sc.RPU_Panel = UI("RateUsPanel", sc.RPU_Root, false);
-        Tween(sc.RPU_Panel);
-        Txt("RateUsText", sc.RPU_Panel, "Enjoying the game? Rate us!");
+        GameObject Dialog(string name, string text, out GameObject panel)
+        {
+            var root = UI(name + "Root", canvas, false);
+            panel = UI(name + "Panel", root, false);
+            Tween(panel);
+            Txt(name + "Text", panel, text);
+            return root;
+        }
+        sc.RPU_Root = Dialog("RateUs", "Enjoying the game? Rate us!", out sc.RPU_Panel);
         sc.RPU_RateButton = Btn("RateUs", sc.RPU_Panel, sc.RPU_RateUS).gameObject;
         sc.RPU_NotNowButton = Btn("NotNow", sc.RPU_Panel, sc.RPU_NotNow).gameObject;
-        sc.EP_Root = UI("ExitRoot", canvas, false);
-        sc.EP_Panel = UI("ExitPanel", sc.EP_Root, false);
-        Tween(sc.EP_Panel);
-        Txt("ExitText", sc.EP_Panel, "Do you want to quit?");
+        sc.EP_Root = Dialog("Exit", "Do you want to quit?", out sc.EP_Panel);
         sc.EP_YesButton = Btn("Yes", sc.EP_Panel, sc.EP_YesEvent).gameObject;
         sc.EP_NoButton = Btn("No", sc.EP_Panel, sc.EP_NoEvent).gameObject;
     }
