@@ -25,8 +25,8 @@ public class MainMenuController : MonoBehaviour
         public loading loadingScript;
         public GameObject FadePanel;
         /// <summary>
-        /// Static flags survive scene loads. When either is set, Start skips the menu's intro fade
-        /// and animations.
+        /// Static flags survive scene loads. When either is set, Start skips the menu's intro
+        /// animations.
         /// </summary>
         public static bool isGPtoLS;
         public static bool isGPtoMM = false;
@@ -65,10 +65,11 @@ public class MainMenuController : MonoBehaviour
 
         LevelsUnlocked = PlayerPrefs.GetInt("LevelsUnlocked", 1);
 
+        // The intro fade; arriving from the game, this one toggle clears the black the game left.
+        FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
+
         if (isGPtoMM == false && isGPtoLS == false)
         {
-            FadePanel.GetComponent<EasyTween>().OpenCloseObjectAnimation();
-
             for (int i = 0; i < MMItems.Length; i++)
             {
                 MMItems[i].GetComponent<PlayUIAnim>().Invoke("PlayAnim", MMItems[i].GetComponent<PlayUIAnim>().delay);
@@ -165,11 +166,12 @@ public class MainMenuController : MonoBehaviour
     }
 
     /// <summary>
-    /// The way back of MMToLS: the items' animations and the fade, then the loading panel is
-    /// hidden and the menu panel shown.
+    /// The way back of MMToLS: stops it, then the items' animations and the fade, then the
+    /// loading panel is hidden and the menu panel shown.
     /// </summary>
     public IEnumerator LSToMM()
     {
+        StopCoroutine("MMToLS");
         for (int i = 0; i < MMItems.Length; i++)
         {
             MMItems[i].GetComponent<PlayUIAnim>().Invoke("PlayAnim", MMItems[i].GetComponent<PlayUIAnim>().delay);

@@ -45,14 +45,17 @@ public class MainMenuTests : GameTest
     [Fact]
     public void BackFromTheLoadingPanelReturnsToTheMenu()
     {
-        MainMenuController.isGPtoLS = true;
-        Restart();
-        MainMenuController.isGPtoLS = true;
-        Do("wait 8");
+        City();
+        Get<GameManager>().LevelComplete_Direct(1);
+        Do("wait 1.1", "tap NextLevel", "wait 2.6");
         Assert.True(Shown("LoadingPanel"));
-        Do("tap Back", "wait 1.1");
-        Assert.False(Shown("LoadingPanel"));
+        Assert.False(Shown("FadePanel"));
+        Do("tap Back", "wait 1.6");
+        Assert.False(Shown("LoadingPanel") || Shown("FadePanel"));
         Assert.True(Shown("MMPanel") && Shown("Play"));
+        Do("tap Play", "wait 1.2", "tap Back", "wait 3");
+        Assert.True(Shown("MMPanel"));
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
     }
 
     [Fact]
