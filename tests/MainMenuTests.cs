@@ -155,6 +155,10 @@ public class MainMenuTests : GameTest
         Do("wait 8");
         Assert.False(Shown("RemoveAds") || Shown("DoBoth"));
         Assert.True(ConsoliPELDERIXUtills.areAdsRemoved());
+        Do("tap Play", "wait 1.1");
+        Assert.True(Logged("[Ads] Interstitial 1 not shown"));
+        ConsoliPELDERIXUtills.showRewardedVideo();
+        Assert.Equal(new[] { "RewardedVideo 4" }, ConsoliAds.Instance.ShownAds);
     }
 
     [Fact]

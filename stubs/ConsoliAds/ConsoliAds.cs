@@ -1,9 +1,11 @@
 // Stand-in for the ConsoliAds ad mediation SDK: no ad network. Each ad that would be shown is
 // added to ShownAds ("Interstitial 4", "Banner 0", "RewardedVideo 4") and written to the host log
-// as "[Ads] ...". After hideAllAds nothing more is shown and the banner stays hidden. A shown
-// rewarded video counts as watched at once: onRewardedVideoAdCompletedEvent is raised with its
-// placement. The SDK lives on one object kept across scene loads; Instance makes it on first use,
-// so a fresh world (Engine.Reset) gets a fresh SDK state.
+// as "[Ads] ...". After hideAllAds no interstitial or banner is shown and the banner stays hidden;
+// a rewarded video, which the player asks for, still is. The SDK keeps that setting across
+// launches under a PlayerPrefs key of its own, so only a fresh world with no saved data forgets
+// it. A shown rewarded video counts as watched at once: onRewardedVideoAdCompletedEvent is raised
+// with its placement. The SDK lives on one object kept across scene loads; Instance makes it on
+// first use.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -33,7 +35,8 @@ public partial class ConsoliAds : MonoBehaviour
     /// <summary>Every ad shown, in order.</summary>
     public readonly List<string> ShownAds = new List<string>();
     public bool bannerVisible { get; private set; }
-    public bool adsHidden { get; private set; }
+    public bool adsHidden => PlayerPrefs.GetInt(HideKey) == 1;
+    const string HideKey = "ConsoliAds.hideAllAds";
     public string rateUsURL = "https://play.google.com/store/apps/details?id=com.example.citygame";
     public string supportEmail = "support@example.com";
 
@@ -43,9 +46,9 @@ public partial class ConsoliAds : MonoBehaviour
         instance = this;
     }
 
-    bool Show(string ad)
+    bool Show(string ad, bool asked = false)
     {
-        if (adsHidden) { Engine.Record("[Ads] " + ad + " not shown: ads hidden"); return false; }
+        if (adsHidden && !asked) { Engine.Record("[Ads] " + ad + " not shown: ads hidden"); return false; }
         ShownAds.Add(ad);
         Engine.Record("[Ads] " + ad);
         return true;
@@ -64,10 +67,10 @@ public partial class ConsoliAds : MonoBehaviour
         Engine.Record("[Ads] HideBanner");
     }
 
-    /// <summary>Hides the banner and stops every later ad from showing.</summary>
+    /// <summary>Hides the banner and stops every later ad but rewarded videos, in this launch and the next.</summary>
     public void hideAllAds()
     {
-        adsHidden = true;
+        PlayerPrefs.SetInt(HideKey, 1);
         bannerVisible = false;
         Engine.Record("[Ads] hideAllAds");
     }
@@ -75,15 +78,15 @@ public partial class ConsoliAds : MonoBehaviour
     /// <summary>True once hideAllAds has been called.</summary>
     public bool isHideAd() => adsHidden;
 
-    /// <summary>A video is always ready while ads are not hidden.</summary>
-    public bool IsRewardedVideoAvailable(int sceneIndex) => !adsHidden;
+    /// <summary>A video is always ready.</summary>
+    public bool IsRewardedVideoAvailable(int sceneIndex) => true;
 
     public void LoadRewarded(int sceneIndex) => Engine.Record("[Ads] LoadRewarded " + sceneIndex);
 
     /// <summary>Shows the video, which is watched at once: onRewardedVideoAdCompletedEvent(sceneIndex).</summary>
     public void ShowRewardedVideo(int sceneIndex)
     {
-        if (!Show("RewardedVideo " + sceneIndex)) return;
+        Show("RewardedVideo " + sceneIndex, true);
         Engine.Record("[Ads] RewardedVideo " + sceneIndex + " completed");
         onRewardedVideoAdCompletedEvent?.Invoke(sceneIndex);
     }
