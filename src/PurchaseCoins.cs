@@ -121,6 +121,7 @@ public class PurchaseCoins : MonoBehaviour, IinAppPurchaseEvents
     public void transactionSuccessfulEvent(string restoreID)
     {
         print("Transaction_Succesf");
+        PurchaseSuccessful(restoreID);
     }
     #endregion
 }

@@ -179,6 +179,10 @@ public class MainMenuTests : GameTest
         Do("wait 8", "tap RestorePurchases");
         Assert.True(Logged("[Billing] RestorePurchases -> none"));
         Assert.True(Logged("Restore_Succesf"));
+        AndroidInAppPurchases.MarkPaidForTest(Get<PurchaseCoins>().RemoveAdds_ID);
+        Do("tap RestorePurchases");
+        Assert.Equal(1, PlayerPrefs.GetInt("ShowAds"));
+        Assert.False(Shown("RemoveAds") || Shown("DoBoth"));
     }
 
     [Fact]
