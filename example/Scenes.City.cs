@@ -196,6 +196,7 @@ public static partial class Scenes
         col.center = new Vector3(0, 1, 0);
         player.AddComponent<Rigidbody>().isKinematic = true;
         var anim = player.AddComponent<Animator>();
+        Obj("Chest", player).transform.localPosition = new Vector3(0, 1.4f, 0);
         var ac = c.playerAnimator = anim.runtimeAnimatorController = new RuntimeAnimatorController();
         ac.AddState("Free Movement");
         ac.AddState("Free Crouch");

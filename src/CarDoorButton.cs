@@ -36,8 +36,14 @@ public class CarDoorButton : MonoBehaviour
             currentCar = gm.currentCar;
         }
 
-        if (currentCar.GetComponent<EnterRaft>()) currentCar.GetComponent<EnterRaft>().EnterExitRaft(val);
-        else currentCar.GetComponent<EnterCar>().EnterExitCar(val);
+        if (currentCar.GetComponent<EnterRaft>())
+        {
+            currentCar.GetComponent<EnterRaft>().EnterExitRaft(val);
+        }
+        else
+        {
+            currentCar.GetComponent<EnterCar>().EnterExitCar(val);
+        }
     }
 
     public void PickCarLock()

@@ -25,7 +25,6 @@ public class EnemyAI_Alternate : MonoBehaviour
     public float runSpeed = 1f;
     // How long the NPC stays blind after losing the player, before its vision comes back.
     public float lostSightTime = 5f;
-    public GameObject bloodEffect;
 
     public bool isDead;
     public bool playerDetected;
@@ -187,8 +186,6 @@ public class EnemyAI_Alternate : MonoBehaviour
             return;
 
         hm.health -= damage;
-        if (blood && bloodEffect)
-            Instantiate(bloodEffect, transform.position + Vector3.up, transform.rotation);
 
         if (hm.health <= 0)
         {

@@ -69,7 +69,8 @@ namespace Invector
         vMeleeWeapon Hold(vCollectableMelee collectable, HumanBodyBones bone)
         {
             var animator = GetComponent<Animator>();
-            var hand = animator != null ? animator.GetBoneTransform(bone) : transform;
+            var hand = animator != null ? animator.GetBoneTransform(bone) : null;
+            if (hand == null) hand = transform;
             collectable.transform.SetParent(hand);
             collectable.transform.localPosition = Vector3.zero;
             collectable.transform.localRotation = Quaternion.identity;

@@ -69,7 +69,6 @@ namespace UnityEngine
         public Vector3 deltaPosition => Vector3.zero;
         string current; float time; AnimatorState state;
         readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
-        readonly Dictionary<HumanBodyBones, Transform> bones = new Dictionary<HumanBodyBones, Transform>();
 
         public static int StringToHash(string name)
         {
@@ -149,7 +148,8 @@ namespace UnityEngine
         public void SetIKPositionWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.pw = w; ik[goal] = v; }
         public void SetIKRotationWeight(AvatarIKGoal goal, float w) { ik.TryGetValue(goal, out var v); v.rw = w; ik[goal] = v; }
         public Vector3 GetIKPosition(AvatarIKGoal goal) => ik.TryGetValue(goal, out var v) ? v.pos : Vector3.zero;
-        public Transform GetBoneTransform(HumanBodyBones bone) => bones.TryGetValue(bone, out var t) ? t : transform;
+        /// <summary>The bone object that the scene puts under the animator, named after the bone; null without one.</summary>
+        public Transform GetBoneTransform(HumanBodyBones bone) => GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == bone.ToString());
     }
 
     public partial class AnimationClip : Object { public float length = 1; }

@@ -65,7 +65,13 @@ namespace UnityEngine
         public readonly List<int> RenderedFaces = new List<int>();
         /// <summary>No renderer: records which faces were asked for and reports success.</summary>
         public bool RenderToCubemap(RenderTexture rt, int faceMask) { RenderedFaces.Add(faceMask); return true; }
-        public Ray ScreenPointToRay(Vector3 p) => new Ray(transform.position, transform.forward);
+        /// <summary>The ray from the near plane through the screen point, for a perspective camera of this fieldOfView.</summary>
+        public Ray ScreenPointToRay(Vector3 p)
+        {
+            float t = Mathf.Tan(fieldOfView * Mathf.Deg2Rad / 2);
+            var d = transform.rotation * new Vector3((p.x / Screen.width * 2 - 1) * t * Screen.width / Screen.height, (p.y / Screen.height * 2 - 1) * t, 1);
+            return new Ray(transform.position + d * nearClipPlane, d);
+        }
         public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(Screen.width / 2f, Screen.height / 2f, Vector3.Distance(p, transform.position));
     }
     public enum LightType { Spot, Directional, Point, Area }
