@@ -172,7 +172,6 @@ namespace Invector
         {
             if (hud == null) return;
             hud.GetHealth(currentHealth);
-            hud.GetStamina(currentStamina);
         }
 
         /// <summary>Turns the character to the camera's heading while strafing.</summary>

@@ -1,30 +1,25 @@
 // Stand-in for the Invector third-person controller asset: the HUD that shows the character's
-// health, stamina and prompts, and the triggers for actions (climb, ladders...) and draggable boxes.
+// health and prompts, and the triggers for actions (climb, ladders...) and draggable boxes.
 using UnityEngine;
 
 namespace Invector.CharacterController
 {
-    /// <summary>Keeps what the HUD shows: health, stamina and the three prompt texts.</summary>
+    /// <summary>Keeps the health the HUD shows and which of its three prompts is up.</summary>
     public class vHUDController : MonoBehaviour
     {
-        public float health, stamina;
+        public float health;
         public bool showInteractiveText, showEquipText, showDragBoxText;
-        public string actionText = "", equipText = "", dragBoxText = "";
-        public bool actionTextUsable, dragBoxTextUsable;
-        public vMeleeWeapon.MeleeType equipMeleeType;
-        public int equipHand;
 
         public void GetHealth(float value) => health = value;
-        public void GetStamina(float value) => stamina = value;
 
-        public void ShowActionText(string message, bool canUse) { actionText = message; actionTextUsable = canUse; showInteractiveText = true; }
-        public void HideActionText() { actionText = ""; showInteractiveText = false; }
+        public void ShowActionText(string message, bool canUse) => showInteractiveText = true;
+        public void HideActionText() => showInteractiveText = false;
 
-        public void ShowEquipText(string message, vMeleeWeapon.MeleeType type, int hand) { equipText = message; equipMeleeType = type; equipHand = hand; showEquipText = true; }
-        public void HideEquipText() { equipText = ""; showEquipText = false; }
+        public void ShowEquipText(string message, vMeleeWeapon.MeleeType type, int hand) => showEquipText = true;
+        public void HideEquipText() => showEquipText = false;
 
-        public void ShowDragBoxText(string message, bool canUse) { dragBoxText = message; dragBoxTextUsable = canUse; showDragBoxText = true; }
-        public void HideDragBoxText() { dragBoxText = ""; showDragBoxText = false; }
+        public void ShowDragBoxText(string message, bool canUse) => showDragBoxText = true;
+        public void HideDragBoxText() => showDragBoxText = false;
     }
 }
 

@@ -29,10 +29,8 @@ namespace UnityEngine
         public Texture mainTexture;
         public Vector2 mainTextureOffset;
         public Shader shader;
-        readonly Dictionary<string, Vector2> offsets = new Dictionary<string, Vector2>();
         public Material() { }
         public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
-        public Vector2 GetTextureOffset(string name) => name == "_MainTex" ? mainTextureOffset : offsets.TryGetValue(name, out var v) ? v : Vector2.zero;
     }
     public partial class AudioClip : Object { public float length = 1; }
 
@@ -46,11 +44,7 @@ namespace UnityEngine
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public partial class MeshRenderer : Renderer { }
-    public partial class LineRenderer : Renderer
-    {
-        readonly Dictionary<int, Vector3> points = new Dictionary<int, Vector3>();
-        public Vector3 GetPosition(int index) => points.TryGetValue(index, out var p) ? p : Vector3.zero;
-    }
+    public partial class LineRenderer : Renderer { }
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public partial class Camera : Behaviour
     {
@@ -72,7 +66,6 @@ namespace UnityEngine
             var d = transform.rotation * new Vector3((p.x / Screen.width * 2 - 1) * t * Screen.width / Screen.height, (p.y / Screen.height * 2 - 1) * t, 1);
             return new Ray(transform.position + d * nearClipPlane, d);
         }
-        public Vector3 WorldToScreenPoint(Vector3 p) => new Vector3(Screen.width / 2f, Screen.height / 2f, Vector3.Distance(p, transform.position));
     }
     public enum LightType { Spot, Directional, Point, Area }
     public enum LightShadows { None, Hard, Soft }
@@ -84,7 +77,6 @@ namespace UnityEngine
         public LightShadows shadows;
         public int cullingMask = -1;
     }
-    public partial class ReflectionProbe : Behaviour { public Texture customBakedTexture; public float intensity = 1; }
     /// <summary>No renderer: each draw is counted so a run can tell it happened.</summary>
     public static partial class Graphics
     {
