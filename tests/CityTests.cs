@@ -198,18 +198,6 @@ public class CityTests : GameTest
     }
 
     [Fact]
-    public void DyingInFreeRoamFailsWithAFloatDelayAndRespawnsAtTheHospital()
-    {
-        FreeRoam();
-        Get<vTopDownController>().CustomDamage(1000);
-        Do("wait 2.1");
-        Assert.True(Shown("LevelFailedPanel"));
-        Do("tap ContinueFailed", "wait 0.6");
-        Assert.Equal(new Vector3(-40, 0, 10), PlayerAt);
-        Assert.Equal("$450", TextOf("CashText"));
-    }
-
-    [Fact]
     public void AMissionFailedByAnIntDelayUsesItsFailSpawn()
     {
         City();

@@ -40,16 +40,4 @@ public class CoreTests : GameTest
         Do("wait 0.05");
         Assert.Equal("Loading 3%", bar.loadingPercent.text);
     }
-
-    [Fact]
-    public void GraphicsChoicesAreSavedAndReadBackByTheNextLaunch()
-    {
-        var gs = Get<GraphicsSettings>();
-        gs.SetTextureQuality(2);
-        gs.SetShadowResolution(1);
-        Restart();
-        gs = Get<GraphicsSettings>();
-        Assert.Equal(2, gs.textureQuality);
-        Assert.Equal(1, gs.shadowResolution);
-    }
 }

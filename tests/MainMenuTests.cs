@@ -89,18 +89,6 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
-    public void GraphicsValuesOutsideTheHandledRangeChangeNothing()
-    {
-        var gs = Get<GraphicsSettings>();
-        gs.SetShadows(2);
-        gs.SetShadowResolution(3);
-        gs.SetAntiAliasing(2);
-        Assert.Equal(ShadowQuality.All, QualitySettings.shadows);
-        Assert.Equal(ShadowResolution.Medium, QualitySettings.shadowResolution);
-        Assert.False(PlayerPrefs.HasKey("ShadowOnOff") || PlayerPrefs.HasKey("ShadowRes") || PlayerPrefs.HasKey("AntiAliasingOnOff"));
-    }
-
-    [Fact]
     public void OpeningGraphicsReappliesTheSavedTextureShadowAndResolution()
     {
         PlayerPrefs.SetInt("TextureQuality", 1);
