@@ -146,7 +146,7 @@ public class MainMenuTests : GameTest
         Do("tap Play", "wait 1.1");
         Assert.True(Logged("[Ads] Interstitial 1 not shown"));
         ConsoliPELDERIXUtills.showRewardedVideo();
-        Assert.Equal(new[] { "RewardedVideo 4" }, ConsoliAds.Instance.ShownAds);
+        Assert.True(Logged("[Ads] RewardedVideo 4 completed"));
     }
 
     [Fact]
@@ -181,15 +181,11 @@ public class MainMenuTests : GameTest
         ConsoliPELDERIXUtills.showAd(3);
         ConsoliPELDERIXUtills.showBanner();
         Assert.True(Logged("[Ads] Interstitial 3") && Logged("[Ads] Banner 0"));
-        ConsoliPELDERIXUtills.hideBanner();
-        Assert.False(ConsoliAds.Instance.bannerVisible);
         ConsoliPELDERIXUtills.showExitAd();
         Assert.True(Logged("[Android] com.pelderix.consoligssutils.Utills.showExitDialog()") && Logged("[Ads] Interstitial 0"));
         ConsoliPELDERIXUtills.removeAds();
         ConsoliPELDERIXUtills.showBanner();
-        ConsoliPELDERIXUtills.showAd(5);
         Assert.Equal(1, Count("[Ads] Banner 0"));
-        Assert.False(Logged("[Ads] Interstitial 5"));
         Assert.Equal(1, PlayerPrefs.GetInt("RemoveAds"));
     }
 

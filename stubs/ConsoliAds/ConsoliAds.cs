@@ -1,13 +1,11 @@
 // Stand-in for the ConsoliAds ad mediation SDK: no ad network. Each ad that would be shown is
-// added to ShownAds ("Interstitial 4", "Banner 0", "RewardedVideo 4") and written to the host log
-// as "[Ads] ...". After hideAllAds no interstitial or banner is shown and the banner stays hidden;
-// a rewarded video, which the player asks for, still is. The SDK keeps that setting across
-// launches under a PlayerPrefs key of its own, so only a fresh world with no saved data forgets
-// it. A shown rewarded video counts as watched at once: onRewardedVideoAdCompletedEvent is raised
-// with its placement. The SDK lives on one object kept across scene loads; Instance makes it on
+// written to the host log ("[Ads] Interstitial 4", "[Ads] Banner 0", "[Ads] RewardedVideo 4").
+// After hideAllAds no interstitial or banner is shown; a rewarded video, which the player asks
+// for, still is. The SDK keeps that setting across launches under a PlayerPrefs key of its own, so
+// only a fresh world with no saved data forgets it. A shown rewarded video counts as watched at
+// once: onRewardedVideoAdCompletedEvent is raised with its placement. The SDK lives on one object kept across scene loads; Instance makes it on
 // first use.
 using System;
-using System.Collections.Generic;
 using UnityEngine;
 
 public partial class ConsoliAds : MonoBehaviour
@@ -32,9 +30,6 @@ public partial class ConsoliAds : MonoBehaviour
     /// <summary>Raised with the placement when a shown rewarded video has been watched to the end.</summary>
     public static event Action<int> onRewardedVideoAdCompletedEvent;
 
-    /// <summary>Every ad shown, in order.</summary>
-    public readonly List<string> ShownAds = new List<string>();
-    public bool bannerVisible { get; private set; }
     public bool adsHidden => PlayerPrefs.GetInt(HideKey) == 1;
     const string HideKey = "ConsoliAds.hideAllAds";
     public string rateUsURL = "https://play.google.com/store/apps/details?id=com.example.citygame";
@@ -46,32 +41,21 @@ public partial class ConsoliAds : MonoBehaviour
         instance = this;
     }
 
-    bool Show(string ad, bool asked = false)
+    void Show(string ad, bool asked = false)
     {
-        if (adsHidden && !asked) { Engine.Record("[Ads] " + ad + " not shown: ads hidden"); return false; }
-        ShownAds.Add(ad);
-        Engine.Record("[Ads] " + ad);
-        return true;
+        Engine.Record("[Ads] " + ad + (adsHidden && !asked ? " not shown: ads hidden" : ""));
     }
 
     public void ShowInterstitial(int sceneIndex) => Show("Interstitial " + sceneIndex);
 
-    public void ShowBanner(int sceneIndex)
-    {
-        if (Show("Banner " + sceneIndex)) bannerVisible = true;
-    }
+    public void ShowBanner(int sceneIndex) => Show("Banner " + sceneIndex);
 
-    public void HideBanner()
-    {
-        bannerVisible = false;
-        Engine.Record("[Ads] HideBanner");
-    }
+    public void HideBanner() => Engine.Record("[Ads] HideBanner");
 
     /// <summary>Hides the banner and stops every later ad but rewarded videos, in this launch and the next.</summary>
     public void hideAllAds()
     {
         PlayerPrefs.SetInt(HideKey, 1);
-        bannerVisible = false;
         Engine.Record("[Ads] hideAllAds");
     }
 
