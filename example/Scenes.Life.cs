@@ -236,7 +236,7 @@ public static partial class Scenes
         var raft = Obj("Raft", new Vector3(-30, 0, 20));
         var rb = raft.AddComponent<Rigidbody>();
         rb.mass = 50;
-        rb.drag = 1;
+        rb.drag = rb.angularDrag = 1;
         LifeSound(raft.AddComponent<AudioSource>(), "RaftBoard");
         var rc = raft.AddComponent<RaftController>();
         rc.leftStick = c.tdc.joystick;

@@ -256,6 +256,8 @@ public class CityLifeTests : GameTest
         Assert.True(Shown("LevelCompletePanel"));
         Assert.False(Shown("RiverEnd"));
         Assert.Equal(1, Count("[Ads] Interstitial 4"));
+        Do("axis Horizontal 1", "wait 1");
+        Assert.InRange(raft.eulerAngles.y, 10, 40);
     }
 
     [Fact]

@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine's physics (UnityEngine): colliders are axis-aligned boxes around
 // their world shape; each fixed step sends trigger and collision messages for pairs that start,
 // stay or stop overlapping; Raycast/Linecast/SphereCast test rays against those boxes. Rigidbody
-// keeps its state and moves by its velocity; there is no gravity or collision response.
+// keeps its state, moves by its velocity and turns by its angular velocity; there is no gravity
+// or collision response.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -24,21 +25,26 @@ namespace UnityEngine
         public float mass = 1, drag, angularDrag = 0.05f;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
-        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force)
-        {
-            if (isKinematic) return;
-            float dt = mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1;
-            float m = mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1;
-            velocity += force * (dt / m);
-        }
+        /// <summary>The change of velocity per unit of force in this mode: over a fixed step, by mass.</summary>
+        float Per(ForceMode mode) => (mode == ForceMode.Force || mode == ForceMode.Acceleration ? Time.fixedDeltaTime : 1) / (mode == ForceMode.Force || mode == ForceMode.Impulse ? mass : 1);
+        public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { if (!isKinematic) velocity += force * Per(mode); }
         public void AddRelativeForce(Vector3 force, ForceMode mode = ForceMode.Force) => AddForce(transform.TransformDirection(force), mode);
         public void AddRelativeForce(float x, float y, float z) => AddRelativeForce(new Vector3(x, y, z));
         public void AddRelativeTorque(float x, float y, float z) => AddTorque(transform.TransformDirection(new Vector3(x, y, z)));
         public void AddForceAtPosition(Vector3 force, Vector3 position, ForceMode mode = ForceMode.Force) => AddForce(force, mode);
-        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque / mass; }
+        public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { if (!isKinematic) angularVelocity += torque * Per(mode); }
+        /// <summary>One fixed step: turns by angularVelocity (radians per second) and moves by
+        /// velocity, less the frozen axes, each slowed by its drag.</summary>
         internal void Integrate(float dt)
         {
-            if (isKinematic || velocity.sqrMagnitude < 1e-8f) return;
+            if (isKinematic) return;
+            var w = angularVelocity;
+            if ((constraints & RigidbodyConstraints.FreezeRotationX) != 0) w.x = 0;
+            if ((constraints & RigidbodyConstraints.FreezeRotationY) != 0) w.y = 0;
+            if ((constraints & RigidbodyConstraints.FreezeRotationZ) != 0) w.z = 0;
+            if (w.sqrMagnitude > 1e-8f) transform.rotation = Quaternion.AngleAxis(w.magnitude * dt * Mathf.Rad2Deg, w) * transform.rotation;
+            angularVelocity *= Math.Max(0, 1 - angularDrag * dt);
+            if (velocity.sqrMagnitude < 1e-8f) return;
             var v = velocity;
             if ((constraints & RigidbodyConstraints.FreezePositionX) != 0) v.x = 0;
             if ((constraints & RigidbodyConstraints.FreezePositionY) != 0) v.y = 0;
