@@ -178,7 +178,7 @@ public static partial class Scenes
         var cs = root.AddComponent<CarScript>();
         cs.hm = root.AddComponent<HealthManager>();
         cs.hm.health = 100;
-        root.AddComponent<VehicleController>();
+        var vc = root.AddComponent<VehicleController>();
         cs.CarBodyMesh = Obj("Body", root);
         var body = cs.CarBodyMesh.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
         body.AddState("Idle");
@@ -223,7 +223,9 @@ public static partial class Scenes
         enter.PlayerVehicleRoot = root;
         enter.carCollider = col;
         enter.isAvailable = true;
-        enter.carControllers = new[] { heads };
+        var input = Obj("VehicleInput", root, false);
+        input.AddComponent<VehicleStandardInput>().target = vc;
+        enter.carControllers = new[] { heads, input };
         enter.enabledObjects_Enter = new[] { driver };
         enter.disabledObjects_Exit = new[] { driver, lifeCarExit };
         return cs;

@@ -154,12 +154,12 @@ public class CityLifeTests : GameTest
         Assert.Same(car.transform, gm.car_Cam.GetComponent<VehicleCameraController>().target);
         Assert.Same(car.transform, gm.minimapCam.transform.parent);
         Assert.Equal(car.transform.Find("WheelLeft").position, Of<Animator>("Driver").GetIKPosition(AvatarIKGoal.LeftHand));
-        car.GetComponent<VehicleController>().throttleInput = 1;
-        Do("wait 1.5");
+        Do("axis Vertical 1", "wait 1.5");
         Assert.True(car.transform.position.z > 10);
         Assert.Equal(car.transform.position.z, gm.playerObject.transform.position.z, 1);
         Assert.False(Shown("CarExitDoor"));
-        car.GetComponent<VehicleController>().throttleInput = 0;
+        Do("axis Horizontal 1", "wait 0.5", "axis Vertical 0", "axis Horizontal 0");
+        Assert.InRange(car.transform.eulerAngles.y, 20, 40);
         car.transform.position = new Vector3(8, 0, 6);
         Do("wait 0.1");
         Assert.True(Shown("CarExitDoor"));
@@ -172,6 +172,9 @@ public class CityLifeTests : GameTest
         Assert.False(car.GetComponent<CarScript>().enabled);
         Assert.Same(Find("VehiclesContainer").transform, car.transform.parent);
         Assert.True(Shown("EnterCarDoor"));
+        var at = car.transform.position;
+        Do("axis Vertical 1", "wait 1");
+        Assert.Equal(at, car.transform.position);
     }
 
     [Fact]

@@ -2,7 +2,7 @@
 // that on-screen controls (here: the host) press and set, read by the game like Input. A button
 // pressed with SetButtonDown reads as down during the next frame only (Time.frameCount), stays
 // held until SetButtonUp, and reads as up during the frame after that. Buttons also read the
-// host's keys through UnityEngine.Input.
+// host's keys through UnityEngine.Input, and axes are the host's (UnityEngine.Input.GetAxis).
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -52,5 +52,6 @@ namespace UnityStandardAssets.CrossPlatformInput
         public static bool GetButton(string name) => (Known(name)?.held ?? false) || Input.GetButton(name);
         public static bool GetButtonDown(string name) => Known(name)?.downFrame == Time.frameCount || Input.GetButtonDown(name);
         public static bool GetButtonUp(string name) => Known(name)?.upFrame == Time.frameCount || Input.GetButtonUp(name);
+        public static float GetAxis(string name) => Input.GetAxis(name);
     }
 }
