@@ -47,7 +47,6 @@ public class CityLifeTests : GameTest
         Assert.Equal(spot.transform.position, spot.OccupiedBy.transform.position);
         var traffic = Of<CarScript>("TrafficCar");
         Assert.True(traffic.isAI);
-        Assert.Equal(Find("Road1"), traffic.waypoint);
         Assert.Equal(1, wm.currentTrafficCars);
 
         Do("goto DefaultSpawn0", "wait 0.5");
@@ -211,16 +210,17 @@ public class CityLifeTests : GameTest
     }
 
     [Fact]
-    public void TrafficTakesEachNodesFirstConnectionAndCarsLeavingOrTakenOverLetGo()
+    public void TrafficDrivesToEachNodesFirstConnectionAndCarsLeavingOrTakenOverLetGo()
     {
         FreeRoam();
         Do("goto StreetLight", "wait 0.5");
         var traffic = Of<CarScript>("TrafficCar");
+        Assert.Equal(Find("Road1"), traffic.waypoint);
         Assert.Equal(0, traffic.steerMagnitude, 3);
-        traffic.transform.position = Find("Road1").transform.position;
-        Do("wait 0.1");
+        Do("wait 7.5");
         Assert.Equal(Find("Road2"), traffic.waypoint);
-        Assert.Equal(1, traffic.steerMagnitude, 3);
+        Assert.InRange(Vector3.Distance(Find("Road1").transform.position, traffic.transform.position), 0, 4);
+        Assert.True(traffic.steerMagnitude > 0.5f);
         var spot = Of<Nodes>("ParkingSpot");
         Find("ParkedCar").transform.position += new Vector3(0, 0, 6);
         Do("wait 0.1");
