@@ -1,6 +1,7 @@
 // The city's life (scene 1): world nodes with their pooled pedestrians, police and cars, the
 // player's detection zone, the wanted level, cars, the raft, street lights, pools, the cubemap
 // probe and the small scripts the game places in its scenes.
+using System.Collections.Generic;
 using EVP;
 using UnityEngine;
 using UnityEngine.AI;
@@ -290,6 +291,13 @@ public static partial class Scenes
         tp.objectsToPool = new[] { Track("TrackA"), Track("TrackB") };
         tp.amountToPool = 8;
         tp.poolStartPos = Obj("TrackStart", new Vector3(0, 0, 300), pool);
+        // the road's entrance puts the first tracks on the road, once
+        var entrance = Obj("HighwayEntrance", new Vector3(0, 0, 295));
+        entrance.AddComponent<BoxCollider>().isTrigger = true;
+        var e = entrance.AddComponent<TriggerActionEvents>();
+        e.activatorTags = new List<string> { "Player", "PlayerCar" };
+        e.disableOnTriggerEnter = true;
+        e.TriggerEnter_Events.AddListener(tp.InitialTracks);
         Obj("DecalPool").AddComponent<Pool>();
 
         Obj("TargetFPS").AddComponent<TargetFPS>();

@@ -320,10 +320,11 @@ public class CityLifeTests : GameTest
         Assert.Equal(new[] { "TrackA(Clone)", "TrackB(Clone)" }, pool.pooledObjects.Take(3).Select(o => o.name).Distinct());
         Assert.Equal("TrackA(Clone)", pool.pooledObjects[2].name);
         Assert.Equal(8, pool.pooledObjects.Count(o => !o.activeSelf));
-        pool.InitialTracks();
+        Do("goto HighwayEntrance");
+        Assert.False(Shown("HighwayEntrance"));
         Assert.Equal(new float[] { 50, 100, 150, 200, 250, 300 }, pool.pooledObjects.Where(o => o.activeSelf).Select(o => o.transform.position.x));
         Assert.Equal(pool.pooledObjects[6], pool.GetPooledObject());
-        Do("wait 5.05");
+        Do("wait 4.95");
         var track = pool.pooledObjects[0].transform;
         Assert.True(track.gameObject.activeSelf);
         Assert.Equal(50, track.localPosition.x);
