@@ -242,12 +242,21 @@ public static partial class Scenes
         cam.tag = "MainCamera";
         cam.AddComponent<Camera>().enabled = false;
         cam.AddComponent<AudioListener>();
-        cam.AddComponent<v3rdPersonCamera>().target = c.player.transform;
+        // it looks down 56 degrees from 20 behind, so the minimap under it (tilted 34 more) looks
+        // straight down from above the ground
+        var follow = cam.AddComponent<v3rdPersonCamera>();
+        follow.target = c.player.transform;
+        follow.pitch = 56;
+        var view = follow.currentState = follow.states[0];
+        view.distance = view.maxDistance = 20;
         var car = c.gm.car_Cam = Obj("CarCamera", new Vector3(0, 6, -8));
         car.AddComponent<Camera>().enabled = false;
         car.AddComponent<AudioListener>().enabled = false;
         car.AddComponent<EVP.VehicleCameraController>();
-        var mini = c.gm.minimapCam = Obj("MinimapCamera", new Vector3(0, 50, 0));
+        // where the game's exit from a car or the raft puts it
+        var mini = c.gm.minimapCam = Obj("MinimapCamera", cam);
+        mini.transform.localPosition = new Vector3(0, 0, 15);
+        mini.transform.localEulerAngles = new Vector3(34, 0, 0);
         mini.AddComponent<Camera>().orthographic = true;
         mini.AddComponent<miniCameraScript>().MiniMapTarget = c.player.transform;
         var gui = mini.AddComponent<GUIManager>();

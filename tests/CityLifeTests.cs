@@ -271,8 +271,11 @@ public class CityLifeTests : GameTest
         Do("axis Horizontal 1", "wait 1", "axis Horizontal 0");
         var player = Find("Player").transform;
         Assert.True(player.position.x > 3);
-        var mini = Find("MinimapCamera").transform.position;
-        Assert.Equal(new Vector3(player.position.x, 50, player.position.z), mini);
+        var mini = Find("MinimapCamera").transform;
+        Assert.Same(Find("PlayerCamera").transform, mini.parent);
+        Assert.Equal(new Vector3(player.position.x, mini.position.y, player.position.z), mini.position);
+        Assert.InRange(mini.position.y, 5, 6);
+        Assert.Equal(90, mini.eulerAngles.x, 1);
         var zone = Find("PlayerZone").transform;
         Assert.Equal(new Vector3(player.position.x, 0, player.position.z), zone.position);
         Assert.Equal(player.eulerAngles.y, zone.eulerAngles.y, 1);
