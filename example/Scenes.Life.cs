@@ -1,6 +1,7 @@
 // The city's life (scene 1): world nodes with their pooled pedestrians, police and cars, the
 // player's detection zone, the wanted level, cars, the raft, street lights, pools, the cubemap
 // probe and the small scripts the game places in its scenes.
+using System.Collections.Generic;
 using EVP;
 using UnityEngine;
 using UnityEngine.AI;
@@ -178,7 +179,7 @@ public static partial class Scenes
         var cs = root.AddComponent<CarScript>();
         cs.hm = root.AddComponent<HealthManager>();
         cs.hm.health = 100;
-        root.AddComponent<VehicleController>();
+        var vc = root.AddComponent<VehicleController>();
         cs.CarBodyMesh = Obj("Body", root);
         var body = cs.CarBodyMesh.AddComponent<Animator>().runtimeAnimatorController = new RuntimeAnimatorController();
         body.AddState("Idle");
@@ -223,7 +224,9 @@ public static partial class Scenes
         enter.PlayerVehicleRoot = root;
         enter.carCollider = col;
         enter.isAvailable = true;
-        enter.carControllers = new[] { heads };
+        var input = Obj("VehicleInput", root, false);
+        input.AddComponent<VehicleStandardInput>().target = vc;
+        enter.carControllers = new[] { heads, input };
         enter.enabledObjects_Enter = new[] { driver };
         enter.disabledObjects_Exit = new[] { driver, lifeCarExit };
         return cs;
@@ -236,7 +239,7 @@ public static partial class Scenes
         var raft = Obj("Raft", new Vector3(-30, 0, 20));
         var rb = raft.AddComponent<Rigidbody>();
         rb.mass = 50;
-        rb.drag = 1;
+        rb.drag = rb.angularDrag = 1;
         LifeSound(raft.AddComponent<AudioSource>(), "RaftBoard");
         var rc = raft.AddComponent<RaftController>();
         rc.leftStick = c.tdc.joystick;
@@ -288,6 +291,13 @@ public static partial class Scenes
         tp.objectsToPool = new[] { Track("TrackA"), Track("TrackB") };
         tp.amountToPool = 8;
         tp.poolStartPos = Obj("TrackStart", new Vector3(0, 0, 300), pool);
+        // the road's entrance puts the first tracks on the road, once
+        var entrance = Obj("HighwayEntrance", new Vector3(0, 0, 295));
+        entrance.AddComponent<BoxCollider>().isTrigger = true;
+        var e = entrance.AddComponent<TriggerActionEvents>();
+        e.activatorTags = new List<string> { "Player", "PlayerCar" };
+        e.disableOnTriggerEnter = true;
+        e.TriggerEnter_Events.AddListener(tp.InitialTracks);
         Obj("DecalPool").AddComponent<Pool>();
 
         Obj("TargetFPS").AddComponent<TargetFPS>();

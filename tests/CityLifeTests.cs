@@ -47,7 +47,6 @@ public class CityLifeTests : GameTest
         Assert.Equal(spot.transform.position, spot.OccupiedBy.transform.position);
         var traffic = Of<CarScript>("TrafficCar");
         Assert.True(traffic.isAI);
-        Assert.Equal(Find("Road1"), traffic.waypoint);
         Assert.Equal(1, wm.currentTrafficCars);
 
         Do("goto DefaultSpawn0", "wait 0.5");
@@ -154,12 +153,12 @@ public class CityLifeTests : GameTest
         Assert.Same(car.transform, gm.car_Cam.GetComponent<VehicleCameraController>().target);
         Assert.Same(car.transform, gm.minimapCam.transform.parent);
         Assert.Equal(car.transform.Find("WheelLeft").position, Of<Animator>("Driver").GetIKPosition(AvatarIKGoal.LeftHand));
-        car.GetComponent<VehicleController>().throttleInput = 1;
-        Do("wait 1.5");
+        Do("axis Vertical 1", "wait 1.5");
         Assert.True(car.transform.position.z > 10);
         Assert.Equal(car.transform.position.z, gm.playerObject.transform.position.z, 1);
         Assert.False(Shown("CarExitDoor"));
-        car.GetComponent<VehicleController>().throttleInput = 0;
+        Do("axis Horizontal 1", "wait 0.5", "axis Vertical 0", "axis Horizontal 0");
+        Assert.InRange(car.transform.eulerAngles.y, 20, 40);
         car.transform.position = new Vector3(8, 0, 6);
         Do("wait 0.1");
         Assert.True(Shown("CarExitDoor"));
@@ -172,6 +171,9 @@ public class CityLifeTests : GameTest
         Assert.False(car.GetComponent<CarScript>().enabled);
         Assert.Same(Find("VehiclesContainer").transform, car.transform.parent);
         Assert.True(Shown("EnterCarDoor"));
+        var at = car.transform.position;
+        Do("axis Vertical 1", "wait 1");
+        Assert.Equal(at, car.transform.position);
     }
 
     [Fact]
@@ -208,16 +210,17 @@ public class CityLifeTests : GameTest
     }
 
     [Fact]
-    public void TrafficTakesEachNodesFirstConnectionAndCarsLeavingOrTakenOverLetGo()
+    public void TrafficDrivesToEachNodesFirstConnectionAndCarsLeavingOrTakenOverLetGo()
     {
         FreeRoam();
         Do("goto StreetLight", "wait 0.5");
         var traffic = Of<CarScript>("TrafficCar");
+        Assert.Equal(Find("Road1"), traffic.waypoint);
         Assert.Equal(0, traffic.steerMagnitude, 3);
-        traffic.transform.position = Find("Road1").transform.position;
-        Do("wait 0.1");
+        Do("wait 7.5");
         Assert.Equal(Find("Road2"), traffic.waypoint);
-        Assert.Equal(1, traffic.steerMagnitude, 3);
+        Assert.InRange(Vector3.Distance(Find("Road1").transform.position, traffic.transform.position), 0, 4);
+        Assert.True(traffic.steerMagnitude > 0.5f);
         var spot = Of<Nodes>("ParkingSpot");
         Find("ParkedCar").transform.position += new Vector3(0, 0, 6);
         Do("wait 0.1");
@@ -256,6 +259,8 @@ public class CityLifeTests : GameTest
         Assert.True(Shown("LevelCompletePanel"));
         Assert.False(Shown("RiverEnd"));
         Assert.Equal(1, Count("[Ads] Interstitial 4"));
+        Do("axis Horizontal 1", "wait 1");
+        Assert.InRange(raft.eulerAngles.y, 10, 40);
     }
 
     [Fact]
@@ -266,8 +271,11 @@ public class CityLifeTests : GameTest
         Do("axis Horizontal 1", "wait 1", "axis Horizontal 0");
         var player = Find("Player").transform;
         Assert.True(player.position.x > 3);
-        var mini = Find("MinimapCamera").transform.position;
-        Assert.Equal(new Vector3(player.position.x, 50, player.position.z), mini);
+        var mini = Find("MinimapCamera").transform;
+        Assert.Same(Find("PlayerCamera").transform, mini.parent);
+        Assert.Equal(new Vector3(player.position.x, mini.position.y, player.position.z), mini.position);
+        Assert.InRange(mini.position.y, 5, 6);
+        Assert.Equal(90, mini.eulerAngles.x, 1);
         var zone = Find("PlayerZone").transform;
         Assert.Equal(new Vector3(player.position.x, 0, player.position.z), zone.position);
         Assert.Equal(player.eulerAngles.y, zone.eulerAngles.y, 1);
@@ -315,10 +323,11 @@ public class CityLifeTests : GameTest
         Assert.Equal(new[] { "TrackA(Clone)", "TrackB(Clone)" }, pool.pooledObjects.Take(3).Select(o => o.name).Distinct());
         Assert.Equal("TrackA(Clone)", pool.pooledObjects[2].name);
         Assert.Equal(8, pool.pooledObjects.Count(o => !o.activeSelf));
-        pool.InitialTracks();
+        Do("goto HighwayEntrance");
+        Assert.False(Shown("HighwayEntrance"));
         Assert.Equal(new float[] { 50, 100, 150, 200, 250, 300 }, pool.pooledObjects.Where(o => o.activeSelf).Select(o => o.transform.position.x));
         Assert.Equal(pool.pooledObjects[6], pool.GetPooledObject());
-        Do("wait 5.05");
+        Do("wait 4.95");
         var track = pool.pooledObjects[0].transform;
         Assert.True(track.gameObject.activeSelf);
         Assert.Equal(50, track.localPosition.x);
