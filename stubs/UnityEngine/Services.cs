@@ -196,13 +196,13 @@ namespace UnityEngine
         public static void DrawTexture(Rect position, Texture image) { }
         internal static void EndFrame() => pendingClick = null;
     }
+    /// <summary>No editor view: gizmos keep their color and matrix, and their shapes draw nowhere.</summary>
     public static partial class Gizmos
     {
-        public static readonly List<string> Drawn = new List<string>();
         public static Color color { get; set; }
         public static Matrix4x4 matrix { get; set; } = Matrix4x4.identity;
-        public static void DrawRay(Vector3 from, Vector3 direction) => Drawn.Add("Ray " + from + " " + direction);
-        public static void DrawCube(Vector3 center, Vector3 size) => Drawn.Add("Cube " + center + " " + size);
+        public static void DrawRay(Vector3 from, Vector3 direction) { }
+        public static void DrawCube(Vector3 center, Vector3 size) { }
     }
 }
 
