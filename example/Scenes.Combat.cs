@@ -397,6 +397,7 @@ public static partial class Scenes
         zone.Requiredcrates = 1;
         var gate = Obj("CrateGate", new Vector3(-10, 0, -57));
         zone.TriggerEnterEvents.AddListener(() => gate.SetActive(false));
+        zone.TriggerEnterEvents.AddListener(() => c.gm.IncrementObjective("Crates", 1));
 
         Solid("Water", new Vector3(20, 0, -60), new Vector3(8, 1, 8), "Water");
         Solid("Bridge closed for repairs", new Vector3(35, 0, -60), new Vector3(4, 2, 4), "blockedArea");

@@ -263,8 +263,8 @@ public class CityTests : GameTest
         StartMission2();
         Do("goto Informant");
         Assert.Equal("You need the following items to start this mission: Crates: 1", TextOf("InsufficientText"));
-        Do("tap CloseInsufficient", "goto Level2Start");
-        GM.IncrementObjective("Crates", 1);
+        Do("tap CloseInsufficient", "goto CrateSpot", "tap Action", "goto CrateZone", "tap Action", "wait 0.1");
+        Assert.Equal("Crates: 1 / 2", TextOf("CratesText"));
         Do("goto Informant", "wait 1.1");
         Assert.Equal("Informant", GM.currentAreaOfBreak.name);
         Assert.Equal(300, PlayerPrefs.GetFloat("Cash"));
