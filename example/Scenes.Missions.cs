@@ -20,7 +20,7 @@ public static partial class Scenes
         l1.levelEnemies = 2;
         l1.levelCompleteEvent.AddListener(gm.FirstLevelCompleted);
 
-        // mission 2: needs a lock pick (used up) and $100, two crates to deliver, three guards
+        // mission 2: needs a lock pick (used up) and $100, two crates to deliver, a barrel to break, three guards
         var l2 = gm.Levels[1];
         l2.resourceRequirements = new[]
         {
@@ -42,6 +42,7 @@ public static partial class Scenes
         };
         crate.onFulfilledEvent.AddListener(() => gm.SummaryPointUpdate("All crates delivered"));
         l2.levelObjectives.Add(crate);
+        l2.levelObjectives.Add(new LevelManager.LevelObjectives { objectiveName = "Barrels", requiredValue = 1, onFulfilledEvent = new CustomEvent(), UIElements = new LevelManager.LevelObjectives.PI_UIElements() });
         l2.levelCompleteRewards = new[]
         {
             new GameManager.PlayerInventory { resourceName = GameManager.ResourceType.Cash, resourceValue = 200 },

@@ -391,12 +391,11 @@ public class CombatTests : GameTest
     [Fact]
     public void ABarrelLosesAQuarterAHitBreaksOnceAndCountsItsObjective()
     {
-        City();
-        ps = Get<PlayerScript>();
-        var goal = new LevelManager.LevelObjectives { objectiveName = "Barrels", requiredValue = 5, UIElements = new LevelManager.LevelObjectives.PI_UIElements() };
-        Get<GameManager>().currentLevelManager.levelObjectives.Add(goal);
+        GameManager.currentActiveLevel = 2;
+        FreeRoam("LevelsUnlocked=2");
+        var goal = Get<GameManager>().currentLevelManager.levelObjectives.Single(o => o.objectiveName == "Barrels");
         var barrel = Find("Barrel").GetComponent<PropHealth>();
-        Do("wait 1", "tap PistolItem", "wait 1.1", "goto BarrelSight");
+        Do("tap PistolItem", "wait 1.1", "goto BarrelSight");
         for (int i = 0; i < 3; i++) Do("tap Fire", "wait 0.4");
         Assert.Equal(25, barrel.propHealth);
         Assert.False(Shown("BarrelDebris"));
@@ -405,6 +404,7 @@ public class CombatTests : GameTest
         Assert.True(barrel.transform.position.z > -80);
         Assert.True(barrel.GetComponent<TweenRotation>().enabled);
         Assert.Equal(1, goal.currentValue);
+        Assert.Equal(2, ps.PlayerWeapons[2].RW_CurrentAmmo);
         Do("tap Fire", "wait 0.4");
         Assert.Equal(1, goal.currentValue);
     }
