@@ -130,7 +130,7 @@ public static partial class Scenes
 
         var blaster = Weapon("Blaster", WT.RangedWeapon, 50, false, "Enemy");
         blaster.rangedWeaponType = PlayerWeaponObject.RangeWeaponType.Projectile;
-        blaster.isStrafe = true;
+        blaster.isStrafe = blaster.SP_DimDL = true;
         blaster.W_Locomotion_Strafe_MoveID = 1;
         blaster.RW_AmmoSlotsLimit = blaster.RW_CurrentAmmo = 4;
         blaster.RW_TotalAmmo = 8;

@@ -36,7 +36,9 @@ public class CombatTests : GameTest
         Assert.True(Shown("BlasterItem"));
         Assert.False(Shown("BladesItem"));
         Assert.True(Shown("Punch"));
-        Do("tap BlasterItem", "wait 0.6");
+        var sun = Get<GameManager>().MainDirectionalLight;
+        Do("tap BlasterItem", "wait 1.6");
+        Assert.Equal(0, sun.intensity);
         Assert.True(Shown("Blaster") && Shown("RangedButtons"));
         Assert.False(Shown("Fists") || Shown("Punch"));
         Assert.True(ps.vtdc.strafing);
@@ -51,6 +53,8 @@ public class CombatTests : GameTest
         Do("wait 0.5");
         Assert.True(Shown("Bat") && Shown("MeleeButtons") && Interactable("PistolItem"));
         Assert.False(Shown("RangedButtons") || ps.vtdc.strafing);
+        Do("wait 0.5");
+        Assert.Equal(1, sun.intensity);
     }
 
     [Fact]
