@@ -169,7 +169,7 @@ public static partial class Scenes
     }
 
     /// <summary>The older weapon system: melee meshes, guns and throwables cycled by the switch
-    /// buttons, the gun toggle, the fire and crouch buttons.</summary>
+    /// buttons, the gun toggle, the fire, throw and crouch buttons.</summary>
     static void LegacyWeapons(CityRefs c)
     {
         var ps = c.ps;
@@ -212,7 +212,7 @@ public static partial class Scenes
         fire.interactable = false;
         ps.FireGun_Butt = fire.gameObject;
         ps.MeleeAttack_Butt = Btn("MeleeStrike", ctl, gm.Player_MeleeAttackStart, false).gameObject;
-        var thrw = Btn("ThrowStrike", ctl);
+        var thrw = Btn("ThrowStrike", ctl, ps.WeaponThrow);
         thrw.interactable = false;
         ps.ThrowAttack_Butt = thrw.gameObject;
         ps.CrouchButton = Btn("Crouch", ctl, () => { CrossPlatformInputManager.SetButtonDown("Crouch"); CrossPlatformInputManager.SetButtonUp("Crouch"); }).gameObject;

@@ -471,6 +471,14 @@ public class PlayerScript : MonoBehaviour
             currentRangedWeapon.Fire();
         }
     }
+
+    public void WeaponThrow()
+    {
+        if (currentThrowWeapon && currentThrowWeapon.roundLeft > 0)
+        {
+            currentThrowWeapon.ThrowBladeAttack(currentFireTarget ? Vector3.Distance(currentFireTarget.transform.position, _transform.position) : 10);
+        }
+    }
     #endregion
     public void ThrowBladesFire()
     {

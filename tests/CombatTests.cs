@@ -77,6 +77,11 @@ public class CombatTests : GameTest
         Do("tap SwitchThrowable");
         Assert.Equal("5", TextOf("ThrowCount"));
         Assert.True(Shown("Shuriken") && Interactable("ThrowStrike"));
+        Do("goto ThrowSpot", "tap ThrowStrike", "wait 0.5");
+        Assert.Equal("4", TextOf("ThrowCount"));
+        Assert.True(Enemy("Thug").isDead);
+        for (int i = 0; i < 5; i++) Do("tap ThrowStrike");
+        Assert.Equal("0", TextOf("ThrowCount"));
         Do("tap SwitchRanged", "tap EquipGun");
         Assert.False(Shown("Knife") || Shown("Crouch"));
         Assert.True(Shown("Revolver") && Shown("FireGun"));
