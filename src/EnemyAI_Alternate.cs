@@ -45,6 +45,7 @@ public class EnemyAI_Alternate : MonoBehaviour
     RangedWeapons rangedWeapons;
     HitCheck handHit;
     PlayerScript ps;
+    RunCirclesNavMesh route;
 
     bool canBeHit;
     float walkSpeed, walkStoppingDistance;
@@ -58,6 +59,7 @@ public class EnemyAI_Alternate : MonoBehaviour
         pb = GetComponent<PedestrianBehaviour>();
         meleeWeapons = GetComponent<MeleeWeapons>();
         rangedWeapons = GetComponent<RangedWeapons>();
+        route = GetComponent<RunCirclesNavMesh>();
         handHit = GetComponentsInChildren<HitCheck>(true).FirstOrDefault(h => h.Attack_Type == HitCheck.AttackType.Hand2Hand);
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         ps = gameManager.playerObject.GetComponent<PlayerScript>();
@@ -307,6 +309,8 @@ public class EnemyAI_Alternate : MonoBehaviour
         }
         NPCState = state;
         nma.speed = runSpeed;
+        if (route)
+            route.enabled = false;
     }
 
     void BackToPatrol()
@@ -314,6 +318,8 @@ public class EnemyAI_Alternate : MonoBehaviour
         NPCState = NPC_STATE.Patrolling;
         nma.speed = walkSpeed;
         nma.stoppingDistance = walkStoppingDistance;
+        if (route)
+            route.enabled = true;
     }
 
     void ShowVision(bool show)

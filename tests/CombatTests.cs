@@ -315,6 +315,8 @@ public class CombatTests : GameTest
         Assert.Equal(70, ps.vtdc.currentHealth);
         Do("goto GunmanSight", "wait 0.1");
         Assert.Equal(60, ps.vtdc.currentHealth);
+        Do("goto Patroller", "wait 3");
+        Assert.Same(ps.transform, Find("Patroller").GetComponent<AICharacterControl>().target);
     }
 
     [Fact]
