@@ -164,6 +164,7 @@ public static partial class Scenes
             var item = go.AddComponent<WS_InventoryItem>();
             item.Item_Icon = UI("Icon", go).AddComponent<Image>();
             go.AddComponent<Button>().onClick.AddListener(item.OnItemButtonPressed);
+            go.SetActive(false);
         });
         p.CurrentWeaponImage = UI("CurrentWeapon", p.gameObject).AddComponent<Image>();
         p.HH_Button = Btn("Punch", p.gameObject, c.gm.Player_MeleeAttackStart, false).gameObject;

@@ -107,6 +107,7 @@ public class CityTests : GameTest
 
         Do("tap Pause", "tap Restart", "wait 0.1");
         Assert.True(Shown("PausePanel") && Shown("Resume"));
+        Assert.False(Shown("BlasterItem") || Shown("BladesItem"));
         Assert.Equal(1, GameManager.currentActiveLevel);
         Do("tap MainMenu", "wait 0.1");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
