@@ -130,7 +130,7 @@ public static partial class Scenes
 
         var blaster = Weapon("Blaster", WT.RangedWeapon, 50, false, "Enemy");
         blaster.rangedWeaponType = PlayerWeaponObject.RangeWeaponType.Projectile;
-        blaster.isStrafe = true;
+        blaster.isStrafe = blaster.SP_DimDL = true;
         blaster.W_Locomotion_Strafe_MoveID = 1;
         blaster.RW_AmmoSlotsLimit = blaster.RW_CurrentAmmo = 4;
         blaster.RW_TotalAmmo = 8;
@@ -169,7 +169,7 @@ public static partial class Scenes
     }
 
     /// <summary>The older weapon system: melee meshes, guns and throwables cycled by the switch
-    /// buttons, the gun toggle, the fire and crouch buttons.</summary>
+    /// buttons, the gun toggle, the fire, throw and crouch buttons.</summary>
     static void LegacyWeapons(CityRefs c)
     {
         var ps = c.ps;
@@ -212,7 +212,7 @@ public static partial class Scenes
         fire.interactable = false;
         ps.FireGun_Butt = fire.gameObject;
         ps.MeleeAttack_Butt = Btn("MeleeStrike", ctl, gm.Player_MeleeAttackStart, false).gameObject;
-        var thrw = Btn("ThrowStrike", ctl);
+        var thrw = Btn("ThrowStrike", ctl, ps.WeaponThrow);
         thrw.interactable = false;
         ps.ThrowAttack_Butt = thrw.gameObject;
         ps.CrouchButton = Btn("Crouch", ctl, () => { CrossPlatformInputManager.SetButtonDown("Crouch"); CrossPlatformInputManager.SetButtonUp("Crouch"); }).gameObject;
@@ -397,6 +397,7 @@ public static partial class Scenes
         zone.Requiredcrates = 1;
         var gate = Obj("CrateGate", new Vector3(-10, 0, -57));
         zone.TriggerEnterEvents.AddListener(() => gate.SetActive(false));
+        zone.TriggerEnterEvents.AddListener(() => c.gm.IncrementObjective("Crates", 1));
 
         Solid("Water", new Vector3(20, 0, -60), new Vector3(8, 1, 8), "Water");
         Solid("Bridge closed for repairs", new Vector3(35, 0, -60), new Vector3(4, 2, 4), "blockedArea");

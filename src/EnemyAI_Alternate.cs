@@ -44,6 +44,7 @@ public class EnemyAI_Alternate : MonoBehaviour
     RangedWeapons rangedWeapons;
     HitCheck handHit;
     PlayerScript ps;
+    RunCirclesNavMesh route;
 
     bool canBeHit;
     float walkSpeed, walkStoppingDistance;
@@ -57,6 +58,7 @@ public class EnemyAI_Alternate : MonoBehaviour
         pb = GetComponent<PedestrianBehaviour>();
         meleeWeapons = GetComponent<MeleeWeapons>();
         rangedWeapons = GetComponent<RangedWeapons>();
+        route = GetComponent<RunCirclesNavMesh>();
         handHit = GetComponentsInChildren<HitCheck>(true).FirstOrDefault(h => h.Attack_Type == HitCheck.AttackType.Hand2Hand);
         gameManager = GameObject.Find("GameManager").GetComponent<GameManager>();
         ps = gameManager.playerObject.GetComponent<PlayerScript>();
@@ -304,6 +306,8 @@ public class EnemyAI_Alternate : MonoBehaviour
         }
         NPCState = state;
         nma.speed = runSpeed;
+        if (route)
+            route.enabled = false;
     }
 
     void BackToPatrol()
@@ -311,6 +315,8 @@ public class EnemyAI_Alternate : MonoBehaviour
         NPCState = NPC_STATE.Patrolling;
         nma.speed = walkSpeed;
         nma.stoppingDistance = walkStoppingDistance;
+        if (route)
+            route.enabled = true;
     }
 
     void ShowVision(bool show)

@@ -107,6 +107,7 @@ public class CityTests : GameTest
 
         Do("tap Pause", "tap Restart", "wait 0.1");
         Assert.True(Shown("PausePanel") && Shown("Resume"));
+        Assert.False(Shown("BlasterItem") || Shown("BladesItem"));
         Assert.Equal(1, GameManager.currentActiveLevel);
         Do("tap MainMenu", "wait 0.1");
         Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
@@ -251,8 +252,8 @@ public class CityTests : GameTest
         StartMission2();
         Do("goto Informant");
         Assert.Equal("You need the following items to start this mission: Crates: 1", TextOf("InsufficientText"));
-        Do("tap CloseInsufficient", "goto Level2Start");
-        GM.IncrementObjective("Crates", 1);
+        Do("tap CloseInsufficient", "goto CrateSpot", "tap Action", "goto CrateZone", "tap Action", "wait 0.1");
+        Assert.Equal("Crates: 1 / 2", TextOf("CratesText"));
         Do("goto Informant", "wait 1.1");
         Assert.Equal("Informant", GM.currentAreaOfBreak.name);
         Assert.Equal(300, PlayerPrefs.GetFloat("Cash"));

@@ -36,7 +36,9 @@ public class CombatTests : GameTest
         Assert.True(Shown("BlasterItem"));
         Assert.False(Shown("BladesItem"));
         Assert.True(Shown("Punch"));
-        Do("tap BlasterItem", "wait 0.6");
+        var sun = Get<GameManager>().MainDirectionalLight;
+        Do("tap BlasterItem", "wait 1.6");
+        Assert.Equal(0, sun.intensity);
         Assert.True(Shown("Blaster") && Shown("RangedButtons"));
         Assert.False(Shown("Fists") || Shown("Punch"));
         Assert.True(ps.vtdc.strafing);
@@ -51,6 +53,8 @@ public class CombatTests : GameTest
         Do("wait 0.5");
         Assert.True(Shown("Bat") && Shown("MeleeButtons") && Interactable("PistolItem"));
         Assert.False(Shown("RangedButtons") || ps.vtdc.strafing);
+        Do("wait 0.5");
+        Assert.Equal(1, sun.intensity);
     }
 
     [Fact]
@@ -73,6 +77,11 @@ public class CombatTests : GameTest
         Do("tap SwitchThrowable");
         Assert.Equal("5", TextOf("ThrowCount"));
         Assert.True(Shown("Shuriken") && Interactable("ThrowStrike"));
+        Do("goto ThrowSpot", "tap ThrowStrike", "wait 0.5");
+        Assert.Equal("4", TextOf("ThrowCount"));
+        Assert.True(Enemy("Thug").isDead);
+        for (int i = 0; i < 5; i++) Do("tap ThrowStrike");
+        Assert.Equal("0", TextOf("ThrowCount"));
         Do("tap SwitchRanged", "tap EquipGun");
         Assert.False(Shown("Knife") || Shown("Crouch"));
         Assert.True(Shown("Revolver") && Shown("FireGun"));
@@ -306,6 +315,8 @@ public class CombatTests : GameTest
         Assert.Equal(70, ps.vtdc.currentHealth);
         Do("goto GunmanSight", "wait 0.1");
         Assert.Equal(60, ps.vtdc.currentHealth);
+        Do("goto Patroller", "wait 3");
+        Assert.Same(ps.transform, Find("Patroller").GetComponent<AICharacterControl>().target);
     }
 
     [Fact]
@@ -391,12 +402,11 @@ public class CombatTests : GameTest
     [Fact]
     public void ABarrelLosesAQuarterAHitBreaksOnceAndCountsItsObjective()
     {
-        City();
-        ps = Get<PlayerScript>();
-        var goal = new LevelManager.LevelObjectives { objectiveName = "Barrels", requiredValue = 5, UIElements = new LevelManager.LevelObjectives.PI_UIElements() };
-        Get<GameManager>().currentLevelManager.levelObjectives.Add(goal);
+        GameManager.currentActiveLevel = 2;
+        FreeRoam("LevelsUnlocked=2");
+        var goal = Get<GameManager>().currentLevelManager.levelObjectives.Single(o => o.objectiveName == "Barrels");
         var barrel = Find("Barrel").GetComponent<PropHealth>();
-        Do("wait 1", "tap PistolItem", "wait 1.1", "goto BarrelSight");
+        Do("tap PistolItem", "wait 1.1", "goto BarrelSight");
         for (int i = 0; i < 3; i++) Do("tap Fire", "wait 0.4");
         Assert.Equal(25, barrel.propHealth);
         Assert.False(Shown("BarrelDebris"));
@@ -405,6 +415,7 @@ public class CombatTests : GameTest
         Assert.True(barrel.transform.position.z > -80);
         Assert.True(barrel.GetComponent<TweenRotation>().enabled);
         Assert.Equal(1, goal.currentValue);
+        Assert.Equal(2, ps.PlayerWeapons[2].RW_CurrentAmmo);
         Do("tap Fire", "wait 0.4");
         Assert.Equal(1, goal.currentValue);
     }
