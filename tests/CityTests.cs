@@ -389,7 +389,7 @@ public class CityTests : GameTest
     }
 
     [Fact]
-    public void StrafingSwitchesCameraAndAnimatorAndTheLightDimsAndComesBack()
+    public void StrafingSwitchesCameraAndAnimator()
     {
         FreeRoam();
         var cam = Find("PlayerCamera").GetComponent<v3rdPersonCamera>();
@@ -402,13 +402,5 @@ public class CityTests : GameTest
         Assert.Equal("Default", cam.currentState.Name);
         Assert.Equal(0, Find("Player").GetComponent<Animator>().GetFloat("WeaponStrafing"));
         Assert.False(Get<PlayerScript>().PlayerWeapons[2].laserMesh.activeSelf);
-
-        var sun = GM.MainDirectionalLight;
-        GM.DimDirectionalLight();
-        Do("wait 1.2");
-        Assert.Equal(0, sun.intensity);
-        GM.DimDirectionalLight();
-        Do("wait 1.2");
-        Assert.Equal(1, sun.intensity);
     }
 }

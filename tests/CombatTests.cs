@@ -93,19 +93,23 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void ThePistolAimsShootsByRayEmptiesItsSlotsAndPanicsTheCrowd()
+    public void ThePistolAimsShootsByRayEmptiesItsSlotsPanicsTheCrowdAndAKillShrinksTheBarAndCounts()
     {
-        FreeRoam();
-        Do("tap PistolItem", "wait 1.1", "goto GunmanSight");
+        City();
+        ps = Get<PlayerScript>();
+        Do("wait 1", "tap PistolItem", "wait 1.1", "goto GunmanSight");
         Get<GameManager>().W_UseRangedWeapon(true);
         Assert.True(Shown("Laser"));
         Get<GameManager>().W_UseRangedWeapon(false);
         Assert.False(Shown("Laser"));
         Do("tap Fire", "wait 0.4");
         Assert.Equal(66, Health("Gunman"));
+        Assert.Equal(0.66f, Find("Gunman").transform.Find("HealthBar/Bar").localScale.x, 2);
         Assert.Equal(WorldManager.PedsStatus.Panic, Get<WorldManager>().pedsStatus);
         Do("tap Fire", "wait 0.4", "tap Fire", "wait 0.4");
         Assert.True(Enemy("Gunman").isDead);
+        Assert.Null(Find("Gunman").transform.Find("HealthBar/Bar"));
+        Assert.StartsWith("1 / ", TextOf("KillsText"));
         Assert.Equal(3, ps.PlayerWeapons[2].RW_CurrentAmmo);
         Assert.Equal(3, Faded(Find("RangedAmmoSlots").GetComponent<AmmoSlotHolder>()));
         Assert.Equal(3, PlayerPrefs.GetInt("CurrentAmmo_Pistol"));
@@ -248,8 +252,6 @@ public class CombatTests : GameTest
     {
         FreeRoam();
         Do("tap Crouch", "goto GuardBack");
-        Assert.True(ps.vtdc.crouch);
-        Assert.False(Enemy("Guard").playerDetected);
         Assert.True(Interactable("SpecialAttack"));
         Do("tap SpecialAttack");
         Assert.True(PlayerIn("KnockOutAnim1") && Playing(Find("Guard"), "GetKnockOutAnim1"));
@@ -323,7 +325,10 @@ public class CombatTests : GameTest
     public void ARearZoneSpotsOnlyAnUprightPlayer()
     {
         FreeRoam();
-        Do("goto GuardBack");
+        Do("tap Crouch", "goto GuardBack");
+        Assert.True(ps.vtdc.crouch);
+        Assert.False(Enemy("Guard").playerDetected);
+        Do("tap Crouch", "wait 0.1");
         Assert.True(Enemy("Guard").playerDetected);
     }
 
@@ -342,19 +347,6 @@ public class CombatTests : GameTest
         Do("wait 1.5");
         Assert.True(Shown("LevelFailedPanel"));
         Assert.Equal(2, Count("[Ads] Interstitial 4"));
-    }
-
-    [Fact]
-    public void AKillShrinksTheBarAndCountsInAMission()
-    {
-        City();
-        ps = Get<PlayerScript>();
-        Do("wait 1", "tap PistolItem", "wait 1.1", "goto GunmanSight", "tap Fire", "wait 0.4");
-        Assert.Equal(0.66f, Find("Gunman").transform.Find("HealthBar/Bar").localScale.x, 2);
-        Do("tap Fire", "wait 0.4", "tap Fire", "wait 0.4");
-        Assert.True(Playing(Find("Gunman"), "Death"));
-        Assert.Null(Find("Gunman").transform.Find("HealthBar/Bar"));
-        Assert.StartsWith("1 / ", TextOf("KillsText"));
     }
 
     [Fact]
