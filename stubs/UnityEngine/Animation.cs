@@ -42,7 +42,6 @@ namespace UnityEngine
         public float speed => 1;
         public bool loop { get; internal set; }
         public bool IsName(string n) => name == n || n.EndsWith("." + name);
-        public int fullPathHash => Animator.StringToHash("Base Layer." + name);
     }
 
     public abstract partial class StateMachineBehaviour : ScriptableObject

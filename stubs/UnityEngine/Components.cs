@@ -19,8 +19,7 @@ namespace UnityEngine
     public partial class Sprite : Object { public Texture2D texture; }
     public partial class Shader : Object
     {
-        public static readonly Dictionary<string, Texture> GlobalTextures = new Dictionary<string, Texture>();
-        public static void SetGlobalTexture(string name, Texture value) => GlobalTextures[name] = value;
+        public static void SetGlobalTexture(string name, Texture value) { }
         public static Shader Find(string name) => new Shader { name = name };
     }
     public partial class Material : Object
@@ -39,7 +38,6 @@ namespace UnityEngine
     {
         public bool enabled = true;
         Material mat;
-        public Material[] sharedMaterials = new Material[0];
         public Material material { get => mat ??= new Material(); set => mat = value; }
         public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
@@ -53,9 +51,8 @@ namespace UnityEngine
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;
         public Color backgroundColor = Color.black;
-        public Shader replacementShader;
         public static Camera main => Object.FindObjectsOfType<Camera>().FirstOrDefault(c => c.CompareTag("MainCamera") && c.enabled);
-        public void SetReplacementShader(Shader shader, string tag) => replacementShader = shader;
+        public void SetReplacementShader(Shader shader, string tag) { }
         public readonly List<int> RenderedFaces = new List<int>();
         /// <summary>No renderer: records which faces were asked for and reports success.</summary>
         public bool RenderToCubemap(RenderTexture rt, int faceMask) { RenderedFaces.Add(faceMask); return true; }
@@ -68,13 +65,11 @@ namespace UnityEngine
         }
     }
     public enum LightType { Spot, Directional, Point, Area }
-    public enum LightShadows { None, Hard, Soft }
     public partial class Light : Behaviour
     {
         public float intensity = 1, range = 10;
         public Color color = Color.white;
         public LightType type = LightType.Point;
-        public LightShadows shadows;
         public int cullingMask = -1;
     }
     /// <summary>No renderer: each draw is counted so a run can tell it happened.</summary>
@@ -94,22 +89,18 @@ namespace UnityEngine
     }
 
     // ---------- audio ----------
-    public partial class AudioListener : Behaviour { public static float volume { get; set; } = 1; }
+    public partial class AudioListener : Behaviour { }
     public partial class AudioSource : Behaviour
     {
         public AudioClip clip;
-        public float volume = 1, pitch = 1;
-        public bool loop, playOnAwake = true, mute;
+        public bool loop, playOnAwake = true;
         bool playing; double startedAt;
         /// <summary>True after Play until Stop, or until a non-looping clip has played its length.</summary>
         public bool isPlaying { get => playing && (loop || clip == null || Time.realtimeD - startedAt < clip.length); private set { playing = value; startedAt = Time.realtimeD; } }
         public readonly List<AudioClip> OneShots = new List<AudioClip>();
         public void Play() { isPlaying = true; }
-        public void Play(ulong delay) { isPlaying = true; }
         public void PlayOneShot(AudioClip c) { OneShots.Add(c); }
-        public void PlayOneShot(AudioClip c, float volumeScale) { OneShots.Add(c); }
         public void Stop() { isPlaying = false; }
-        public void Pause() { isPlaying = false; }
         void Awake() { if (playOnAwake && clip != null) isPlaying = true; }
     }
 }
@@ -118,8 +109,7 @@ namespace UnityEngine.AI
 {
     public partial class NavMeshAgent : Behaviour
     {
-        public float speed = 3.5f, angularSpeed = 120, acceleration = 8, stoppingDistance, radius = 0.5f, baseOffset;
-        public bool isStopped, updateRotation = true, updatePosition = true, autoBraking = true;
+        public float speed = 3.5f, stoppingDistance;
         Vector3 dest; bool hasDest;
         public Vector3 destination { get => dest; set => SetDestination(value); }
         public Vector3 velocity { get; set; }
@@ -128,14 +118,11 @@ namespace UnityEngine.AI
         static Vector3 Flat(Vector3 v) => new Vector3(v.x, 0, v.z);
         public bool SetDestination(Vector3 target) { dest = target; hasDest = true; return true; }
         public void ResetPath() { hasDest = false; velocity = Vector3.zero; }
-        public void Stop() { isStopped = true; }
-        public void Resume() { isStopped = false; }
-        public void Move(Vector3 offset) { transform.position += offset; }
         /// <summary>Moves straight toward the destination at speed, stopping just within stoppingDistance.</summary>
         void Update()
         {
             velocity = Vector3.zero;
-            if (!hasDest || isStopped || !updatePosition) return;
+            if (!hasDest) return;
             var to = Flat(dest) - Flat(transform.position);
             float left = to.magnitude - stoppingDistance;
             if (left <= 0.001f) return;
@@ -143,7 +130,7 @@ namespace UnityEngine.AI
             var dir = to.normalized;
             transform.position += dir * step;
             if (Time.deltaTime > 0) velocity = dir * (step / Time.deltaTime);
-            if (updateRotation) transform.rotation = Quaternion.LookRotation(dir);
+            transform.rotation = Quaternion.LookRotation(dir);
         }
     }
 }

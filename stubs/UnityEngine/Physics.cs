@@ -21,7 +21,7 @@ namespace UnityEngine
 
     public partial class Rigidbody : Component
     {
-        public Vector3 velocity, angularVelocity, centerOfMass;
+        public Vector3 velocity, angularVelocity;
         public float mass = 1, drag, angularDrag = 0.05f;
         public bool isKinematic;
         public RigidbodyConstraints constraints;
@@ -100,15 +100,10 @@ namespace UnityEngine
         public Transform transform => collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
         public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
-    public partial struct ContactPoint { public Vector3 point, normal; public Collider thisCollider, otherCollider; }
     public partial class Collision
     {
         public Collider collider { get; internal set; }
         public GameObject gameObject => collider.gameObject;
-        public Transform transform => collider.transform;
-        public Rigidbody rigidbody => collider.attachedRigidbody;
-        public Vector3 relativeVelocity { get; internal set; }
-        public ContactPoint[] contacts { get; internal set; } = new ContactPoint[0];
     }
 
     public static partial class Physics
@@ -159,12 +154,7 @@ namespace UnityEngine
             var targets = new List<GameObject> { self.gameObject };
             var rb = self.attachedRigidbody;
             if (rb != null && rb.gameObject != self.gameObject) targets.Add(rb.gameObject);
-            object arg = trigger ? other : (object)new Collision
-            {
-                collider = other,
-                relativeVelocity = (other.attachedRigidbody?.velocity ?? Vector3.zero) - (rb?.velocity ?? Vector3.zero),
-                contacts = new[] { new ContactPoint { point = other.ClosestPoint(self.bounds.center), thisCollider = self, otherCollider = other } }
-            };
+            object arg = trigger ? other : (object)new Collision { collider = other };
             string name = (trigger ? "OnTrigger" : "OnCollision") + phase;
             foreach (var go in targets)
                 foreach (var c in go.GetComponents<MonoBehaviour>())

@@ -24,7 +24,6 @@ namespace UnityEngine
     {
         public float progress { get; internal set; }
         public bool isDone { get; internal set; }
-        public bool allowSceneActivation { get; set; } = true;
     }
 
     public enum RuntimePlatform { WindowsEditor = 7, Android = 11, IPhonePlayer = 8, LinuxPlayer = 13 }
@@ -126,7 +125,7 @@ namespace UnityEngine
         public static Color ambientLight { get; set; } = Color.grey;
         internal static void Reset() { fog = false; fogColor = Color.grey; ambientLight = Color.grey; }
     }
-    public sealed partial class LightmapData { public Texture2D lightmapColor, lightmapDir; }
+    public sealed partial class LightmapData { }
     public static partial class LightmapSettings { public static LightmapData[] lightmaps { get; set; } = new LightmapData[0]; }
 
     public static partial class Resources
@@ -208,7 +207,6 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
     public partial struct Scene
     {
         readonly int index;
@@ -219,10 +217,8 @@ namespace UnityEngine.SceneManagement
     public static partial class SceneManager
     {
         internal static readonly Dictionary<int, (string name, Action build)> builders = new Dictionary<int, (string, Action)>();
-        internal static double loadTime;
         static int pending = -2;
         static AsyncOperation pendingOp;
-        public static event UnityAction<Scene, LoadSceneMode> sceneLoaded;
         internal static void Reset() { pending = -2; pendingOp = null; Engine.ActiveSceneIndex = 0; Engine.LoadingSceneIndex = 0; }
         public static Scene GetActiveScene() => new Scene(Engine.ActiveSceneIndex);
         static int IndexOf(string name) => builders.First(b => b.Value.name == name).Key;
@@ -246,7 +242,7 @@ namespace UnityEngine.SceneManagement
             if (pending <= -3 && pendingOp != null)
             {
                 pendingOp.progress = Math.Min(0.9f, pendingOp.progress + 0.9f * Engine.FrameTime);
-                if (pendingOp.progress >= 0.9f && pendingOp.allowSceneActivation)
+                if (pendingOp.progress >= 0.9f)
                 {
                     var op = pendingOp; int index = -3 - pending;
                     pendingOp = null; pending = -2;
@@ -258,9 +254,7 @@ namespace UnityEngine.SceneManagement
         }
         static void Load(int index)
         {
-            loadTime = Time.timeD;
             Engine.SwitchScene(index, builders[index].build);
-            sceneLoaded?.Invoke(new Scene(index), LoadSceneMode.Single);
         }
     }
 }
