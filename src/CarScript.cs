@@ -51,8 +51,9 @@ public class CarScript : MonoBehaviour {
 			// Sine of the angle to the waypoint, -1 full left to 1 full right; e.g. local (3,0,4)
 			// gives 0.6. A waypoint at the car's origin divides by zero.
 			steerMagnitude = relative.x / relative.magnitude;
-			GetComponent<EVP.VehicleController> ().steerInput = steerMagnitude;
-			GetComponent<EVP.VehicleController> ().throttleInput = 1;
+			EVP.VehicleController vc = GetComponent<EVP.VehicleController> ();
+			vc.steerInput = steerMagnitude;
+			vc.throttleInput = 1;
 		}
 	}	
 /// <summary>
