@@ -240,6 +240,8 @@ public class EnemyAI_Alternate : MonoBehaviour
             rangedWeapons.StopAllCoroutines();
         aicc.target = null;
         nma.ResetPath();
+        if (route)
+            route.enabled = false;
         // A body sees nothing, so it can't raise an alarm.
         ShowVision(false);
         animator.CrossFade("Death", 0.1f);

@@ -350,7 +350,7 @@ public class CombatTests : GameTest
     }
 
     [Fact]
-    public void PatrolsLoopOrStopAtTheirStopPointOrEndAOneWayRoute()
+    public void PatrolsLoopOrStopAtTheirStopPointOrEndAOneWayRouteAndOneKilledOnItsRouteStaysWhereItFell()
     {
         FreeRoam();
         var patrol = Find("Patroller").GetComponent<RunCirclesNavMesh>();
@@ -368,6 +368,12 @@ public class CombatTests : GameTest
         Assert.False(patrol.enabled);
         Assert.Null(patrol.aicc.target);
         Assert.True(patrol.GetComponent<Rigidbody>().isKinematic);
+        patrol.enabled = true;
+        Do("wait 2");
+        Enemy("Patroller").GetHit(1000, false, true);
+        Vector3 fell = patrol.transform.position;
+        Do("wait 4");
+        Assert.True(Vector3.Distance(fell, patrol.transform.position) < 0.1f);
     }
 
     [Fact]
