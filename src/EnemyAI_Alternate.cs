@@ -78,7 +78,7 @@ public class EnemyAI_Alternate : MonoBehaviour
         // Within reach of its weapon it faces the player and attacks once the last attack is over,
         // unless it is reeling from a blow.
         Vector3 playerPos = ps.transform.position;
-        if (FlatDistance(playerPos) <= nma.stoppingDistance + 0.5f)
+        if (Reached(playerPos))
         {
             transform.LookAt(new Vector3(playerPos.x, transform.position.y, playerPos.z));
             if (!inAttack && !animator.GetCurrentAnimatorStateInfo(0).IsName("GetHit"))
@@ -122,13 +122,7 @@ public class EnemyAI_Alternate : MonoBehaviour
         if (isDead || !playerDetected)
             yield break;
 
-        playerDetected = false;
-        inAttack = false;
-        hitting = false;
-        if (rangedWeapons)
-            rangedWeapons.StopAllCoroutines();
-        aicc.target = null;
-        nma.ResetPath();
+        StopFighting();
 
         yield return new WaitForSeconds(lostSightTime);
 
@@ -165,7 +159,7 @@ public class EnemyAI_Alternate : MonoBehaviour
             .OrderByDescending(n => Vector3.Distance(n.transform.position, playerPos)).First();
         aicc.target = refuge.transform;
 
-        while (FlatDistance(refuge.transform.position) > nma.stoppingDistance + 0.5f)
+        while (!Reached(refuge.transform.position))
             yield return null;
 
         BackToPatrol();
@@ -229,17 +223,11 @@ public class EnemyAI_Alternate : MonoBehaviour
     void Die()
     {
         isDead = true;
-        playerDetected = false;
-        inAttack = false;
-        hitting = false;
         hm.health = 0;
         NPCState = NPC_STATE.Dead;
 
         StopAllCoroutines();
-        if (rangedWeapons)
-            rangedWeapons.StopAllCoroutines();
-        aicc.target = null;
-        nma.ResetPath();
+        StopFighting();
         if (route)
             route.enabled = false;
         // A body sees nothing, so it can't raise an alarm.
@@ -321,19 +309,37 @@ public class EnemyAI_Alternate : MonoBehaviour
             route.enabled = true;
     }
 
+    /// <summary>
+    /// Forgets the player: no attack under way, no gun burst, nowhere to go.
+    /// </summary>
+    void StopFighting()
+    {
+        playerDetected = false;
+        inAttack = false;
+        hitting = false;
+        if (rangedWeapons)
+            rangedWeapons.StopAllCoroutines();
+        aicc.target = null;
+        nma.ResetPath();
+    }
+
     void ShowVision(bool show)
     {
         foreach (string vision in new[] { "EnemyVision", "EnemyVisionFront" })
         {
-            if (transform.Find(vision))
-                transform.Find(vision).gameObject.SetActive(show);
+            Transform holder = transform.Find(vision);
+            if (holder)
+                holder.gameObject.SetActive(show);
         }
     }
 
-    float FlatDistance(Vector3 point)
+    /// <summary>
+    /// Within its stopping distance of the point, on the ground.
+    /// </summary>
+    public bool Reached(Vector3 point)
     {
         Vector3 offset = point - transform.position;
         offset.y = 0;
-        return offset.magnitude;
+        return offset.magnitude <= nma.stoppingDistance + 0.5f;
     }
 }

@@ -23,15 +23,11 @@ public class PedestrianBehaviour : MonoBehaviour
     void Update()
     {
         // Only a patrolling NPC walks on; a chase or a flight steers it otherwise.
-        if (currentTargetNode && eai.NPCState == EnemyAI_Alternate.NPC_STATE.Patrolling)
+        if (currentTargetNode && eai.NPCState == EnemyAI_Alternate.NPC_STATE.Patrolling
+            && eai.Reached(currentTargetNode.transform.position))
         {
-            Vector3 toTarget = currentTargetNode.transform.position - transform.position;
-            toTarget.y = 0;
-            if (toTarget.magnitude <= nma.stoppingDistance + 0.5f)
-            {
-                ParentNode = currentTargetNode;
-                Select_Target_Node();
-            }
+            ParentNode = currentTargetNode;
+            Select_Target_Node();
         }
     }
 
