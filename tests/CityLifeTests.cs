@@ -140,7 +140,7 @@ public class CityLifeTests : GameTest
         Get<GameManager>().AddResource(GameManager.ResourceType.LockPicks, 1);
         Do("tap LockPick");
         Assert.False(door.isLocked || Shown("LockPick"));
-        Assert.Equal("0", Of<Text>("LockPicksText").text);
+        Assert.Equal("0", TextOf("LockPicksText"));
         Assert.True(door.GetComponent<AudioSource>().isPlaying);
 
         Do("tap EnterCarDoor", "wait 1.5");

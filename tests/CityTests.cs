@@ -8,7 +8,6 @@ using Xunit;
 /// <summary>Scene 1: the start, the HUD, missions, cutscenes, story points, shops and pickups.</summary>
 public class CityTests : GameTest
 {
-    static string TextOf(string name) => Find(name).GetComponent<Text>().text;
     static GameManager GM => Get<GameManager>();
     static Vector3 PlayerAt => Find("Player").transform.position;
 

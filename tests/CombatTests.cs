@@ -21,8 +21,6 @@ public class CombatTests : GameTest
     }
     static EnemyAI_Alternate Enemy(string name) => Find(name).GetComponent<EnemyAI_Alternate>();
     static int Health(string name) => Find(name).GetComponent<HealthManager>().health;
-    static string TextOf(string name) => Find(name).GetComponent<Text>().text;
-    static bool Interactable(string name) => Find(name).GetComponent<Button>().interactable;
     static bool Playing(GameObject go, string state) => go.GetComponent<Animator>().GetCurrentAnimatorStateInfo(0).IsName(state);
     bool PlayerIn(string state) => Playing(ps.gameObject, state);
     static bool VisionOf(string enemy) => Find(enemy).transform.Find("EnemyVisionFront").gameObject.activeSelf;

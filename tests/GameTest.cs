@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -34,6 +35,8 @@ public abstract class GameTest : IDisposable
 
     protected static GameObject Find(string name) => Host.Find(name);
     protected static bool Shown(string name) => Host.Find(name) != null;
+    protected static string TextOf(string name) => Find(name).GetComponent<Text>().text;
+    protected static bool Interactable(string name) => Find(name).GetComponent<Button>().interactable;
     protected static T Get<T>() where T : UnityEngine.Object => UnityEngine.Object.FindObjectOfType<T>();
     protected static bool Logged(string text) => Engine.Logs.Any(l => l.Contains(text));
     protected static int Count(string text) => Engine.Logs.Count(l => l.Contains(text));

@@ -1,15 +1,11 @@
 using GSSAndroidInApp;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Scene 0: the splash, the menu, settings, store, ads, exit dialog and rate-us prompt.</summary>
 public class MainMenuTests : GameTest
 {
-    static string TextOf(string name) => Find(name).GetComponent<Text>().text;
-    static bool Interactable(string name) => Find(name).GetComponent<Button>().interactable;
-
     [Fact]
     public void LaunchShowsTheDisclaimerThenCountsTheBarThenOpensTheMenu()
     {
