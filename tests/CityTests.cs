@@ -192,9 +192,6 @@ public class CityTests : GameTest
         Do("wait 1.1");
         Assert.True(Shown("LevelCompletePanel"));
         Assert.Equal(8, PlayerPrefs.GetInt("LevelsUnlocked"));
-        Do("tap NextLevel", "wait 2.1");
-        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
-        Assert.True(MainMenuController.isGPtoLS);
     }
 
     [Fact]

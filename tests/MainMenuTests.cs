@@ -44,6 +44,8 @@ public class MainMenuTests : GameTest
         City();
         Get<GameManager>().LevelComplete_Direct(1);
         Do("wait 1.1", "tap NextLevel", "wait 2.6");
+        Assert.Equal(0, SceneManager.GetActiveScene().buildIndex);
+        Assert.True(MainMenuController.isGPtoLS);
         Assert.True(Shown("LoadingPanel"));
         Assert.False(Shown("FadePanel"));
         Do("tap Back", "wait 1.6");
