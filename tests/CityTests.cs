@@ -22,9 +22,9 @@ public class CityTests : GameTest
     }
 
     /// <summary>Buys lock picks, walks into mission 2's point and starts it with OK.</summary>
-    static void StartMission2()
+    static void StartMission2(float cash = 500)
     {
-        FreeRoam(2);
+        FreeRoam(2, cash);
         Do("goto LockPickShop", "tap BuyButton", "goto DefaultSpawn0", "goto MissionPoint2", "tap OK", "wait 1.5");
     }
 
@@ -148,8 +148,7 @@ public class CityTests : GameTest
     [Fact]
     public void MissingRequirementsShowTheInsufficientPanelAndTakeNothing()
     {
-        FreeRoam(2, 150);
-        Do("goto LockPickShop", "tap BuyButton", "goto DefaultSpawn0", "goto MissionPoint2", "tap OK", "wait 1");
+        StartMission2(150);
         Assert.Equal("You need the following items to start this mission: Cash: 100", TextOf("InsufficientText"));
         Assert.Equal("2", TextOf("LockPicksText"));
         Assert.Equal(0, GameManager.currentActiveLevel);
