@@ -10,11 +10,10 @@ public class CombatTests : GameTest
 {
     PlayerScript ps;
 
-    /// <summary>Free roam with these saved ints, one second in (the inventory is built).</summary>
-    void FreeRoam(params string[] savedInts)
+    /// <summary>Free roam, one second in (the inventory is built).</summary>
+    void FreeRoam()
     {
         PlayerPrefs.SetInt("Level1CompletedOnce", 1);
-        foreach (var key in savedInts) PlayerPrefs.SetInt(key.Split('=')[0], int.Parse(key.Split('=')[1]));
         City();
         Do("wait 1");
         ps = Get<PlayerScript>();
@@ -29,7 +28,8 @@ public class CombatTests : GameTest
     [Fact]
     public void InventoryButtonsHolsterTheOldWeaponAndDrawTheNewOneAfterTheirTimes()
     {
-        FreeRoam("WeaponID3=1");
+        PlayerPrefs.SetInt("WeaponID3", 1);
+        FreeRoam();
         Assert.True(Shown("FistsItem") && Shown("BatItem") && Shown("PistolItem") && Shown("GrenadeItem"));
         Assert.True(Shown("BlasterItem"));
         Assert.False(Shown("BladesItem"));
@@ -116,7 +116,9 @@ public class CombatTests : GameTest
     [Fact]
     public void AnEmptyMagazineReloadsAndAReloadTakesOnlyTheMissingRoundsFromTheSpares()
     {
-        FreeRoam("CurrentAmmo_Pistol=0", "TotalAmmo_Pistol=8");
+        PlayerPrefs.SetInt("CurrentAmmo_Pistol", 0);
+        PlayerPrefs.SetInt("TotalAmmo_Pistol", 8);
+        FreeRoam();
         Do("tap PistolItem", "wait 1.1", "tap Fire", "wait 1");
         Assert.Equal(6, ps.PlayerWeapons[2].RW_CurrentAmmo);
         Assert.Equal("(2)", TextOf("AmmoCount"));
@@ -131,7 +133,8 @@ public class CombatTests : GameTest
     [Fact]
     public void BoltsHitWithTheHeldWeaponsDamageAndExpire()
     {
-        FreeRoam("WeaponID3=1");
+        PlayerPrefs.SetInt("WeaponID3", 1);
+        FreeRoam();
         Do("tap BlasterItem", "wait 1.1", "goto GunmanSight", "tap Fire", "wait 0.1");
         Assert.True(Shown("Bolt(Clone)"));
         Do("wait 1");
@@ -205,7 +208,8 @@ public class CombatTests : GameTest
     [Fact]
     public void BladesKillAnUnawareEnemyAndHurtAnAlertOne()
     {
-        FreeRoam("WeaponID5=1");
+        PlayerPrefs.SetInt("WeaponID5", 1);
+        FreeRoam();
         Do("tap BladesItem", "goto ThrowSpot", "tap Throw", "wait 1");
         Assert.True(Enemy("Thug").isDead);
         Do("goto GunmanSight", "wait 0.2", "tap Throw", "wait 1");
@@ -399,7 +403,8 @@ public class CombatTests : GameTest
     public void ABarrelLosesAQuarterAHitBreaksOnceAndCountsItsObjective()
     {
         GameManager.currentActiveLevel = 2;
-        FreeRoam("LevelsUnlocked=2");
+        PlayerPrefs.SetInt("LevelsUnlocked", 2);
+        FreeRoam();
         var goal = Get<GameManager>().currentLevelManager.levelObjectives.Single(o => o.objectiveName == "Barrels");
         var barrel = Find("Barrel").GetComponent<PropHealth>();
         Do("tap PistolItem", "wait 1.1", "goto BarrelSight");
