@@ -389,7 +389,8 @@ public class CityLifeTests : GameTest
 
         var type = typeof(GameManager).Assembly.GetType("Noise");
         var noise = Activator.CreateInstance(type, 1f);
-        var values = Enumerable.Range(0, 120).Select(_ => { Do("wait 0.016"); return (float)type.GetMethod("Update").Invoke(noise, null); }).ToArray();
+        var update = type.GetMethod("Update");
+        var values = Enumerable.Range(0, 120).Select(_ => { Do("wait 0.016"); return (float)update.Invoke(noise, null); }).ToArray();
         Assert.All(values, v => Assert.InRange(v, -1, 1));
         Assert.All(values.Zip(values.Skip(1)), p => Assert.InRange(Math.Abs(p.First - p.Second), 0, 0.1f));
         Assert.True(values.Max() - values.Min() > 0.1f);
