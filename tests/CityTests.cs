@@ -2,7 +2,6 @@ using Invector;
 using Invector.CharacterController;
 using UnityEngine;
 using UnityEngine.SceneManagement;
-using UnityEngine.UI;
 using Xunit;
 
 /// <summary>Scene 1: the start, the HUD, missions, cutscenes, story points, shops and pickups.</summary>
@@ -301,7 +300,7 @@ public class CityTests : GameTest
         var player = Get<vTopDownController>();
         Do("goto HealthDrink");
         Assert.Equal("Health is full !", TextOf("BuyText"));
-        Assert.False(Find("BuyButton").GetComponent<Button>().interactable);
+        Assert.False(Interactable("BuyButton"));
         Do("goto DefaultSpawn0");
         player.CustomDamage(40);
         Do("goto HealthDrink");
