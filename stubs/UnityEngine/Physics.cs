@@ -123,13 +123,15 @@ namespace UnityEngine
             foreach (var rb in Object.FindObjectsOfType<Rigidbody>()) rb.Integrate(Time.fixedDeltaTime);
             var cols = Live();
             var bounds = cols.Select(c => c.bounds).ToArray();
+            var roots = cols.Select(c => c.transform.root).ToArray();
+            var rbs = cols.Select(c => c.attachedRigidbody).ToArray();
             var now = new HashSet<(Collider, Collider)>();
             for (int i = 0; i < cols.Count; i++)
                 for (int j = i + 1; j < cols.Count; j++)
                 {
                     var a = cols[i]; var b = cols[j];
-                    if (a.transform.root == b.transform.root && a.attachedRigidbody == b.attachedRigidbody) continue;
-                    if (!a.isTrigger && !b.isTrigger && a.attachedRigidbody == null && b.attachedRigidbody == null) continue;
+                    if (roots[i] == roots[j] && rbs[i] == rbs[j]) continue;
+                    if (!a.isTrigger && !b.isTrigger && rbs[i] == null && rbs[j] == null) continue;
                     if (bounds[i].Intersects(bounds[j])) now.Add(a.GetInstanceID() < b.GetInstanceID() ? (a, b) : (b, a));
                 }
             var stayed = new HashSet<(Collider, Collider)>(touching);
