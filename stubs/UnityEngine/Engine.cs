@@ -208,7 +208,6 @@ namespace UnityEngine
                     Broadcast("FixedUpdate");
                     Physics.Simulate();
                     Time.inFixedStep = false;
-                    ResumeCoroutines(Wait.Fixed);
                 }
                 RunStarts();
                 Broadcast("Update");
@@ -264,7 +263,7 @@ namespace UnityEngine
         }
 
         // ---------- coroutines ----------
-        internal enum Wait { Frame, Fixed, EndOfFrame, Done }
+        internal enum Wait { Frame, EndOfFrame }
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
         {
             if (routine == null) return null;
@@ -273,8 +272,7 @@ namespace UnityEngine
                 Debug.LogError("Coroutine couldn't be started because the the game object '" + owner.name + "' is inactive!");
                 return null;
             }
-            var co = new Coroutine { owner = owner, root = routine, methodName = name };
-            co.stack.Push(routine);
+            var co = new Coroutine { owner = owner, routine = routine, methodName = name };
             coroutines.Add(co);
             Advance(co);
             return co;
@@ -285,30 +283,18 @@ namespace UnityEngine
         }
         static void Advance(Coroutine co)
         {
-            while (true)
+            bool more;
+            try { more = co.routine.MoveNext(); }
+            catch (Exception e) { LogException(e); Finish(co); return; }
+            if (co.finished) return;
+            if (!more) { Finish(co); return; }
+            co.stamp = ++stamp; co.frame = Time.frameCount;
+            co.kind = Wait.Frame; co.timeAt = 0; co.realtime = false;
+            switch (co.routine.Current)
             {
-                if (co.stack.Count == 0) { Finish(co); return; }
-                var top = co.stack.Peek();
-                bool more;
-                try { more = top.MoveNext(); }
-                catch (Exception e) { LogException(e); Finish(co); return; }
-                if (co.finished) return;
-                if (!more) { co.stack.Pop(); continue; }
-                var y = top.Current;
-                co.stamp = ++stamp; co.frame = Time.frameCount;
-                co.until = null; co.kind = Wait.Frame; co.timeAt = 0; co.realtime = false;
-                switch (y)
-                {
-                    case WaitForSeconds w: co.timeAt = Time.timeD + w.seconds; break;
-                    case WaitForSecondsRealtime w: co.timeAt = Time.realtimeD + w.waitTime; co.realtime = true; break;
-                    case WaitForEndOfFrame _: co.kind = Wait.EndOfFrame; break;
-                    case WaitForFixedUpdate _: co.kind = Wait.Fixed; break;
-                    case Coroutine other: co.until = () => other.finished; break;
-                    case AsyncOperation op: co.until = () => op.isDone; break;
-                    case CustomYieldInstruction cy: co.until = () => !cy.keepWaiting; break;
-                    case IEnumerator nested: co.stack.Push(nested); continue;
-                }
-                return;
+                case WaitForSeconds w: co.timeAt = Time.timeD + w.seconds; break;
+                case WaitForSecondsRealtime w: co.timeAt = Time.realtimeD + w.waitTime; co.realtime = true; break;
+                case WaitForEndOfFrame _: co.kind = Wait.EndOfFrame; break;
             }
         }
         static void Finish(Coroutine co) { co.finished = true; coroutines.Remove(co); }
@@ -319,9 +305,8 @@ namespace UnityEngine
             {
                 if (co.finished || co.stamp > phase || co.kind != kind) continue;
                 if (!co.owner) { Finish(co); continue; }
-                if (kind == Wait.Frame && co.frame >= Time.frameCount && co.until == null && co.timeAt == 0) continue;
+                if (kind == Wait.Frame && co.frame >= Time.frameCount && co.timeAt == 0) continue;
                 if (co.timeAt > 0 && (co.realtime ? Time.realtimeD : Time.timeD) < co.timeAt - 1e-6) continue;
-                if (co.until != null && !co.until()) continue;
                 Advance(co);
             }
         }
@@ -536,25 +521,11 @@ namespace UnityEngine
     public partial class YieldInstruction { }
     public sealed partial class Coroutine : YieldInstruction
     {
-        internal MonoBehaviour owner; internal IEnumerator root; internal string methodName;
-        internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+        internal MonoBehaviour owner; internal IEnumerator routine; internal string methodName;
         internal bool finished, realtime; internal long stamp; internal int frame; internal double timeAt;
-        internal Engine.Wait kind; internal Func<bool> until;
+        internal Engine.Wait kind;
     }
     public sealed partial class WaitForSeconds : YieldInstruction { internal float seconds; public WaitForSeconds(float seconds) { this.seconds = seconds; } }
-    public partial class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        public float waitTime;
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-        public override bool keepWaiting => false;
-    }
+    public partial class WaitForSecondsRealtime : YieldInstruction { public float waitTime; public WaitForSecondsRealtime(float time) { waitTime = time; } }
     public sealed partial class WaitForEndOfFrame : YieldInstruction { }
-    public sealed partial class WaitForFixedUpdate : YieldInstruction { }
-    public abstract partial class CustomYieldInstruction : IEnumerator
-    {
-        public abstract bool keepWaiting { get; }
-        public object Current => null;
-        public bool MoveNext() => keepWaiting;
-        public void Reset() { }
-    }
 }

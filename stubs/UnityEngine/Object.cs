@@ -234,7 +234,6 @@ namespace UnityEngine
             return Engine.StartCoroutine(this, (IEnumerator)m.Invoke(this, args), methodName);
         }
         public void StopCoroutine(string methodName) => Engine.StopCoroutines(this, c => c.methodName == methodName);
-        public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, c => c.root == routine);
         public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, c => c == routine);
         public void StopAllCoroutines() => Engine.StopCoroutines(this, c => true);
         public void Invoke(string methodName, float time) => Engine.AddInvoke(this, methodName, time, -1);
