@@ -77,7 +77,7 @@ namespace UnityEngine
         internal static List<Component> Components() => components;
         internal static void Track(Component c) => components.Add(c);
         internal static void Untrack(Component c) => components.Remove(c);
-        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed && !g.isAsset).ToList();
+        internal static IEnumerable<GameObject> SceneObjects() => objects.Where(g => !g.destroyed).ToList();
 
         // ---------- lifecycle ----------
         static readonly Dictionary<(Type, string, int), MethodInfo> methodCache = new Dictionary<(Type, string, int), MethodInfo>();
@@ -113,8 +113,8 @@ namespace UnityEngine
         internal static void OnAdded(Component c)
         {
             Deserialize(c, 0);
-            components.Add(c);
             if (c.gameObject.isAsset) return;
+            components.Add(c);
             if (deferDepth > 0) { if (!pendingAwake.Contains(c.gameObject)) pendingAwake.Add(c.gameObject); return; }
             if (c.gameObject.activeInHierarchy) AwakeComponent(c);
         }
@@ -366,9 +366,8 @@ namespace UnityEngine
         // ---------- scenes ----------
         internal static void SwitchScene(int index, Action build)
         {
-            foreach (var go in objects.Where(g => g.transform.parentT == null && g.sceneIndex != DontDestroyScene && !g.isAsset && !g.destroyed).ToList())
+            foreach (var go in objects.Where(g => g.transform.parentT == null && g.sceneIndex != DontDestroyScene && !g.destroyed).ToList())
                 DestroyNow(go);
-            foreach (var go in objects.Where(g => g.isAsset).ToList()) { go.destroyed = true; objects.Remove(go); }
             destroyQueue.RemoveAll(d => !d.obj);
             ActiveSceneIndex = index;
             LoadingSceneIndex = index;

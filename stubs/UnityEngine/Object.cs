@@ -63,7 +63,7 @@ namespace UnityEngine
         {
             if (typeof(GameObject).IsAssignableFrom(type))
                 return Engine.SceneObjects().Where(g => g.activeInHierarchy).ToArray();
-            return Engine.Components().Where(c => type.IsInstanceOfType(c) && !c.gameObject.isAsset && c.gameObject.activeInHierarchy).ToArray();
+            return Engine.Components().Where(c => type.IsInstanceOfType(c) && c.gameObject.activeInHierarchy).ToArray();
         }
         internal Object ShallowCopy() => (Object)MemberwiseClone();
     }
@@ -87,7 +87,7 @@ namespace UnityEngine
             this.name = name;
             isAsset = Engine.BuildingPrefab;
             sceneIndex = Engine.LoadingSceneIndex;
-            if (withTransform) { transform = new Transform(); AttachNew(transform); Engine.Track(transform); }
+            if (withTransform) { transform = new Transform(); AttachNew(transform); if (!isAsset) Engine.Track(transform); }
             if (!isAsset) Engine.Register(this);
         }
         void AttachNew(Component c) { c.gameObject = this; components.Add(c); }
@@ -114,7 +114,7 @@ namespace UnityEngine
                 var rt = (Transform)Activator.CreateInstance(type, true);
                 rt.CopyFrom(old);
                 components[components.IndexOf(old)] = rt; rt.gameObject = this; transform = rt;
-                Engine.Untrack(old); Engine.Track(rt);
+                if (!isAsset) { Engine.Untrack(old); Engine.Track(rt); }
                 old.destroyed = true;
                 return rt;
             }
