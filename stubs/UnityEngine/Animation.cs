@@ -55,24 +55,16 @@ namespace UnityEngine
         public static T CreateInstance<T>() where T : ScriptableObject => Activator.CreateInstance<T>();
     }
 
-    public partial class Avatar : Object { }
-
     public partial class Animator : Behaviour
     {
         readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         readonly HashSet<string> triggers = new HashSet<string>();
         public RuntimeAnimatorController runtimeAnimatorController;
-        public Avatar avatar;
         public float speed = 1;
         public bool applyRootMotion;
-        public Vector3 deltaPosition => Vector3.zero;
         string current; float time; AnimatorState state;
         readonly Dictionary<AvatarIKGoal, (Vector3 pos, Quaternion rot, float pw, float rw)> ik = new Dictionary<AvatarIKGoal, (Vector3, Quaternion, float, float)>();
 
-        public static int StringToHash(string name)
-        {
-            unchecked { int h = 0; foreach (char c in name) h = h * 31 + c; return h; }
-        }
         public float GetFloat(string name) => parameters.TryGetValue(name, out var v) && v is float f ? f : 0;
         public void SetFloat(string name, float value) => parameters[name] = value;
         public void SetFloat(string name, float value, float dampTime, float deltaTime) => parameters[name] = value;
@@ -151,22 +143,19 @@ namespace UnityEngine
         public Transform GetBoneTransform(HumanBodyBones bone) => GetComponentsInChildren<Transform>(true).FirstOrDefault(t => t.name == bone.ToString());
     }
 
-    public partial class AnimationClip : Object { public float length = 1; }
     public partial class AnimationState
     {
         public string name; public float speed = 1, time, length = 1;
         public bool enabled;
-        public AnimationClip clip;
         public float normalizedTime { get => time / length; set => time = value * length; }
     }
     public partial class Animation : Behaviour, IEnumerable
     {
-        public AnimationClip clip;
         public readonly List<AnimationState> states = new List<AnimationState>();
         public bool isPlaying => states.Any(s => s.enabled && s.time < s.length);
         public AnimationState this[string name] => states.FirstOrDefault(s => s.name == name);
         public IEnumerator GetEnumerator() => states.GetEnumerator();
-        public bool Play() { var s = clip != null ? this[clip.name] : states.FirstOrDefault(); return s != null && Start(s); }
+        public bool Play() { var s = states.FirstOrDefault(); return s != null && Start(s); }
         public bool Play(string name) { var s = this[name]; return s != null && Start(s); }
         bool Start(AnimationState s) { foreach (var o in states) o.enabled = false; s.enabled = true; s.time = 0; return true; }
         public void Stop() { foreach (var s in states) s.enabled = false; }

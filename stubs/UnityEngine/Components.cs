@@ -10,13 +10,12 @@ namespace UnityEngine
 {
     // ---------- assets ----------
     public partial class Texture : Object { public int width = 1, height = 1; }
-    public partial class Texture2D : Texture { public Texture2D(int w, int h) { width = w; height = h; } public Texture2D() { } }
     public partial class RenderTexture : Texture
     {
         public bool isCubemap; public int depth;
         public RenderTexture(int width, int height, int depth) { this.width = width; this.height = height; this.depth = depth; }
     }
-    public partial class Sprite : Object { public Texture2D texture; }
+    public partial class Sprite : Object { }
     public partial class Shader : Object
     {
         public static void SetGlobalTexture(string name, Texture value) { }
@@ -25,11 +24,10 @@ namespace UnityEngine
     public partial class Material : Object
     {
         public Color color = Color.white;
-        public Texture mainTexture;
         public Vector2 mainTextureOffset;
         public Shader shader;
         public Material() { }
-        public Material(Material source) { color = source.color; mainTexture = source.mainTexture; shader = source.shader; name = source.name; }
+        public Material(Material source) { color = source.color; shader = source.shader; name = source.name; }
     }
     public partial class AudioClip : Object { public float length = 1; }
 
@@ -39,14 +37,13 @@ namespace UnityEngine
         public bool enabled = true;
         Material mat;
         public Material material { get => mat ??= new Material(); set => mat = value; }
-        public Bounds bounds => new Bounds(transform.position, transform.lossyScale);
     }
     public partial class MeshRenderer : Renderer { }
     public partial class LineRenderer : Renderer { }
     public enum CameraClearFlags { Skybox = 1, Color = 2, SolidColor = 2, Depth = 3, Nothing = 4 }
     public partial class Camera : Behaviour
     {
-        public float nearClipPlane = 0.3f, farClipPlane = 1000f, fieldOfView = 60f, orthographicSize = 5f, depth;
+        public float nearClipPlane = 0.3f, farClipPlane = 1000f, fieldOfView = 60f, depth;
         public bool orthographic;
         public int cullingMask = -1;
         public CameraClearFlags clearFlags = CameraClearFlags.Skybox;

@@ -499,21 +499,20 @@ namespace UnityEngine
 
     public static partial class Time
     {
-        internal static double timeD, unscaledD, realtimeD, fixedTimeD, fixedAccumulator;
+        internal static double timeD, realtimeD, fixedTimeD, fixedAccumulator;
         internal static bool inFixedStep;
-        static float scale = 1, dt, unscaledDt;
+        static float scale = 1, dt;
         public static float timeScale { get => scale; set => scale = Math.Max(0, value); }
         public static float time => (float)(inFixedStep ? fixedTimeD : timeD);
-        public static float unscaledTime => (float)unscaledD;
         public static float deltaTime => inFixedStep ? fixedDeltaTime : dt;
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static int frameCount { get; private set; }
-        internal static void Reset() { timeD = unscaledD = realtimeD = fixedTimeD = fixedAccumulator = 0; scale = 1; dt = unscaledDt = 0; frameCount = 0; fixedDeltaTime = 0.02f; inFixedStep = false; }
+        internal static void Reset() { timeD = realtimeD = fixedTimeD = fixedAccumulator = 0; scale = 1; dt = 0; frameCount = 0; fixedDeltaTime = 0.02f; inFixedStep = false; }
         internal static void BeginFrame(float step)
         {
             frameCount++;
-            unscaledDt = step; dt = step * scale;
-            timeD += dt; unscaledD += step; realtimeD += step;
+            dt = step * scale;
+            timeD += dt; realtimeD += step;
         }
     }
 

@@ -10,7 +10,6 @@ using System.Linq;
 namespace UnityEngine
 {
     public enum ForceMode { Force = 0, Impulse = 1, VelocityChange = 2, Acceleration = 5 }
-    public enum QueryTriggerInteraction { UseGlobal, Ignore, Collide }
     [Flags]
     public enum RigidbodyConstraints
     {
@@ -98,7 +97,6 @@ namespace UnityEngine
         public Collider collider { get; internal set; }
         /// <summary>The hit rigidbody's transform, or the collider's when it has none.</summary>
         public Transform transform => collider == null ? null : collider.attachedRigidbody != null ? collider.attachedRigidbody.transform : collider.transform;
-        public Rigidbody rigidbody => collider?.attachedRigidbody;
     }
     public partial class Collision
     {
@@ -179,27 +177,27 @@ namespace UnityEngine
             hit = new RaycastHit { point = p, distance = d, normal = n.sqrMagnitude > 0 ? n.normalized : -ray.direction, collider = c };
             return true;
         }
-        static bool Cast(Ray ray, float radius, out RaycastHit hit, float max, int mask, QueryTriggerInteraction q)
+        static bool Cast(Ray ray, float radius, out RaycastHit hit, float max, int mask)
         {
             hit = default; bool found = false;
             foreach (var c in Live())
             {
-                if ((mask & (1 << c.gameObject.layer)) == 0 || (c.isTrigger && q == QueryTriggerInteraction.Ignore)) continue;
+                if ((mask & (1 << c.gameObject.layer)) == 0) continue;
                 if (RayAgainst(c, ray, max, radius, out var h) && (!found || h.distance < hit.distance)) { hit = h; found = true; }
             }
             return found;
         }
-        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers, QueryTriggerInteraction q = QueryTriggerInteraction.UseGlobal) =>
-            Cast(new Ray(origin, direction), 0, out hit, maxDistance, layerMask, q);
+        public static bool Raycast(Vector3 origin, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
+            Cast(new Ray(origin, direction), 0, out hit, maxDistance, layerMask);
         public static bool Raycast(Vector3 origin, Vector3 direction, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(new Ray(origin, direction), 0, out _, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+            Cast(new Ray(origin, direction), 0, out _, maxDistance, layerMask);
         public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(ray, 0, out hit, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+            Cast(ray, 0, out hit, maxDistance, layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, out RaycastHit hit, int layerMask = DefaultRaycastLayers) =>
-            Cast(new Ray(start, end - start), 0, out hit, Vector3.Distance(start, end), layerMask, QueryTriggerInteraction.UseGlobal);
+            Cast(new Ray(start, end - start), 0, out hit, Vector3.Distance(start, end), layerMask);
         public static bool Linecast(Vector3 start, Vector3 end, int layerMask = DefaultRaycastLayers) => Linecast(start, end, out _, layerMask);
         public static bool SphereCast(Vector3 origin, float radius, Vector3 direction, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = DefaultRaycastLayers) =>
-            Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask, QueryTriggerInteraction.UseGlobal);
+            Cast(new Ray(origin, direction), radius, out hit, maxDistance, layerMask);
         public static Collider[] OverlapSphere(Vector3 position, float radius, int layerMask = -1) =>
             Live().Where(c => (layerMask & (1 << c.gameObject.layer)) != 0 && Vector3.Distance(c.ClosestPoint(position), position) <= radius).ToArray();
     }

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine, UnityEngine.SceneManagement): scenes, preferences,
 // input, screen, application and settings. State is kept and returned; PlayerPrefs are saved to a
-// file under Application.persistentDataPath; scenes are built by the host's registered builders.
+// file under Engine.DataPath; scenes are built by the host's registered builders.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -30,7 +30,6 @@ namespace UnityEngine
 
     public static partial class Application
     {
-        public static string persistentDataPath => Engine.DataPath;
         public static string productName => "CityGame";
         public static RuntimePlatform platform => RuntimePlatform.Android;
         public static int loadedLevel => SceneManager.GetActiveScene().buildIndex;
@@ -53,9 +52,8 @@ namespace UnityEngine
     {
         public static int width { get; private set; } = 1280;
         public static int height { get; private set; } = 720;
-        public static bool fullScreen { get; set; }
-        internal static void Reset() { width = 1280; height = 720; fullScreen = false; }
-        public static void SetResolution(int w, int h, bool full) { width = w; height = h; fullScreen = full; }
+        internal static void Reset() { width = 1280; height = 720; }
+        public static void SetResolution(int w, int h, bool full) { width = w; height = h; }
     }
 
     public static partial class Cursor { public static bool visible { get; set; } = true; }
@@ -87,8 +85,7 @@ namespace UnityEngine
                         if (p.Length < 3) continue;
                         var key = Uri.UnescapeDataString(p[1]);
                         var val = Uri.UnescapeDataString(p[2]);
-                        values[key] = p[0] == "i" ? int.Parse(val, CultureInfo.InvariantCulture)
-                                    : p[0] == "f" ? float.Parse(val, CultureInfo.InvariantCulture) : (object)val;
+                        values[key] = p[0] == "i" ? int.Parse(val, CultureInfo.InvariantCulture) : (object)float.Parse(val, CultureInfo.InvariantCulture);
                     }
                 return values;
             }
@@ -97,7 +94,7 @@ namespace UnityEngine
         {
             Directory.CreateDirectory(Engine.DataPath);
             File.WriteAllLines(FilePath, Values.Select(kv =>
-                (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
+                (kv.Value is int ? "i" : "f") + "\t" + Uri.EscapeDataString(kv.Key) + "\t" +
                 Uri.EscapeDataString(Convert.ToString(kv.Value, CultureInfo.InvariantCulture))));
         }
         static void Set(string key, object v) { Values[key] = v; Save(); }

@@ -54,7 +54,7 @@ namespace UnityEngine
     public sealed partial class CanvasGroup : Behaviour
     {
         public float alpha = 1;
-        public bool interactable = true, blocksRaycasts = true;
+        public bool interactable = true;
     }
     public partial class Canvas : Behaviour { }
 }
