@@ -225,7 +225,7 @@ namespace UnityEngine
                     foreach (var c in cam.gameObject.components.ToArray()) if (Runs(c)) Message(c, "OnPostRender");
                 }
                 Event.current = new Event { type = EventType.Repaint };
-                foreach (var c in components.ToArray()) if (c is MonoBehaviour && Runs(c) && c.started) Message(c, "OnGUI");
+                Broadcast("OnGUI");
                 GUI.EndFrame();
                 ResumeCoroutines(Wait.EndOfFrame);
                 RunDestroys();
@@ -456,7 +456,7 @@ namespace UnityEngine
             var list = new List<FieldInfo>();
             for (var x = t; x != null && x != typeof(object); x = x.BaseType)
                 list.AddRange(x.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                    .Where(fi => !fi.IsInitOnly && !(x == typeof(Component) || x == typeof(Object) || x == typeof(Transform) && fi.Name.EndsWith("children"))));
+                    .Where(fi => !fi.IsInitOnly && !(x == typeof(Component) || x == typeof(Object))));
             return fieldCache[t] = list.ToArray();
         }
         static void Remap(object obj, Dictionary<object, object> map, int depth)
