@@ -152,9 +152,7 @@ public static partial class Scenes
     {
         var p = c.pwbm = c.ui.PWBM = UI("WeaponHUD", c.ui.controls).AddComponent<PlayerWeaponButtonManager>();
         p.WS_MR_IC = UI("MeleeRangedInventory", p.gameObject).AddComponent<WS_InventoryContent>();
-        p.WS_MR_IC.ItemButtons = new List<WS_InventoryItem>();
         p.WS_T_IC = UI("ThrowableInventory", p.gameObject).AddComponent<WS_InventoryContent>();
-        p.WS_T_IC.ItemButtons = new List<WS_InventoryItem>();
         p.MR_Selection = (RectTransform)UI("MeleeRangedSelection", p.gameObject, false).transform;
         p.T_Selection = (RectTransform)UI("ThrowableSelection", p.gameObject, false).transform;
         p.WS_ItemButtonPrefab = Engine.Prefab("InventoryItem", go =>
@@ -179,8 +177,6 @@ public static partial class Scenes
         p.TW_UseButton = Btn("Throw", p.TW_ButtonHolder, c.gm.Player_ThrowWeaponAttackStart).gameObject;
         p.RW_AmmoSlotHolder = UI("RangedAmmoSlots", p.RW_ButtonHolder).AddComponent<AmmoSlotHolder>();
         p.TW_AmmoSlotHolder = UI("ThrowAmmoSlots", p.TW_ButtonHolder).AddComponent<AmmoSlotHolder>();
-        p.RW_AmmoSlotHolder.AmmoSlots = new List<AmmoSlotObject>();
-        p.TW_AmmoSlotHolder.AmmoSlots = new List<AmmoSlotObject>();
         p.RW_AmmoSlotPrefab = p.TW_AmmoSlotPrefab = Engine.Prefab("AmmoSlot", go =>
         {
             go.AddComponent<RectTransform>();
@@ -207,11 +203,6 @@ public static partial class Scenes
         player.AddComponent<vThirdPersonInput>();
         var ps = c.ps = c.gm.player = player.AddComponent<PlayerScript>();
         tdc.onDead.AddListener(_ => ps.OnDeath());
-        ps.PlayerWeapons = new List<PlayerWeaponObject>();
-        ps.enemiesInSight = new List<GameObject>();
-        ps.MeleeWeaponMeshes = new PlayerAttackCheck[0];
-        ps.RangedWeaponMeshes = new PlayerWeaponScript[0];
-        ps.ThrowWeaponPrefabs = new PlayerWeaponScript[0];
         var zone = Obj("SpecialAttackZone", player);
         zone.transform.localPosition = new Vector3(0, 1, 1);
         zone.AddComponent<BoxCollider>().isTrigger = true;
@@ -288,13 +279,10 @@ public static partial class Scenes
             lm.LevelDescription_Panel = briefing;
             lm.NextButt = next;
             lm.LevelDesignSet = Obj("Level" + (i + 1) + "Set", null, false);
-            lm.resourceRequirements = new GameManager.ResourceRequirements[0];
-            lm.levelObjectives = new List<LevelManager.LevelObjectives>();
             lm.levelCompleteRewards = new[] { new GameManager.PlayerInventory { resourceName = GameManager.ResourceType.Cash, resourceValue = 100 * (i + 1) } };
             lm.levelCompletePlayerSpawnState = GameManager.SpawnState.LastPosition;
             lm.levelFailPlayerSpawnState = GameManager.SpawnState.Hospital;
             lm.allKilledComplete = true;
-            lm.Intro_CutScenes = new GameObject[0];
         }
 
         var free = gm.NoActiveMissionPoint = Obj("FreeRoamPoint", new Vector3(-10, 0, 10)).AddComponent<TriggerActionScript_Old>();
@@ -302,6 +290,5 @@ public static partial class Scenes
         free.PointUI = briefing;
         free.PointText = new[] { "Welcome to the city.", "Find the mission points on the radar." };
         free.activatorTags = new List<string> { "Player" };
-        free.POIRequirements = new GameManager.ResourceRequirements[0];
     }
 }
