@@ -78,7 +78,6 @@ public static partial class Scenes
         Txt("Text", c.ui.blockedAreaText);
         c.ps.saz.gameObject.layer = 2;
         c.ps.CanShoot = true;
-        c.gm.wm.panicDuration = 10;
     }
 
     /// <summary>The inventory weapons after the fists: a bat, a ray pistol, a projectile blaster,
