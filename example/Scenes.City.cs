@@ -162,15 +162,20 @@ public static partial class Scenes
             var item = go.AddComponent<WS_InventoryItem>();
             item.Item_Icon = UI("Icon", go).AddComponent<Image>();
             go.AddComponent<Button>().onClick.AddListener(item.OnItemButtonPressed);
+            go.AddComponent<InventoryItemName>();
             go.SetActive(false);
         });
         p.CurrentWeaponImage = UI("CurrentWeapon", p.gameObject).AddComponent<Image>();
-        p.HH_Button = Btn("Punch", p.gameObject, c.gm.Player_MeleeAttackStart, false).gameObject;
-        p.HH_SpecialAttack = Btn("SpecialAttack", p.gameObject, c.gm.Player_SpecialAttack, false).gameObject;
+        p.HH_Button = Btn("Punch", p.gameObject, c.gm.Player_MeleeAttackStart).gameObject;
+        var special = Btn("SpecialAttack", p.gameObject, c.gm.Player_SpecialAttack, false);
+        special.interactable = false;
+        p.HH_SpecialAttack = special.gameObject;
         p.MW_ButtonHolder = UI("MeleeButtons", p.gameObject, false);
         p.MW_UseButton = Btn("MeleeAttack", p.MW_ButtonHolder, c.gm.Player_MeleeAttackStart).gameObject;
         p.RW_ButtonHolder = UI("RangedButtons", p.gameObject, false);
-        p.RW_UseButton = Btn("Fire", p.RW_ButtonHolder).gameObject;
+        var fire = Btn("Fire", p.RW_ButtonHolder, () => c.gm.W_UseRangedWeapon(true));
+        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(false));
+        p.RW_UseButton = fire.gameObject;
         Btn("Reload", p.RW_ButtonHolder, c.gm.W_ReloadWeapon);
         p.RW_AmmoCount = Txt("AmmoCount", p.RW_ButtonHolder);
         p.TW_ButtonHolder = UI("ThrowButtons", p.gameObject, false);
@@ -180,7 +185,12 @@ public static partial class Scenes
         p.RW_AmmoSlotPrefab = p.TW_AmmoSlotPrefab = Engine.Prefab("AmmoSlot", go =>
         {
             go.AddComponent<RectTransform>();
-            go.AddComponent<AmmoSlotObject>();
+            var slot = go.AddComponent<AmmoSlotObject>();
+            slot.SlotTransform = slot.transform;
+            slot.SlotImage = go.AddComponent<Image>();
+            slot.SlotImage.type = Image.Type.Filled;
+            slot.CG = go.AddComponent<CanvasGroup>();
+            slot.FadeSpeed = 2;
         });
     }
 
@@ -202,9 +212,11 @@ public static partial class Scenes
         tdc.joystick = UI("Joystick", c.ui.controls).AddComponent<TouchController>();
         player.AddComponent<vThirdPersonInput>();
         var ps = c.ps = c.gm.player = player.AddComponent<PlayerScript>();
+        ps.CanShoot = true;
         tdc.onDead.AddListener(_ => ps.OnDeath());
         var zone = Obj("SpecialAttackZone", player);
         zone.transform.localPosition = new Vector3(0, 1, 1);
+        zone.layer = 2;
         zone.AddComponent<BoxCollider>().isTrigger = true;
         var saz = ps.saz = zone.AddComponent<SpecialAttackZoneScript>();
         saz.targetTags = new List<string> { "Enemy" };

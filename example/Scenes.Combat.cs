@@ -1,10 +1,9 @@
-// The host's scene 1, combat: the player's weapons with their HUD and the legacy weapons, the
+// The host's scene 1, combat: the player's weapons and the legacy weapons, the
 // player animator's attack states, the mission enemies, a prop, a tree, a crate with its zone,
 // water and a blocked area. The player faces +z at spawn; each target has a marker south of it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
 using UnityStandardAssets.CrossPlatformInput;
 using WT = PlayerWeaponObject.WeaponType;
@@ -13,7 +12,7 @@ public static partial class Scenes
 {
     static partial void Combat(CityRefs c)
     {
-        WeaponHUDParts(c);
+        Txt("Text", c.ui.blockedAreaText); // the blocked-area notice's text
         PlayerWeapons(c);
         LegacyWeapons(c);
         PlayerAttackStates(c.playerAnimator);
@@ -56,28 +55,6 @@ public static partial class Scenes
         if (clipEvent != null) s.events.Add((0.1f, clipEvent, null));
         if (behaviour != null) s.behaviours.Add(behaviour);
         return s;
-    }
-
-    /// <summary>What the weapon HUD's inspector held beyond the base: the fire button's press and
-    /// release, the ammo slot's parts, the fists' buttons shown, the blocked-area notice's text.</summary>
-    static void WeaponHUDParts(CityRefs c)
-    {
-        var p = c.pwbm;
-        p.HH_Button.SetActive(true);
-        p.HH_SpecialAttack.GetComponent<Button>().interactable = false;
-        var fire = p.RW_UseButton.GetComponent<Button>();
-        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(true));
-        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(false));
-        p.WS_ItemButtonPrefab.AddComponent<InventoryItemName>();
-        var slot = p.RW_AmmoSlotPrefab.GetComponent<AmmoSlotObject>();
-        slot.SlotTransform = slot.transform;
-        slot.SlotImage = slot.gameObject.AddComponent<Image>();
-        slot.SlotImage.type = Image.Type.Filled;
-        slot.CG = slot.gameObject.AddComponent<CanvasGroup>();
-        slot.FadeSpeed = 2;
-        Txt("Text", c.ui.blockedAreaText);
-        c.ps.saz.gameObject.layer = 2;
-        c.ps.CanShoot = true;
     }
 
     /// <summary>The inventory weapons after the fists: a bat, a ray pistol, a projectile blaster,
