@@ -15,7 +15,8 @@ public static partial class Scenes
     {
         public GameManager gm;
         public UIController ui;
-        public GameObject canvas, player, hud;
+        public GameObject canvas, player, hud, carExit;
+        public Transform hitSparks;
         public PlayerScript ps;
         public vTopDownController tdc;
         public RuntimeAnimatorController playerAnimator;

@@ -14,9 +14,6 @@ using NodeType = Nodes.NodeType;
 
 public static partial class Scenes
 {
-    static GameObject lifeCarExit;
-    static Transform lifeHitSparks;
-
     static partial void CityLife(CityRefs c)
     {
         var gm = c.gm;
@@ -47,14 +44,14 @@ public static partial class Scenes
             var d = button.AddComponent<CarDoorButton>();
             button.GetComponent<Button>().onClick.AddListener(() => click(d));
         }
-        lifeCarExit = Btn("CarExitDoor", ui.vehicleControls, null, false).gameObject;
+        c.carExit = Btn("CarExitDoor", ui.vehicleControls, null, false).gameObject;
         Door(ui.EnterCarDoor_UI, d => d.enterexit(true));
         Door(ui.ExitCarDoor_UI, d => d.enterexit(false));
-        Door(lifeCarExit, d => d.enterexit(false));
+        Door(c.carExit, d => d.enterexit(false));
         Door(ui.LockPick_UI, d => d.PickCarLock());
         gm.car_Cam.AddComponent<SmoothFollow>().enabled = false;
 
-        lifeHitSparks = Engine.Prefab("HitSparks", go => go.AddComponent<DecalDestroyer>().lifeTime = 2).transform;
+        c.hitSparks = Engine.Prefab("HitSparks", go => go.AddComponent<DecalDestroyer>().lifeTime = 2).transform;
         var cars = Obj("VehiclesContainer");
         var car = LifeCar(c, "Hatchback", new Vector3(8, 0, -4), cars);
         LifeCar(c, "LockedCar", new Vector3(8, 0, 6), cars).carDoor.GetComponent<EnterCar>().isLocked = true;
@@ -62,7 +59,7 @@ public static partial class Scenes
         var stopBox = stop.AddComponent<BoxCollider>();
         stopBox.isTrigger = true;
         stopBox.size = new Vector3(6, 3, 14);
-        stop.AddComponent<CarStop>().carDoorButton = lifeCarExit;
+        stop.AddComponent<CarStop>().carDoorButton = c.carExit;
 
         // world nodes: a block of sidewalks, a bus stop, a police post, a parking spot and a road
         Nodes Node(string name, float x, float z, NodeType type, float yaw = 0)
@@ -189,7 +186,7 @@ public static partial class Scenes
         var box = col.AddComponent<BoxCollider>();
         box.center = new Vector3(0, 0.75f, 0);
         box.size = new Vector3(2, 1.5f, 4);
-        cs.hitParticle = lifeHitSparks;
+        cs.hitParticle = c.hitSparks;
         cs.fireParticle = Obj("Fire", root, false);
         cs.explosionParticle = Obj("Explosion", root, false);
         cs.getHitAudio = new[] { Clip("CarHit") };
@@ -228,7 +225,7 @@ public static partial class Scenes
         input.AddComponent<VehicleStandardInput>().target = vc;
         enter.carControllers = new[] { heads, input };
         enter.enabledObjects_Enter = new[] { driver };
-        enter.disabledObjects_Exit = new[] { driver, lifeCarExit };
+        enter.disabledObjects_Exit = new[] { driver, c.carExit };
         return cs;
     }
 
