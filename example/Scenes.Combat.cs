@@ -56,6 +56,17 @@ public static partial class Scenes
         if (behaviour != null) s.behaviours.Add(behaviour);
         return s;
     }
+    static HitCheck EnemyHit(GameObject on, EnemyAI_Alternate eai, int damage, float range, string anim)
+    {
+        var hit = on.AddComponent<HitCheck>();
+        hit.eai = eai;
+        hit.HitObjectTags.Add("Player");
+        hit.damage = damage;
+        hit.Weapon_Attack_Range = range;
+        hit.Weapon_ReHit_Time = 1.5f;
+        hit.MeleeWeapon_Animation = new[] { anim };
+        return hit;
+    }
 
     /// <summary>The inventory weapons after the fists: a bat, a ray pistol, a projectile blaster,
     /// grenades and blades (the blaster and blades bought: shown once saved as "WeaponID" + index).</summary>
@@ -251,13 +262,7 @@ public static partial class Scenes
             ai.runSpeed = 2;
             ai.lostSightTime = 3;
             Obj("Bar", Obj("HealthBar", e)).AddComponent<EnemyHealthBarScript>().transform.localPosition = new Vector3(0, 2.3f, 0);
-            var hand = Trigger("Hand", e, new Vector3(0, 1, 0.6f), Vector3.one * 0.3f).AddComponent<HitCheck>();
-            hand.eai = ai;
-            hand.HitObjectTags.Add("Player");
-            hand.damage = 10;
-            hand.Weapon_Attack_Range = 1;
-            hand.Weapon_ReHit_Time = 1.5f;
-            hand.MeleeWeapon_Animation = new[] { "Punch" };
+            EnemyHit(Trigger("Hand", e, new Vector3(0, 1, 0.6f), Vector3.one * 0.3f), ai, 10, 1, "Punch");
             if (markerAt != 0) Obj(name + "Sight", new Vector3(x, 0, z - markerAt));
             return e;
         }
@@ -285,16 +290,10 @@ public static partial class Scenes
         Eyes(guard, true);
         Obj("GuardBack", new Vector3(0, 0, -21.2f));
         var mw = guard.AddComponent<MeleeWeapons>();
-        var bat = Trigger("GuardBat", guard, new Vector3(0, 1, 0.9f), new Vector3(0.3f, 0.3f, 0.6f)).AddComponent<HitCheck>();
+        var bat = EnemyHit(Trigger("GuardBat", guard, new Vector3(0, 1, 0.9f), new Vector3(0.3f, 0.3f, 0.6f)), guard.GetComponent<EnemyAI_Alternate>(), 20, 1.3f, "Swing");
         bat.gameObject.SetActive(false);
         bat.Attack_Type = HitCheck.AttackType.MeleeWeapon;
         bat.hasWeapon = true;
-        bat.eai = guard.GetComponent<EnemyAI_Alternate>();
-        bat.HitObjectTags.Add("Player");
-        bat.damage = 20;
-        bat.Weapon_Attack_Range = 1.3f;
-        bat.Weapon_ReHit_Time = 1.5f;
-        bat.MeleeWeapon_Animation = new[] { "Swing" };
         mw.AvailableMeleeWeapon.Add(bat);
 
         var gunman = Enemy("Gunman", 12, -20, 180, 6);

@@ -148,18 +148,11 @@ public static partial class Scenes
         punch.startDamage = 0.3f;
         punch.endDamage = 0.6f;
         punch.allowMovementAt = 0.9f;
-        ac.AddState("Punch", 1, false, "Grounded").behaviours.Add(punch);
+        State(ac, "Punch", 1, "Grounded", behaviour: punch);
         var fists = Obj("Fists", go);
         fists.transform.localPosition = new Vector3(0, 1, 0.6f);
         fists.AddComponent<BoxCollider>().isTrigger = true;
-        var hit = fists.AddComponent<HitCheck>();
-        hit.Attack_Type = HitCheck.AttackType.Hand2Hand;
-        hit.Weapon_Attack_Range = 1.2f;
-        hit.Weapon_ReHit_Time = 1.5f;
-        hit.MeleeWeapon_Animation = new[] { "Punch" };
-        hit.HitObjectTags.Add("Player");
-        hit.damage = 10;
-        hit.eai = eai;
+        EnemyHit(fists, eai, 10, 1.2f, "Punch").Attack_Type = HitCheck.AttackType.Hand2Hand;
         return go;
     }
 
