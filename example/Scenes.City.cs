@@ -111,11 +111,7 @@ public static partial class Scenes
         ui.levelTitle.gameObject.AddComponent<AudioSource>();
         Tween(ui.levelTitle.gameObject, null, 0.5f);
         // one conversation panel: the opening tutorial, the mission briefings and the story points
-        ui.Tutorial_Intro_Panel = UI("ConversationPanel", canvas, false);
-        Tween(ui.Tutorial_Intro_Panel, null, 0.5f);
-        Txt("ConversationText", ui.Tutorial_Intro_Panel).gameObject.AddComponent<AutoType>();
-        Btn("Next", ui.Tutorial_Intro_Panel, gm.ConversationUpdate);
-        Btn("OK", ui.Tutorial_Intro_Panel, gm.ConversationComplete);
+        ui.Tutorial_Intro_Panel = Conversation("Conversation", canvas, gm);
         ui.CutSceneUI_Holder = UI("CutSceneUI", canvas, false);
         Btn("SkipCutScene", ui.CutSceneUI_Holder, gm.SkipCutScene);
 
@@ -146,6 +142,17 @@ public static partial class Scenes
             new GameManager.PlayerInventory { resourceName = GameManager.ResourceType.LockPicks, UIElements = new GameManager.PlayerInventory.PI_UIElements { resourceUI = ui.lockPick_Count_UI.GetComponent<Text>() } },
         };
         WeaponHUD(c);
+    }
+
+    /// <summary>A conversation panel: tweened, its text typed out, Next and OK.</summary>
+    static GameObject Conversation(string name, GameObject canvas, GameManager gm)
+    {
+        var panel = UI(name + "Panel", canvas, false);
+        Tween(panel, null, 0.5f);
+        Txt(name + "Text", panel).gameObject.AddComponent<AutoType>();
+        Btn("Next", panel, gm.ConversationUpdate);
+        Btn("OK", panel, gm.ConversationComplete);
+        return panel;
     }
 
     /// <summary>The weapon HUD: the two inventory lists, the use buttons and the ammo rings.</summary>

@@ -92,11 +92,7 @@ public static partial class Scenes
     /// <summary>The informant of mission 2 (a story point with its own panel) and the next point.</summary>
     static void StoryPoint(CityRefs c, GameObject set)
     {
-        var panel = UI("StoryPanel", c.canvas, false);
-        Tween(panel, null, 0.5f);
-        Txt("StoryText", panel).gameObject.AddComponent<AutoType>();
-        Btn("Next", panel, c.gm.ConversationUpdate);
-        Btn("OK", panel, c.gm.ConversationComplete);
+        var panel = Conversation("Story", c.canvas, c.gm);
         var point = Obj("Informant", new Vector3(45, 0, 55), set);
         point.AddComponent<BoxCollider>().isTrigger = true;
         point.AddComponent<AudioSource>();
