@@ -109,20 +109,20 @@ public static partial class Scenes
 
         ui.levelTitle = Txt("LevelTitle", canvas, "Free Roam", false);
         ui.levelTitle.gameObject.AddComponent<AudioSource>();
-        Tween(ui.levelTitle.gameObject, null, 0.5f);
+        Tween(ui.levelTitle.gameObject);
         // one conversation panel: the opening tutorial, the mission briefings and the story points
         ui.Tutorial_Intro_Panel = Conversation("Conversation", canvas, gm);
         ui.CutSceneUI_Holder = UI("CutSceneUI", canvas, false);
         Btn("SkipCutScene", ui.CutSceneUI_Holder, gm.SkipCutScene);
 
         ui.LevelCompletePanel = UI("LevelCompletePanel", canvas, false);
-        Tween(ui.LevelCompletePanel, null, 0.5f);
+        Tween(ui.LevelCompletePanel);
         Txt("LevelCompleteText", ui.LevelCompletePanel, "Mission complete");
         var cont = Btn("ContinueComplete", ui.LevelCompletePanel, ui.ContinueLC);
         cont.onClick.AddListener(() => { if (SC_Manager.SC_Instance) SC_Manager.SC_Instance.RateUsPanelEvent(); });
         Btn("NextLevel", ui.LevelCompletePanel, ui.LoadNextLevel);
         ui.LevelFailedPanel = UI("LevelFailedPanel", canvas, false);
-        Tween(ui.LevelFailedPanel, null, 0.5f);
+        Tween(ui.LevelFailedPanel);
         Txt("LevelFailedText", ui.LevelFailedPanel, "Mission failed");
         Btn("ContinueFailed", ui.LevelFailedPanel, ui.ContinueLF);
         Btn("RestartFailed", ui.LevelFailedPanel, ui.Restart);
@@ -134,7 +134,7 @@ public static partial class Scenes
         ui.loading = UI("Loading", canvas, false);
         ui.FadePanel = UI("FadePanel", canvas);
         ui.FadePanel.AddComponent<Image>().color = Color.black;
-        Tween(ui.FadePanel, null, 0.5f);
+        Tween(ui.FadePanel);
 
         gm.playerInventory = new List<GameManager.PlayerInventory>
         {
@@ -148,7 +148,7 @@ public static partial class Scenes
     static GameObject Conversation(string name, GameObject canvas, GameManager gm)
     {
         var panel = UI(name + "Panel", canvas, false);
-        Tween(panel, null, 0.5f);
+        Tween(panel);
         Txt(name + "Text", panel).gameObject.AddComponent<AutoType>();
         Btn("Next", panel, gm.ConversationUpdate);
         Btn("OK", panel, gm.ConversationComplete);

@@ -52,7 +52,7 @@ public static partial class Scenes
 
         var cutUI = ui.CutSceneUI_Holder;
         var camText = Txt("CutSceneCamText", cutUI, "", false);
-        Tween(camText.gameObject, null, 0.5f);
+        Tween(camText.gameObject);
         var blackText = Txt("CutSceneBlackText", cutUI, "", false);
         var cutScenes = Obj("CutScenes_Samaan");
         foreach (var l in gm.Levels) { l.cutscenes_Texts_Cam = camText; l.cutscenes_Texts_Black = blackText; }
@@ -125,7 +125,7 @@ public static partial class Scenes
         var barrier = Obj("GarageBarrier", new Vector3(-16, 0, -10));
         // the sign tweens in and holds the player until it is closed
         var sign = z.PointUI = UI("GarageSign", c.ui.InGameUI, false);
-        var signTween = Tween(sign, null, 0.5f);
+        var signTween = Tween(sign);
         Txt("PointText", sign, "Garage: repairs and respray.");
         Btn("Next", sign, z.UpdatePointText);
         var close = Btn("CloseSign", sign, signTween.OpenCloseObjectAnimation);

@@ -56,11 +56,11 @@ public static partial class Scenes
         return i;
     }
     /// <summary>A tweened UI item: the tween shows and hides `shown` (or the item itself).</summary>
-    static EasyTween Tween(GameObject go, GameObject shown = null, float duration = 0.5f)
+    static EasyTween Tween(GameObject go, GameObject shown = null)
     {
         var t = go.AddComponent<EasyTween>();
         t.animatedObject = shown;
-        t.duration = duration;
+        t.duration = 0.5f;
         return t;
     }
     static AudioClip Clip(string name) => new AudioClip { name = name };
