@@ -15,7 +15,8 @@ public static partial class Scenes
     {
         public GameManager gm;
         public UIController ui;
-        public GameObject canvas, player, hud;
+        public GameObject canvas, player, hud, carExit;
+        public Transform hitSparks;
         public PlayerScript ps;
         public vTopDownController tdc;
         public RuntimeAnimatorController playerAnimator;
@@ -108,24 +109,20 @@ public static partial class Scenes
 
         ui.levelTitle = Txt("LevelTitle", canvas, "Free Roam", false);
         ui.levelTitle.gameObject.AddComponent<AudioSource>();
-        Tween(ui.levelTitle.gameObject, null, 0.5f);
+        Tween(ui.levelTitle.gameObject);
         // one conversation panel: the opening tutorial, the mission briefings and the story points
-        ui.Tutorial_Intro_Panel = UI("ConversationPanel", canvas, false);
-        Tween(ui.Tutorial_Intro_Panel, null, 0.5f);
-        Txt("ConversationText", ui.Tutorial_Intro_Panel).gameObject.AddComponent<AutoType>();
-        Btn("Next", ui.Tutorial_Intro_Panel, gm.ConversationUpdate);
-        Btn("OK", ui.Tutorial_Intro_Panel, gm.ConversationComplete);
+        ui.Tutorial_Intro_Panel = Conversation("Conversation", canvas, gm);
         ui.CutSceneUI_Holder = UI("CutSceneUI", canvas, false);
         Btn("SkipCutScene", ui.CutSceneUI_Holder, gm.SkipCutScene);
 
         ui.LevelCompletePanel = UI("LevelCompletePanel", canvas, false);
-        Tween(ui.LevelCompletePanel, null, 0.5f);
+        Tween(ui.LevelCompletePanel);
         Txt("LevelCompleteText", ui.LevelCompletePanel, "Mission complete");
         var cont = Btn("ContinueComplete", ui.LevelCompletePanel, ui.ContinueLC);
         cont.onClick.AddListener(() => { if (SC_Manager.SC_Instance) SC_Manager.SC_Instance.RateUsPanelEvent(); });
         Btn("NextLevel", ui.LevelCompletePanel, ui.LoadNextLevel);
         ui.LevelFailedPanel = UI("LevelFailedPanel", canvas, false);
-        Tween(ui.LevelFailedPanel, null, 0.5f);
+        Tween(ui.LevelFailedPanel);
         Txt("LevelFailedText", ui.LevelFailedPanel, "Mission failed");
         Btn("ContinueFailed", ui.LevelFailedPanel, ui.ContinueLF);
         Btn("RestartFailed", ui.LevelFailedPanel, ui.Restart);
@@ -137,7 +134,7 @@ public static partial class Scenes
         ui.loading = UI("Loading", canvas, false);
         ui.FadePanel = UI("FadePanel", canvas);
         ui.FadePanel.AddComponent<Image>().color = Color.black;
-        Tween(ui.FadePanel, null, 0.5f);
+        Tween(ui.FadePanel);
 
         gm.playerInventory = new List<GameManager.PlayerInventory>
         {
@@ -147,14 +144,23 @@ public static partial class Scenes
         WeaponHUD(c);
     }
 
+    /// <summary>A conversation panel: tweened, its text typed out, Next and OK.</summary>
+    static GameObject Conversation(string name, GameObject canvas, GameManager gm)
+    {
+        var panel = UI(name + "Panel", canvas, false);
+        Tween(panel);
+        Txt(name + "Text", panel).gameObject.AddComponent<AutoType>();
+        Btn("Next", panel, gm.ConversationUpdate);
+        Btn("OK", panel, gm.ConversationComplete);
+        return panel;
+    }
+
     /// <summary>The weapon HUD: the two inventory lists, the use buttons and the ammo rings.</summary>
     static void WeaponHUD(CityRefs c)
     {
         var p = c.pwbm = c.ui.PWBM = UI("WeaponHUD", c.ui.controls).AddComponent<PlayerWeaponButtonManager>();
         p.WS_MR_IC = UI("MeleeRangedInventory", p.gameObject).AddComponent<WS_InventoryContent>();
-        p.WS_MR_IC.ItemButtons = new List<WS_InventoryItem>();
         p.WS_T_IC = UI("ThrowableInventory", p.gameObject).AddComponent<WS_InventoryContent>();
-        p.WS_T_IC.ItemButtons = new List<WS_InventoryItem>();
         p.MR_Selection = (RectTransform)UI("MeleeRangedSelection", p.gameObject, false).transform;
         p.T_Selection = (RectTransform)UI("ThrowableSelection", p.gameObject, false).transform;
         p.WS_ItemButtonPrefab = Engine.Prefab("InventoryItem", go =>
@@ -164,27 +170,35 @@ public static partial class Scenes
             var item = go.AddComponent<WS_InventoryItem>();
             item.Item_Icon = UI("Icon", go).AddComponent<Image>();
             go.AddComponent<Button>().onClick.AddListener(item.OnItemButtonPressed);
+            go.AddComponent<InventoryItemName>();
             go.SetActive(false);
         });
         p.CurrentWeaponImage = UI("CurrentWeapon", p.gameObject).AddComponent<Image>();
-        p.HH_Button = Btn("Punch", p.gameObject, c.gm.Player_MeleeAttackStart, false).gameObject;
-        p.HH_SpecialAttack = Btn("SpecialAttack", p.gameObject, c.gm.Player_SpecialAttack, false).gameObject;
+        p.HH_Button = Btn("Punch", p.gameObject, c.gm.Player_MeleeAttackStart).gameObject;
+        var special = Btn("SpecialAttack", p.gameObject, c.gm.Player_SpecialAttack, false);
+        special.interactable = false;
+        p.HH_SpecialAttack = special.gameObject;
         p.MW_ButtonHolder = UI("MeleeButtons", p.gameObject, false);
         p.MW_UseButton = Btn("MeleeAttack", p.MW_ButtonHolder, c.gm.Player_MeleeAttackStart).gameObject;
         p.RW_ButtonHolder = UI("RangedButtons", p.gameObject, false);
-        p.RW_UseButton = Btn("Fire", p.RW_ButtonHolder).gameObject;
+        var fire = Btn("Fire", p.RW_ButtonHolder, () => c.gm.W_UseRangedWeapon(true));
+        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(false));
+        p.RW_UseButton = fire.gameObject;
         Btn("Reload", p.RW_ButtonHolder, c.gm.W_ReloadWeapon);
         p.RW_AmmoCount = Txt("AmmoCount", p.RW_ButtonHolder);
         p.TW_ButtonHolder = UI("ThrowButtons", p.gameObject, false);
         p.TW_UseButton = Btn("Throw", p.TW_ButtonHolder, c.gm.Player_ThrowWeaponAttackStart).gameObject;
         p.RW_AmmoSlotHolder = UI("RangedAmmoSlots", p.RW_ButtonHolder).AddComponent<AmmoSlotHolder>();
         p.TW_AmmoSlotHolder = UI("ThrowAmmoSlots", p.TW_ButtonHolder).AddComponent<AmmoSlotHolder>();
-        p.RW_AmmoSlotHolder.AmmoSlots = new List<AmmoSlotObject>();
-        p.TW_AmmoSlotHolder.AmmoSlots = new List<AmmoSlotObject>();
         p.RW_AmmoSlotPrefab = p.TW_AmmoSlotPrefab = Engine.Prefab("AmmoSlot", go =>
         {
             go.AddComponent<RectTransform>();
-            go.AddComponent<AmmoSlotObject>();
+            var slot = go.AddComponent<AmmoSlotObject>();
+            slot.SlotTransform = slot.transform;
+            slot.SlotImage = go.AddComponent<Image>();
+            slot.SlotImage.type = Image.Type.Filled;
+            slot.CG = go.AddComponent<CanvasGroup>();
+            slot.FadeSpeed = 2;
         });
     }
 
@@ -206,14 +220,11 @@ public static partial class Scenes
         tdc.joystick = UI("Joystick", c.ui.controls).AddComponent<TouchController>();
         player.AddComponent<vThirdPersonInput>();
         var ps = c.ps = c.gm.player = player.AddComponent<PlayerScript>();
+        ps.CanShoot = true;
         tdc.onDead.AddListener(_ => ps.OnDeath());
-        ps.PlayerWeapons = new List<PlayerWeaponObject>();
-        ps.enemiesInSight = new List<GameObject>();
-        ps.MeleeWeaponMeshes = new PlayerAttackCheck[0];
-        ps.RangedWeaponMeshes = new PlayerWeaponScript[0];
-        ps.ThrowWeaponPrefabs = new PlayerWeaponScript[0];
         var zone = Obj("SpecialAttackZone", player);
         zone.transform.localPosition = new Vector3(0, 1, 1);
+        zone.layer = 2;
         zone.AddComponent<BoxCollider>().isTrigger = true;
         var saz = ps.saz = zone.AddComponent<SpecialAttackZoneScript>();
         saz.targetTags = new List<string> { "Enemy" };
@@ -288,13 +299,10 @@ public static partial class Scenes
             lm.LevelDescription_Panel = briefing;
             lm.NextButt = next;
             lm.LevelDesignSet = Obj("Level" + (i + 1) + "Set", null, false);
-            lm.resourceRequirements = new GameManager.ResourceRequirements[0];
-            lm.levelObjectives = new List<LevelManager.LevelObjectives>();
             lm.levelCompleteRewards = new[] { new GameManager.PlayerInventory { resourceName = GameManager.ResourceType.Cash, resourceValue = 100 * (i + 1) } };
             lm.levelCompletePlayerSpawnState = GameManager.SpawnState.LastPosition;
             lm.levelFailPlayerSpawnState = GameManager.SpawnState.Hospital;
             lm.allKilledComplete = true;
-            lm.Intro_CutScenes = new GameObject[0];
         }
 
         var free = gm.NoActiveMissionPoint = Obj("FreeRoamPoint", new Vector3(-10, 0, 10)).AddComponent<TriggerActionScript_Old>();
@@ -302,6 +310,5 @@ public static partial class Scenes
         free.PointUI = briefing;
         free.PointText = new[] { "Welcome to the city.", "Find the mission points on the radar." };
         free.activatorTags = new List<string> { "Player" };
-        free.POIRequirements = new GameManager.ResourceRequirements[0];
     }
 }

@@ -1,10 +1,9 @@
-// The host's scene 1, combat: the player's weapons with their HUD and the legacy weapons, the
+// The host's scene 1, combat: the player's weapons and the legacy weapons, the
 // player animator's attack states, the mission enemies, a prop, a tree, a crate with its zone,
 // water and a blocked area. The player faces +z at spawn; each target has a marker south of it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.AI;
-using UnityEngine.UI;
 using UnityStandardAssets.Characters.ThirdPerson;
 using UnityStandardAssets.CrossPlatformInput;
 using WT = PlayerWeaponObject.WeaponType;
@@ -13,7 +12,7 @@ public static partial class Scenes
 {
     static partial void Combat(CityRefs c)
     {
-        WeaponHUDParts(c);
+        Txt("Text", c.ui.blockedAreaText); // the blocked-area notice's text
         PlayerWeapons(c);
         LegacyWeapons(c);
         PlayerAttackStates(c.playerAnimator);
@@ -57,28 +56,16 @@ public static partial class Scenes
         if (behaviour != null) s.behaviours.Add(behaviour);
         return s;
     }
-
-    /// <summary>What the weapon HUD's inspector held beyond the base: the fire button's press and
-    /// release, the ammo slot's parts, the fists' buttons shown, the blocked-area notice's text.</summary>
-    static void WeaponHUDParts(CityRefs c)
+    static HitCheck EnemyHit(GameObject on, EnemyAI_Alternate eai, int damage, float range, string anim)
     {
-        var p = c.pwbm;
-        p.HH_Button.SetActive(true);
-        p.HH_SpecialAttack.GetComponent<Button>().interactable = false;
-        var fire = p.RW_UseButton.GetComponent<Button>();
-        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(true));
-        fire.onClick.AddListener(() => c.gm.W_UseRangedWeapon(false));
-        p.WS_ItemButtonPrefab.AddComponent<InventoryItemName>();
-        var slot = p.RW_AmmoSlotPrefab.GetComponent<AmmoSlotObject>();
-        slot.SlotTransform = slot.transform;
-        slot.SlotImage = slot.gameObject.AddComponent<Image>();
-        slot.SlotImage.type = Image.Type.Filled;
-        slot.CG = slot.gameObject.AddComponent<CanvasGroup>();
-        slot.FadeSpeed = 2;
-        Txt("Text", c.ui.blockedAreaText);
-        c.ps.saz.gameObject.layer = 2;
-        c.ps.CanShoot = true;
-        c.gm.wm.panicDuration = 10;
+        var hit = on.AddComponent<HitCheck>();
+        hit.eai = eai;
+        hit.HitObjectTags.Add("Player");
+        hit.damage = damage;
+        hit.Weapon_Attack_Range = range;
+        hit.Weapon_ReHit_Time = 1.5f;
+        hit.MeleeWeapon_Animation = new[] { anim };
+        return hit;
     }
 
     /// <summary>The inventory weapons after the fists: a bat, a ray pistol, a projectile blaster,
@@ -275,13 +262,7 @@ public static partial class Scenes
             ai.runSpeed = 2;
             ai.lostSightTime = 3;
             Obj("Bar", Obj("HealthBar", e)).AddComponent<EnemyHealthBarScript>().transform.localPosition = new Vector3(0, 2.3f, 0);
-            var hand = Trigger("Hand", e, new Vector3(0, 1, 0.6f), Vector3.one * 0.3f).AddComponent<HitCheck>();
-            hand.eai = ai;
-            hand.HitObjectTags.Add("Player");
-            hand.damage = 10;
-            hand.Weapon_Attack_Range = 1;
-            hand.Weapon_ReHit_Time = 1.5f;
-            hand.MeleeWeapon_Animation = new[] { "Punch" };
+            EnemyHit(Trigger("Hand", e, new Vector3(0, 1, 0.6f), Vector3.one * 0.3f), ai, 10, 1, "Punch");
             if (markerAt != 0) Obj(name + "Sight", new Vector3(x, 0, z - markerAt));
             return e;
         }
@@ -309,16 +290,10 @@ public static partial class Scenes
         Eyes(guard, true);
         Obj("GuardBack", new Vector3(0, 0, -21.2f));
         var mw = guard.AddComponent<MeleeWeapons>();
-        var bat = Trigger("GuardBat", guard, new Vector3(0, 1, 0.9f), new Vector3(0.3f, 0.3f, 0.6f)).AddComponent<HitCheck>();
+        var bat = EnemyHit(Trigger("GuardBat", guard, new Vector3(0, 1, 0.9f), new Vector3(0.3f, 0.3f, 0.6f)), guard.GetComponent<EnemyAI_Alternate>(), 20, 1.3f, "Swing");
         bat.gameObject.SetActive(false);
         bat.Attack_Type = HitCheck.AttackType.MeleeWeapon;
         bat.hasWeapon = true;
-        bat.eai = guard.GetComponent<EnemyAI_Alternate>();
-        bat.HitObjectTags.Add("Player");
-        bat.damage = 20;
-        bat.Weapon_Attack_Range = 1.3f;
-        bat.Weapon_ReHit_Time = 1.5f;
-        bat.MeleeWeapon_Animation = new[] { "Swing" };
         mw.AvailableMeleeWeapon.Add(bat);
 
         var gunman = Enemy("Gunman", 12, -20, 180, 6);

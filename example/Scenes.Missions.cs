@@ -52,7 +52,7 @@ public static partial class Scenes
 
         var cutUI = ui.CutSceneUI_Holder;
         var camText = Txt("CutSceneCamText", cutUI, "", false);
-        Tween(camText.gameObject, null, 0.5f);
+        Tween(camText.gameObject);
         var blackText = Txt("CutSceneBlackText", cutUI, "", false);
         var cutScenes = Obj("CutScenes_Samaan");
         foreach (var l in gm.Levels) { l.cutscenes_Texts_Cam = camText; l.cutscenes_Texts_Black = blackText; }
@@ -92,11 +92,7 @@ public static partial class Scenes
     /// <summary>The informant of mission 2 (a story point with its own panel) and the next point.</summary>
     static void StoryPoint(CityRefs c, GameObject set)
     {
-        var panel = UI("StoryPanel", c.canvas, false);
-        Tween(panel, null, 0.5f);
-        Txt("StoryText", panel).gameObject.AddComponent<AutoType>();
-        Btn("Next", panel, c.gm.ConversationUpdate);
-        Btn("OK", panel, c.gm.ConversationComplete);
+        var panel = Conversation("Story", c.canvas, c.gm);
         var point = Obj("Informant", new Vector3(45, 0, 55), set);
         point.AddComponent<BoxCollider>().isTrigger = true;
         point.AddComponent<AudioSource>();
@@ -129,7 +125,7 @@ public static partial class Scenes
         var barrier = Obj("GarageBarrier", new Vector3(-16, 0, -10));
         // the sign tweens in and holds the player until it is closed
         var sign = z.PointUI = UI("GarageSign", c.ui.InGameUI, false);
-        var signTween = Tween(sign, null, 0.5f);
+        var signTween = Tween(sign);
         Txt("PointText", sign, "Garage: repairs and respray.");
         Btn("Next", sign, z.UpdatePointText);
         var close = Btn("CloseSign", sign, signTween.OpenCloseObjectAnimation);
