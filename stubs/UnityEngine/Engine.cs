@@ -48,7 +48,7 @@ namespace UnityEngine
             if (dataPath != null) DataPath = dataPath;
             Time.Reset(); Input.Reset(); PlayerPrefs.Reload(); SceneManager.Reset(); Physics.Reset();
             Screen.Reset(); Application.Reset(); QualitySettings.Reset(); RenderSettings.Reset();
-            GSSAndroidInApp.AndroidInAppPurchases.Forget();
+            GSSAndroidInApp.AndroidInAppPurchases.Forget(); UnityStandardAssets.CrossPlatformInput.CrossPlatformInputManager.Forget();
         }
 
         public static void Record(string line)

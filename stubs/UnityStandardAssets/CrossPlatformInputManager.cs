@@ -13,17 +13,11 @@ namespace UnityStandardAssets.CrossPlatformInput
         class VirtualButton { public bool held; public int downFrame = -1, upFrame = -1; }
 
         static readonly Dictionary<string, VirtualButton> buttons = new Dictionary<string, VirtualButton>();
-        static int lastFrameSeen;
 
-        /// <summary>The frame count goes back only when the host starts a fresh world: forget old presses then.</summary>
-        static void CheckFreshWorld()
-        {
-            if (Time.frameCount < lastFrameSeen) buttons.Clear();
-            lastFrameSeen = Time.frameCount;
-        }
+        /// <summary>A fresh world (Engine.Reset) forgets old presses.</summary>
+        internal static void Forget() => buttons.Clear();
         static VirtualButton Button(string name)
         {
-            CheckFreshWorld();
             if (!buttons.TryGetValue(name, out var b)) buttons[name] = b = new VirtualButton();
             return b;
         }
@@ -44,14 +38,9 @@ namespace UnityStandardAssets.CrossPlatformInput
             b.held = false;
             b.upFrame = Time.frameCount + 1;
         }
-        static VirtualButton Known(string name)
-        {
-            CheckFreshWorld();
-            return buttons.TryGetValue(name, out var b) ? b : null;
-        }
-        public static bool GetButton(string name) => (Known(name)?.held ?? false) || Input.GetButton(name);
-        public static bool GetButtonDown(string name) => Known(name)?.downFrame == Time.frameCount || Input.GetButtonDown(name);
-        public static bool GetButtonUp(string name) => Known(name)?.upFrame == Time.frameCount || Input.GetButtonUp(name);
+        public static bool GetButton(string name) => (buttons.TryGetValue(name, out var b) && b.held) || Input.GetButton(name);
+        public static bool GetButtonDown(string name) => (buttons.TryGetValue(name, out var b) && b.downFrame == Time.frameCount) || Input.GetButtonDown(name);
+        public static bool GetButtonUp(string name) => (buttons.TryGetValue(name, out var b) && b.upFrame == Time.frameCount) || Input.GetButtonUp(name);
         public static float GetAxis(string name) => Input.GetAxis(name);
     }
 }
