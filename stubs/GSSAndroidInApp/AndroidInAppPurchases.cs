@@ -4,25 +4,23 @@
 // product paid, with MarkPaidForTest; a later purchase of it then succeeds and a restore reports
 // it. Every request is written to the host log as "[Billing] ...".
 using System.Collections.Generic;
-using System.Linq;
 using UnityEngine;
 
 namespace GSSAndroidInApp
 {
     public static partial class AndroidInAppPurchases
     {
-        static readonly HashSet<string> paid = new HashSet<string>();
-        static readonly List<string> paidOrder = new List<string>();
+        static readonly List<string> paid = new List<string>();
 
         /// <summary>TEST ONLY: marks a product as paid, as if the store account owned it. Nothing
         /// else marks products paid; the game cannot reach this.</summary>
         public static void MarkPaidForTest(string productId)
         {
-            if (productId != null && paid.Add(productId)) paidOrder.Add(productId);
+            if (productId != null && !paid.Contains(productId)) paid.Add(productId);
         }
 
         /// <summary>A fresh world (Engine.Reset) starts with an account that owns nothing.</summary>
-        internal static void Forget() { paid.Clear(); paidOrder.Clear(); }
+        internal static void Forget() => paid.Clear();
 
         /// <summary>Asks to buy a product: PurchaseSuccessful(id) only when it is paid; otherwise
         /// the request stays unpaid and nothing is called back.</summary>
@@ -37,10 +35,9 @@ namespace GSSAndroidInApp
         /// then RestoreSuccessful().</summary>
         public static void RestorePurchases(IinAppPurchaseEvents listener)
         {
-            var owned = paidOrder.ToList();
-            Engine.Record("[Billing] RestorePurchases -> " + (owned.Count == 0 ? "none" : string.Join(",", owned)));
+            Engine.Record("[Billing] RestorePurchases -> " + (paid.Count == 0 ? "none" : string.Join(",", paid)));
             if (listener == null) return;
-            foreach (var id in owned) listener.transactionSuccessfulEvent(id);
+            foreach (var id in paid) listener.transactionSuccessfulEvent(id);
             listener.RestoreSuccessful();
         }
     }
