@@ -81,7 +81,7 @@ namespace Invector
         float jumpTimer, rollTimer;
         Transform draggedBoxParent;
 
-        // the pieces found by Init
+        // the pieces found by Init (the Animator on first use)
         Animator anim;
         public Animator animator => anim ? anim : (anim = GetComponent<Animator>());
         public v3rdPersonCamera tpCamera;
@@ -97,7 +97,6 @@ namespace Invector
 
         public virtual void Init()
         {
-            anim = GetComponent<Animator>();
             tpCamera = FindObjectOfType<v3rdPersonCamera>();
             if (tpCamera != null && tpCamera.target == null) tpCamera.target = transform;
             cameraTransform = tpCamera != null ? tpCamera.transform : Camera.main != null ? Camera.main.transform : null;
@@ -231,7 +230,7 @@ namespace Invector
         {
             if (currentHealth <= 0) return;
             currentHealth = Mathf.Max(0, currentHealth - damage);
-            if (hud != null) hud.GetHealth(currentHealth);
+            UpdateHUD();
             if (currentHealth <= 0) onDead.Invoke(gameObject);
         }
 
@@ -295,7 +294,9 @@ namespace Invector
             inAttack = false;
             SetInt("MeleeAttackID", 0);
             var a = animator;
-            if (a != null && !a.GetCurrentAnimatorStateInfo(0).IsName(FreeMovement) && !a.GetCurrentAnimatorStateInfo(0).IsName(FreeCrouch)) BackToLocomotion();
+            if (a == null) return;
+            var info = a.GetCurrentAnimatorStateInfo(0);
+            if (!info.IsName(FreeMovement) && !info.IsName(FreeCrouch)) BackToLocomotion();
         }
         public void ThrowBladesAnimationStart(int throwAttackID)
         {
