@@ -17,7 +17,7 @@ public partial class ConsoliAds : MonoBehaviour
     {
         get
         {
-            if (instance == null || instance.gameObject == null)
+            if (instance == null)
             {
                 var go = new GameObject("ConsoliAds");
                 instance = go.AddComponent<ConsoliAds>();
@@ -30,7 +30,6 @@ public partial class ConsoliAds : MonoBehaviour
     /// <summary>Raised with the placement when a shown rewarded video has been watched to the end.</summary>
     public static event Action<int> onRewardedVideoAdCompletedEvent;
 
-    public bool adsHidden => PlayerPrefs.GetInt(HideKey) == 1;
     const string HideKey = "ConsoliAds.hideAllAds";
     public string rateUsURL = "https://play.google.com/store/apps/details?id=com.example.citygame";
     public string supportEmail = "support@example.com";
@@ -43,7 +42,7 @@ public partial class ConsoliAds : MonoBehaviour
 
     void Show(string ad, bool asked = false)
     {
-        Engine.Record("[Ads] " + ad + (adsHidden && !asked ? " not shown: ads hidden" : ""));
+        Engine.Record("[Ads] " + ad + (isHideAd() && !asked ? " not shown: ads hidden" : ""));
     }
 
     public void ShowInterstitial(int sceneIndex) => Show("Interstitial " + sceneIndex);
@@ -60,7 +59,7 @@ public partial class ConsoliAds : MonoBehaviour
     }
 
     /// <summary>True once hideAllAds has been called.</summary>
-    public bool isHideAd() => adsHidden;
+    public bool isHideAd() => PlayerPrefs.GetInt(HideKey) == 1;
 
     /// <summary>A video is always ready.</summary>
     public bool IsRewardedVideoAvailable(int sceneIndex) => true;
