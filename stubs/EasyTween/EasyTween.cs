@@ -16,11 +16,10 @@ public partial class EasyTween : MonoBehaviour
     /// <summary>When true the animation runs on unscaled time (it plays while the game is paused).</summary>
     public bool unscaledTime;
 
-    GameObject closingTarget;
     Coroutine closing;
 
     GameObject Target => animatedObject != null ? animatedObject : gameObject;
-    bool IsOpen => Target.activeSelf && closingTarget == null;
+    bool IsOpen => Target.activeSelf && closing == null;
 
     public void OpenCloseObjectAnimation()
     {
@@ -33,10 +32,7 @@ public partial class EasyTween : MonoBehaviour
             return;
         }
         if (duration > 0 && gameObject.activeInHierarchy)
-        {
-            closingTarget = target;
             closing = StartCoroutine(CloseAfterAnimation());
-        }
         else target.SetActive(false);
     }
 
@@ -44,15 +40,12 @@ public partial class EasyTween : MonoBehaviour
     {
         if (closing != null) StopCoroutine(closing);
         closing = null;
-        closingTarget = null;
     }
 
     void FinishClose()
     {
-        var target = closingTarget;
         closing = null;
-        closingTarget = null;
-        if (target != null) target.SetActive(false);
+        Target.SetActive(false);
     }
 
     IEnumerator CloseAfterAnimation()
@@ -65,7 +58,7 @@ public partial class EasyTween : MonoBehaviour
     /// <summary>Deactivating this object stops the close animation's timer, so the close ends now.</summary>
     void OnDisable()
     {
-        if (closingTarget != null && !gameObject.activeInHierarchy) FinishClose();
+        if (closing != null && !gameObject.activeInHierarchy) FinishClose();
     }
 
     public float GetAnimationDuration() => duration;
