@@ -73,8 +73,8 @@ public class FelonySystem : MonoBehaviour
     {
         if (current_heatLevel > 0)
         {
-            current_heatLevel = val;
-            uicontroller.FelonyStarsFill.fillAmount = current_heatLevel / 4.6f;
+            current_heatLevel = Mathf.Max(0, current_heatLevel - val);
+            uicontroller.FelonyStarsFill.fillAmount = current_heatLevel / max_HeatLevel;
         }
     }
 
@@ -92,7 +92,7 @@ public class FelonySystem : MonoBehaviour
                 current_heatLevel = 0;
             }
 
-            uicontroller.FelonyStarsFill.fillAmount = current_heatLevel / 4.6f;
+            uicontroller.FelonyStarsFill.fillAmount = current_heatLevel / max_HeatLevel;
 
             if (current_heatLevel > 0)
             {
@@ -119,6 +119,7 @@ public class FelonySystem : MonoBehaviour
         minimap.backgroundColor = new Color32(135, 70, 70, 5);
         yield return new WaitForSeconds(1);
         minimap.backgroundColor = new Color32(70, 70, 135, 5);
+        yield return new WaitForSeconds(1);
         minimap.backgroundColor = Color.grey;
     }
 }

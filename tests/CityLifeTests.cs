@@ -123,8 +123,9 @@ public class CityLifeTests : GameTest
         Assert.Equal(WorldManager.PedsStatus.Normal, wm.pedsStatus);
         Assert.False(wm.CrowdPanic.isPlaying);
         Assert.Equal(Color.grey, minimap.backgroundColor);
-        fs.DecreaseHeatLevel(1);
-        Assert.Equal(1 / 4.6f, Stars, 3);
+        fs.DecreaseHeatLevel(0.5f);
+        Assert.Equal(1.5f, fs.current_heatLevel);
+        Assert.Equal(0.3f, Stars, 3);
     }
 
     [Fact]
