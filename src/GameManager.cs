@@ -202,44 +202,46 @@ public class GameManager : MonoBehaviour
     {
         if (state == SpawnState.Default)
         {
-            // Only the local parameter is reset. The static spawnState is left unchanged.
-            state = SpawnState.Default;
+            // The static spawnState goes back to Default, so a later reload spawns here again.
+            spawnState = SpawnState.Default;
 
-            // Position and rotation each draw their own random index, so the facing can come from
-            // a different spawn point than the position. An empty array throws.
-            player.transform.position = defaultSpawnPoints[Random.Range(0, defaultSpawnPoints.Length)].position;
-            player.transform.eulerAngles = defaultSpawnPoints[Random.Range(0, defaultSpawnPoints.Length)].eulerAngles;
+            // Position and rotation come from one random spawn point. An empty array throws.
+            Transform point = defaultSpawnPoints[Random.Range(0, defaultSpawnPoints.Length)];
+            player.transform.position = point.position;
+            player.transform.eulerAngles = point.eulerAngles;
         }
         else if (state == SpawnState.LastPosition)
         {
-            state = SpawnState.Default;
+            spawnState = SpawnState.Default;
             // Only position is restored. Rotation keeps whatever it was before.
             player.transform.position = lastPlayerPosition;
         }
         else if (state == SpawnState.Hospital)
         {
-            state = SpawnState.Default;
-            player.transform.position = hospitalSpawnPoints[Random.Range(0, hospitalSpawnPoints.Length)].position;
-            player.transform.eulerAngles = hospitalSpawnPoints[Random.Range(0, hospitalSpawnPoints.Length)].eulerAngles;
+            spawnState = SpawnState.Default;
+            Transform point = hospitalSpawnPoints[Random.Range(0, hospitalSpawnPoints.Length)];
+            player.transform.position = point.position;
+            player.transform.eulerAngles = point.eulerAngles;
             UseResource(ResourceType.Cash, 50);
         }
         else if (state == SpawnState.PoliceStation)
         {
-            state = SpawnState.Default;
-            player.transform.position = policeStationSpawnPoints[Random.Range(0, policeStationSpawnPoints.Length)].position;
-            player.transform.eulerAngles = policeStationSpawnPoints[Random.Range(0, policeStationSpawnPoints.Length)].eulerAngles;
+            spawnState = SpawnState.Default;
+            Transform point = policeStationSpawnPoints[Random.Range(0, policeStationSpawnPoints.Length)];
+            player.transform.position = point.position;
+            player.transform.eulerAngles = point.eulerAngles;
             UseResource(ResourceType.Cash, 100);
         }
         else if (state == SpawnState.Custom)
         {
-            state = SpawnState.Default;
+            spawnState = SpawnState.Default;
             // This needs currentLevelManager and its customSpawnPoint to be set.
             player.transform.position = currentLevelManager.customSpawnPoint.position;
             player.transform.eulerAngles = currentLevelManager.customSpawnPoint.eulerAngles;
         }
         else if (state == SpawnState.DontOverride)
         {
-            state = SpawnState.Default;
+            spawnState = SpawnState.Default;
         }
 
     }

@@ -63,6 +63,7 @@ public class CityTests : GameTest
         Assert.Same(Find("MissionPoint3"), GM.missionMarkerRadar.trackedObjects[0]);
         Assert.Equal(new Vector3(-40, 0, 10), PlayerAt);
         Assert.Equal("$450", TextOf("CashText"));
+        Assert.Equal(GameManager.SpawnState.Default, GameManager.spawnState);
 
         GameManager.spawnState = GameManager.SpawnState.PoliceStation;
         FreeRoam(3, 60);
