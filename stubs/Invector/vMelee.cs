@@ -16,7 +16,7 @@ namespace Invector
     public class vMeleeWeapon : MonoBehaviour
     {
         public enum MeleeType { OneHand, Defense, All }
-        public enum HandEquip { BothHand, RightHand }
+        public enum HandEquip { BothHand, LeftHand, RightHand }
 
         public MeleeType meleeType = MeleeType.OneHand;
         public HandEquip handEquip = HandEquip.RightHand;

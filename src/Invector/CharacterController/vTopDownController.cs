@@ -880,7 +880,7 @@ namespace Invector.CharacterController
 
         /// <summary>
         /// Right hand: OneHand, or All with BothHand/RightHand. Left hand: never useTwoHand, and
-        /// otherwise Defense or All with BothHand/RightHand.
+        /// otherwise Defense or All with BothHand/LeftHand.
         /// </summary>
         private bool CheckEquipConditions(int side, vMeleeWeapon weapon)
         {
@@ -903,7 +903,7 @@ namespace Invector.CharacterController
                     return false;
                 }
 
-                if (weapon.meleeType == vMeleeWeapon.MeleeType.All && (weapon.handEquip == vMeleeWeapon.HandEquip.BothHand || weapon.handEquip == vMeleeWeapon.HandEquip.RightHand))
+                if (weapon.meleeType == vMeleeWeapon.MeleeType.All && (weapon.handEquip == vMeleeWeapon.HandEquip.BothHand || weapon.handEquip == vMeleeWeapon.HandEquip.LeftHand))
                 {
                     return true;
                 }
