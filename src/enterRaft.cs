@@ -30,7 +30,7 @@ public class EnterRaft : MonoBehaviour {
     public void OnTriggerExit(Collider col) {
         // Only the enter button is cleared. ExitCarDoor_UI keeps this raft as its target while the
         // player is aboard.
-        if (col.gameObject.CompareTag("Player")) {
+        if (col.gameObject.CompareTag("Player") || col.gameObject.CompareTag("PlayerCar")) {
             uicontroller.EnterCarDoor_UI.SetActive(false);
             uicontroller.EnterCarDoor_UI.GetComponent<CarDoorButton>().currentCar = null;
         }

@@ -160,9 +160,14 @@ public class CityLifeTests : GameTest
         Assert.False(Shown("CarExitDoor"));
         Do("axis Horizontal 1", "wait 0.5", "axis Vertical 0", "axis Horizontal 0");
         Assert.InRange(car.transform.eulerAngles.y, 20, 40);
+        var enterDoor = Get<UIController>().EnterCarDoor_UI;
+        car.transform.position = Find("RaftDeck").transform.position;
+        Do("wait 0.1");
+        Assert.True(enterDoor.activeSelf);
         car.transform.position = new Vector3(8, 0, 6);
         Do("wait 0.1");
         Assert.True(Shown("CarExitDoor"));
+        Assert.False(enterDoor.activeSelf);
 
         Do("tap CarExitDoor", "wait 1.5");
         Assert.True(Shown("Player") && Shown("InGameUI"));
