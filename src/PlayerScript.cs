@@ -435,9 +435,11 @@ public class PlayerScript : MonoBehaviour
             else
             {
                 enemiesInSight.RemoveAt(enemiesInSight.IndexOf(thisobject));
-                // Finding a dead enemy clears the target, even when a closer living one was picked
-                // earlier in the same loop.
-                currentFireTarget = null;
+                // A dead enemy is no longer a target; a living one picked in this loop stays.
+                if (currentFireTarget == thisobject)
+                {
+                    currentFireTarget = null;
+                }
             }
         }
 
@@ -528,11 +530,11 @@ public class PlayerScript : MonoBehaviour
         if (vtdc.currentHealth > 0 && saz.currentTarget)
         {
             _transform.LookAt(saz.currentTarget.transform);
-            // The player has just turned to face the target, so this compares the two yaw values
-            // in 0–360 degrees. A target yaw within 90 degrees of the player's means the target is
-            // facing away, which gives a knockout from behind; otherwise a counter takedown is
-            // used.
-            if (saz.currentTarget.transform.localEulerAngles.y <= _transform.localEulerAngles.y + 90 && saz.currentTarget.transform.localEulerAngles.y >= _transform.localEulerAngles.y - 90)
+            // The player has just turned to face the target, so this compares the two yaw values,
+            // wrapping at 0/360 degrees. A target yaw within 90 degrees of the player's means the
+            // target is facing away, which gives a knockout from behind; otherwise a counter
+            // takedown is used.
+            if (Mathf.Abs(Mathf.DeltaAngle(_transform.localEulerAngles.y, saz.currentTarget.transform.localEulerAngles.y)) <= 90)
             {
                 KnockOutAttackStart();
             }
@@ -740,7 +742,8 @@ public class PlayerScript : MonoBehaviour
                 vtdc.receiveLeftStickInput = false;
                 vtdc.SetMeleeAttack_Start(PlayerWeapons[CurrentEquippedWeapon].W_MeleeAttackID);
                 // A fixed 2-second fallback end; MeleeAttack_End cancels it when the attack ends
-                // earlier.
+                // earlier, and a new attack replaces the one still pending.
+                CancelInvoke(nameof(MeleeAttack_End));
                 Invoke(nameof(MeleeAttack_End), 2f);
             }
         }

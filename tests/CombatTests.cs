@@ -253,6 +253,7 @@ public class CombatTests : GameTest
     public void SpecialAttackKnocksOutFromBehindAndCountersFromTheFront()
     {
         FreeRoam();
+        Find("Guard").transform.eulerAngles = new Vector3(0, 350, 0);
         Do("tap Crouch", "goto GuardBack");
         Assert.True(Interactable("SpecialAttack"));
         Do("tap SpecialAttack");
