@@ -586,8 +586,8 @@ public class PlayerWeaponObject : MonoBehaviour
             if (Projectile_Main.GetComponent<GenericExplosion>().itemType != GenericExplosion.ItemType.SmokeBomb)
             {
                 // Launch speed for a 45-degree arc is sqrt(g*d); 1.5 is taken off the distance
-                // first, so 11.5 gives sqrt(98) ≈ 9.9. Distances below 1.5 give NaN.
-                float Velocity = Mathf.Sqrt((9.8f * (_Distance - 1.5f)) / 1);
+                // first, so 11.5 gives sqrt(98) ≈ 9.9, and 1.5 or less gives 0.
+                float Velocity = Mathf.Sqrt((9.8f * Mathf.Max(0, _Distance - 1.5f)) / 1);
                 // The aim point is tilted up only while the force is applied, then set back level.
                 ThrowableDirection.localRotation = Quaternion.Euler(-45, 0, 0);
                 Projectile_Main.GetComponent<Rigidbody>().AddForce(ThrowableDirection.forward * Velocity, ForceMode.Impulse);

@@ -83,8 +83,8 @@ public class PlayerWeaponScript : MonoBehaviour {
 		if (NewWeapon.GetComponent<GenericExplosion> () && NewWeapon.GetComponent<GenericExplosion>().itemType != GenericExplosion.ItemType.SmokeBomb) {
 			
 			// Launch speed from v = sqrt(g * d) for a 45 degree throw, with 1.5 taken off the
-			// distance; e.g. distance 11.5 gives sqrt(98) ≈ 9.9.
-			float fuckme = (Mathf.Sqrt (9.8f * (distance -1.5f) / 1));
+			// distance; e.g. distance 11.5 gives sqrt(98) ≈ 9.9, and 1.5 or less gives 0.
+			float fuckme = (Mathf.Sqrt (9.8f * Mathf.Max (0, distance -1.5f) / 1));
 
 			// The origin is tilted up 45 degrees only while the force is applied, then reset so
 			// gun raycasts still aim straight.

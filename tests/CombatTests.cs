@@ -80,6 +80,12 @@ public class CombatTests : GameTest
         Assert.True(Enemy("Thug").isDead);
         for (int i = 0; i < 5; i++) Do("tap ThrowStrike");
         Assert.Equal("0", TextOf("ThrowCount"));
+        var dynamite = ps.ThrowWeaponPrefabs[1];
+        dynamite.isAvailable = true;
+        dynamite.projectileWeapon_prefab = ps.PlayerWeapons[4].ThrowablePrefab;
+        Do("tap SwitchThrowable", "goto GuardBack", "tap MeleeStrike", "tap ThrowStrike");
+        Assert.Same(Find("Guard"), ps.currentFireTarget);
+        Assert.False(float.IsNaN(Find("GrenadeBomb(Clone)").GetComponent<Rigidbody>().velocity.z));
         Do("tap SwitchRanged", "tap EquipGun");
         Assert.False(Shown("Knife") || Shown("Crouch"));
         Assert.True(Shown("Revolver") && Shown("FireGun"));
