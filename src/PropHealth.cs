@@ -52,6 +52,11 @@ public class PropHealth : MonoBehaviour
 				}
 
 				AfterDestroyed.Invoke();
+
+				if (incrementObjective)
+				{
+					gm.IncrementObjective(objectiveName, 1);
+				}
 			}
 		} // if ( isDestroyed == false )
 	} //void GetDamage

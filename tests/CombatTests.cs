@@ -426,5 +426,9 @@ public class CombatTests : GameTest
         Assert.Equal(2, ps.PlayerWeapons[2].RW_CurrentAmmo);
         Do("tap Fire", "wait 0.4");
         Assert.Equal(1, goal.currentValue);
+        barrel.isDestroyed = false;
+        barrel.propHealth = 25;
+        barrel.GetDamage();
+        Assert.Equal(2, goal.currentValue);
     }
 }
