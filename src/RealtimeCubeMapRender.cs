@@ -74,7 +74,10 @@ public class RealtimeCubeMapRender : MonoBehaviour {
 
     void OnDisable()
     {
-        DestroyImmediate(cam);
+        if (cam)
+        {
+            DestroyImmediate(cam.gameObject);
+        }
         DestroyImmediate(rtex);
     }
 

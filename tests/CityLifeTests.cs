@@ -299,6 +299,7 @@ public class CityLifeTests : GameTest
         Assert.Equal(new[] { 0, 2, 4, 8, 16, 32 }, cubeCam.RenderedFaces.TakeLast(6).OrderBy(f => f));
         render.enabled = false;
         Assert.True(cubeCam == null);
+        Assert.False(Shown("CubemapCamera"));
     }
 
     class FogProbe : MonoBehaviour { public bool fogDuringRender = true; void OnPreRender() => fogDuringRender = RenderSettings.fog; }
