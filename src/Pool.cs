@@ -37,10 +37,10 @@ public class Pool : MonoBehaviour
             }
             else
             {
-                // A destroyed slot is refilled but not returned on this pass, so GetObject can
-                // return null while that fresh instance waits for the next call.
+                // A destroyed slot is refilled, and the fresh instance is returned.
                 ObjectPool[i] = Instantiate(ObjectToPool);
-                ObjectPool[i].SetActive(false);
+                ObjectPool[i].SetActive(true);
+                return ObjectPool[i];
             }
         }
 

@@ -353,7 +353,6 @@ public class CityLifeTests : GameTest
         Assert.True(a.activeSelf && b.activeSelf && a != b);
         Assert.Null(pool.GetObject());
         UnityEngine.Object.Destroy(a);
-        Assert.Null(pool.GetObject());
         var c = pool.GetObject();
         Assert.Equal("Decal(Clone)", c.name);
         Assert.True(c.activeSelf && c != a);
