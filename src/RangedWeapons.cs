@@ -154,18 +154,18 @@ public class RangedWeapons : MonoBehaviour
                 }
             }
 
-        }
-        if (Current_Equipped_Weapon.remainingBurst > 0)
-        {
-            yield return new WaitForSeconds(Current_Equipped_Weapon.fireRate);
-            StartCoroutine("FireWeapon");
-        }
-        else
-        {
-            yield return new WaitForSeconds(1.5f);
-            isFiring = false;
-            eai.inAttack = false;
-            Current_Equipped_Weapon.remainingBurst = Current_Equipped_Weapon.attack_Per_Busts;
+            if (Current_Equipped_Weapon.remainingBurst > 0)
+            {
+                yield return new WaitForSeconds(Current_Equipped_Weapon.fireRate);
+                StartCoroutine("FireWeapon");
+            }
+            else
+            {
+                yield return new WaitForSeconds(1.5f);
+                isFiring = false;
+                eai.inAttack = false;
+                Current_Equipped_Weapon.remainingBurst = Current_Equipped_Weapon.attack_Per_Busts;
+            }
         }
     }
 

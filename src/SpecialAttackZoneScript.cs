@@ -45,7 +45,7 @@ public class SpecialAttackZoneScript : MonoBehaviour
 		}
 
 		// While a dynamic action is running the pick target is kept even after it leaves the zone.
-		if(col.gameObject.name.Contains("D_") && interactionType==InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction)
+		if(col.gameObject == currentTarget_Dynamic && interactionType==InteractionType.allowPick && !Player_parent.GetComponent<PlayerScript>().inDynamicAction)
 		{
 			Action_button.gameObject.SetActive (false);
 			interactionType = InteractionType.None;
